@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UI_Guide_Dialog : MonoBehaviour {
+	public UILabel Name;
+	public UILabel Content;
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,4 @@
+public class P2_Behaviour : P1_Behaviour
+{
+
+}

@@ -1,0 +1,24 @@
+public class P_MoveToState : P_BaseState
+{
+    public P_MoveToState(long id) : base(id)
+    {
+
+    }
+
+    public override void Enter(UnitBehaviour owner)
+    {
+        base.Enter(owner);
+    }
+
+    public override void Run(UnitBehaviour owner)
+    {
+        base.Run(owner);
+    }
+
+    public override void Exit(UnitBehaviour owner)
+    {
+        base.Exit(owner);
+    }
+
+
+}
