@@ -51,7 +51,7 @@ public class FollowCameraBase : MonoBehaviour
 		targetTurboMode = false;
 		_enableFollow = true;
 
-		if (RuntimeGlobalValue.QALevel == RuntimeGlobalValue.QualityLevel.EXtreameLow)
+		if (RuntimeGlobalValue.QALevel == RuntimeGlobalValue.QualityLevel.Low)
 		{
 			camera.farClipPlane = 30f;
 		}

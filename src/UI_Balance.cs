@@ -38,7 +38,7 @@ public class UI_Balance : UIBase
         UIManager.Instance.ShowUI(typeof(UI_Ready).Name, null, UIManager.UIRootType.Normal);
         UIManager.Instance.ShowUI(typeof(UI_Coin).Name, null, UIManager.UIRootType.Normal);
         UIManager.Instance.CloseUI(typeof(UI_Balance).Name, true);
-        GameFlow.Instance.SetState((long)GameCommon.eGameState.Ready);
+        GameFlow.Instance.SetState((long)GameFlowState.E_Wait);
     }
 
     private void ShowRank()
@@ -62,7 +62,7 @@ public class UI_Balance : UIBase
 
     void OnClickAgainButton()
     {
-        if(GameFlow.Instance.GetLastState() == (long)GameCommon.eGameState.Running)
+        if(GameFlow.Instance.GetLastState() == (long)GameFlowState.E_Endless)
         {
             if (gameObject.GetComponent<UI_Rank_ResultData>().IsRankUp())
             {
@@ -81,7 +81,7 @@ public class UI_Balance : UIBase
 
     void OnClickMenuButton()
     {
-        if(GameFlow.Instance.GetLastState() == (long)GameCommon.eGameState.Running)
+        if(GameFlow.Instance.GetLastState() == (long)GameFlowState.E_Endless)
         {
             if (gameObject.GetComponent<UI_Rank_ResultData>().IsRankUp())
             {
@@ -268,7 +268,7 @@ public class UI_Balance : UIBase
     {
         StopAllCoroutines();
         NGUITools.SetActive(BalancePanel, false);
-        GameFlow.Instance.SetState((long)GameCommon.eGameState.Ready);
+        GameFlow.Instance.SetState((long)GameFlowState.E_Wait);
         _parameterExtend = null;
 
         SaveDataManager.SettlementPoint = int.Parse(Score.text.Substring(Score.text.Length - 1, 1));

@@ -134,7 +134,7 @@ public class UI_LevelConversation : UIBase {
 			obj.transform.localScale = Vector3.one * 2.5f;
 		}else if(obj.name.Contains("fengjingling")){
 			obj.transform.localScale = Vector3.one * 2f;
-			GameCommon.EffectAssetManager.Instance.CreateEffect("BOSS_fengjingling", obj.transform, null);
+			EffectAssetManager.Instance.CreateEffect("BOSS_fengjingling", obj.transform, null);
 		}else if(obj.name.Contains("xuanfu") || obj.name.Contains("chongci")){
 			obj.transform.localScale = Vector3.one * 0.7f;
 		}else if(obj.name.Contains("feilong")){

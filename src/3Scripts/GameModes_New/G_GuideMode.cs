@@ -53,8 +53,8 @@ public class G_GuideMode : G_BaseMode
     {
         get
         {
-            int nowLevelID = (GameFlow.Instance.GetState((int)(eGameState.Level)) as G_LevelMode).NowLevelId;
-            if ((GameFlow.Instance.GetState((int)(eGameState.Guide)) as G_GuideMode).HasCutsceneAsset)
+            int nowLevelID = (GameFlow.Instance.GetState((int)(GameFlowState.E_Level)) as G_LevelMode).NowLevelId;
+            if ((GameFlow.Instance.GetState((int)(GameFlowState.E_GuideMode)) as G_GuideMode).HasCutsceneAsset)
             {
                 if ((nowLevelID == 1 && SaveDataManager.StoryProgress == 0) || nowLevelID == SaveDataManager.StoryProgress)
                 {
@@ -84,7 +84,7 @@ public class G_GuideMode : G_BaseMode
         {
             this.enterMode = EnterMode.None;
 
-            int currentId = (GameFlow.Instance.GetState((int)(eGameState.Level)) as G_LevelMode).NowLevelId;
+            int currentId = (GameFlow.Instance.GetState((int)(GameFlowState.E_Level)) as G_LevelMode).NowLevelId;
             if (SaveDataManager.StoryProgress == currentId || (SaveDataManager.StoryProgress == 0 && currentId == 1))
             {
                 SaveDataManager.StoryProgress = SaveDataManager.StoryProgress + 1;
@@ -131,7 +131,7 @@ public class G_GuideMode : G_BaseMode
             GameObject.Destroy(cutsceneObj);
             if (enterMode == EnterMode.BeforeLevel)
             {
-                if (owner.CurrentState != (int)eGameState.Level)
+                if (owner.CurrentState != (int)GameFlowState.E_Level)
                 {
                     EasyTouch.SetEnabled(true);
                     RuntimeGlobalValue.FollowCamera.enableFollow = true;
@@ -141,10 +141,10 @@ public class G_GuideMode : G_BaseMode
                     if (SaveDataManager.StoryProgress == 9)
                     {
                         SaveDataManager.GuideProgress = 8;
-                        owner.SetState((int)eGameState.RunEnd);
+                        owner.SetState((int)GameFlowState.E_RunEnd);
                         yield break;
                     }
-                    (owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint);
+                    (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint);
                 }
             }
             else if (enterMode == EnterMode.AfterLevel)
@@ -153,7 +153,7 @@ public class G_GuideMode : G_BaseMode
                 {
                     yield return null;
                 }
-                (owner.GetState((int)eGameState.Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
+                (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
             }
         }
         else
@@ -177,7 +177,7 @@ public class G_GuideMode : G_BaseMode
             else if (enterMode == EnterMode.BeforeLevel)
             {
                 this.pb.DisableFollowPets(false);
-				(owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
+				(owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
                 EasyTouch.SetEnabled(true);
             }
             else if (enterMode == EnterMode.AfterLevel)
@@ -186,7 +186,7 @@ public class G_GuideMode : G_BaseMode
                 {
                     yield return null;
                 }
-                (owner.GetState((int)eGameState.Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
+                (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
             }
         }
         AudioController.Instance.SetBGAudiaoVolume(1);
@@ -234,7 +234,7 @@ public class G_GuideMode : G_BaseMode
                 GameObject a = LoadCutsceneAsset(enterMode, -1);
                 if (a == null)
                 {
-                    (owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
+                    (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
                 }
                 else
                 {
@@ -328,12 +328,12 @@ public class G_GuideMode : G_BaseMode
             if (enterMode == EnterMode.BeforeLevel)
             {
                 this.pb.DisableFollowPets(false);
-                (owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint);
+                (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint);
                 EasyTouch.SetEnabled(true);
             }
             else if (enterMode == EnterMode.AfterLevel)
             {
-                (owner.GetState((int)eGameState.Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
+                (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.OnGuide);
             }
             EasyTouch.SetEnabled(true);
         }
@@ -511,8 +511,8 @@ public class G_GuideMode : G_BaseMode
         {
             SceneAssetManager.Instance.PlayBGAudio();
             this.isGuideFinished = false;
-            this.pb.SetState((int)ePlayerState.Run);
-            this.pb.DisableState(new long[] { (int)ePlayerState.Glide2 });
+            this.pb.SetState((int)StateMachine.StateType.Run);
+            this.pb.DisableState(new long[] { (int)StateMachine.StateType.Slide });
             EasyTouch.SetEnabled(false);
 
             yield return new WaitForSeconds(2.1f);
@@ -535,14 +535,14 @@ public class G_GuideMode : G_BaseMode
             }
             changing = false;
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
             {
                 yield return null;
             }
             EasyTouch.SetEnabled(false);
             Time.timeScale = 1f;
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
-            while (this.pb.CurrentState != (int)ePlayerState.Run)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Run)
             {
                 yield return null;
             }
@@ -558,7 +558,7 @@ public class G_GuideMode : G_BaseMode
 
             AudioController.Instance.Play(SoundID.Guide_Slide, false, 2);
             UIManager.Instance.ShowUI("UI_Guide_Finger", 3, UIManager.UIRootType.Top);
-            this.pb.DisableState(new long[] { (int)ePlayerState.Jump1 });
+            this.pb.DisableState(new long[] { (int)StateMachine.StateType.Jump_1 });
             EasyTouch.SetEnabled(true);
             owner.StartCoroutine(OnTimer());
             while (true)
@@ -573,20 +573,20 @@ public class G_GuideMode : G_BaseMode
 
             changing = false;
             Time.timeScale = 0f;
-            pb.DisableState((int)ePlayerState.Run);
-            pb.EnableState((int)ePlayerState.Glide2);
+            pb.DisableState((int)StateMachine.StateType.Run);
+            pb.EnableState((int)StateMachine.StateType.Slide);
 
-            while (this.pb.CurrentState != (int)ePlayerState.Glide2)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Slide)
             {
                 yield return null;
             }
-            pb.DisableState((int)ePlayerState.Glide2);
-            pb.DisableState((int)ePlayerState.Jump1);
+            pb.DisableState((int)StateMachine.StateType.Slide);
+            pb.DisableState((int)StateMachine.StateType.Jump_1);
             Time.timeScale = 1f;
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
             yield return new WaitForSeconds(0.7f);
-            this.pb.EnableState((int)ePlayerState.Run);
-            this.pb.SetState((int)ePlayerState.Run);
+            this.pb.EnableState((int)StateMachine.StateType.Run);
+            this.pb.SetState((int)StateMachine.StateType.Run);
             SaveDataManager.FingerGuide_SlideStatus = 1;
             SaveDataManager.FingerGuide_JumpStatus = 1;
             UIManager.Instance.ShowUI("UI_Guide_Finger", 4, UIManager.UIRootType.Top);
@@ -600,8 +600,8 @@ public class G_GuideMode : G_BaseMode
 
             AudioController.Instance.Play(SoundID.Guide_Jump1, false, 2);
             UIManager.Instance.ShowUI("UI_Guide_Finger", 5, UIManager.UIRootType.Top);
-            this.pb.EnableState(new long[] { (int)ePlayerState.Jump1 });
-            this.pb.AddTransition((int)ePlayerState.Jump1, (int)ePlayerState.Jump2);
+            this.pb.EnableState(new long[] { (int)StateMachine.StateType.Jump_1 });
+            this.pb.AddTransition((int)StateMachine.StateType.Jump_1, (int)StateMachine.StateType.Jump_2);
             owner.StartCoroutine(OnTimer());
             while (true)
             {
@@ -616,31 +616,31 @@ public class G_GuideMode : G_BaseMode
             deltaSpeed = 1f;
             SaveDataManager.FingerGuide_JumpStatus = 0;
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
             }
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
-            pb.DisableState((int)ePlayerState.Jump2);
+            pb.DisableState((int)StateMachine.StateType.Jump_2);
             Time.timeScale = 1f;
 
             yield return new WaitForSeconds(0.25f);
             AudioController.Instance.Play(SoundID.Guide_Jump2, false, 2);
             UIManager.Instance.ShowUI("UI_Guide_Finger", 6, UIManager.UIRootType.Top);
-            this.pb.EnableState(new long[] { (int)ePlayerState.Jump2 });
-            this.pb.AddTransition((int)ePlayerState.Jump1, (int)ePlayerState.Jump2);
+            this.pb.EnableState(new long[] { (int)StateMachine.StateType.Jump_2 });
+            this.pb.AddTransition((int)StateMachine.StateType.Jump_1, (int)StateMachine.StateType.Jump_2);
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump2)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_2)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
             }
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
-            this.pb.DisableState((int)ePlayerState.Jump1);
+            this.pb.DisableState((int)StateMachine.StateType.Jump_1);
             Time.timeScale = 1f;
 
-            while (this.pb.CurrentState != (int)ePlayerState.Run)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Run)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;//空中刷新
@@ -657,8 +657,8 @@ public class G_GuideMode : G_BaseMode
             yield return new WaitForSeconds(0.5f);
 
             UIManager.Instance.ShowUI("UI_Guide_Finger", 8, UIManager.UIRootType.Top);
-            pb.DisableState((int)ePlayerState.Jump2);
-            pb.EnableState((int)ePlayerState.Jump1);
+            pb.DisableState((int)StateMachine.StateType.Jump_2);
+            pb.EnableState((int)StateMachine.StateType.Jump_1);
             owner.StartCoroutine(OnTimer());
             while (true)
             {
@@ -671,35 +671,35 @@ public class G_GuideMode : G_BaseMode
             }
             changing = false;
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
             }
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
-            pb.DisableState((int)ePlayerState.Jump1);
+            pb.DisableState((int)StateMachine.StateType.Jump_1);
             Time.timeScale = 1f;
 
             yield return new WaitForSeconds(0.25f);
             UIManager.Instance.ShowUI("UI_Guide_Finger", 9, UIManager.UIRootType.Top);
-            pb.EnableState(new long[] { (int)ePlayerState.Jump1 });
+            pb.EnableState(new long[] { (int)StateMachine.StateType.Jump_1 });
 
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
             }
             UIManager.Instance.CloseUI("UI_Guide_Finger", false);
-            pb.DisableState((int)ePlayerState.Jump1);
+            pb.DisableState((int)StateMachine.StateType.Jump_1);
             Time.timeScale = 1f;
 
             yield return new WaitForSeconds(0.25f);
             UIManager.Instance.ShowUI("UI_Guide_Finger", 10, UIManager.UIRootType.Top);
-            pb.EnableState(new long[] { (int)ePlayerState.Jump1 });
+            pb.EnableState(new long[] { (int)StateMachine.StateType.Jump_1 });
             
             Time.timeScale = 0f;
-            while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
@@ -708,7 +708,7 @@ public class G_GuideMode : G_BaseMode
 			EasyTouch.SetEnabled(false);
 			Time.timeScale = 1f;
 
-            while (this.pb.CurrentState != (int)ePlayerState.Run)
+            while (this.pb.CurrentState != (int)StateMachine.StateType.Run)
             {
                 yield return null;
                 (this.pb as P1_Behaviour).canJump = true;
@@ -772,8 +772,8 @@ public class G_GuideMode : G_BaseMode
         SaveDataManager.GuideProgress = 99;
         SaveDataManager.GuideProgress = 2;
         SetParam(G_GuideMode.EnterMode.OnGuide, true);
-        (GameFlow.Instance.GetState((int)eGameState.RunEnd) as G_RunEndState).showReward = false;
-        GameFlow.Instance.SetState((int)eGameState.RunEnd);
+        (GameFlow.Instance.GetState((int)GameFlowState.E_RunEnd) as G_RunEndState).showReward = false;
+        GameFlow.Instance.SetState((int)GameFlowState.E_RunEnd);
         JavaCommunication.Instance.OnTDEvent("完成新手引导", "");
     }
 
@@ -1440,9 +1440,9 @@ public class G_GuideMode : G_BaseMode
         SaveDataManager.GuideProgress = 11;
 
         SetParam(G_GuideMode.EnterMode.None, false);
-        (GameFlow.Instance.GetState((int)eGameState.Level) as G_LevelMode).SetLevelId(9);
+        (GameFlow.Instance.GetState((int)GameFlowState.E_Level) as G_LevelMode).SetLevelId(9);
         UIManager.Instance.CloseAllUI();
-        owner.SetState((int)eGameState.Loading);
+        owner.SetState((int)GameFlowState.E_RunReady);
         SaveDataManager.CurUseClothers = 0;
 
         SetAllButtonEnable(true);
@@ -1456,7 +1456,7 @@ public class G_GuideMode : G_BaseMode
         UIManager.Instance.CloseUI("UI_Guide_Conversation");
         UIManager.Instance.CloseUI("UI_LevelConversation");
         ScenceInteractObjectManager.Instance.SetVisible(true);
-        (owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
+        (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, ScenceInteractObjectManager.Instance.spawnPoint, false);
         UIManager.Instance.CloseUI("UI_Main", true);
         while (pb.GetComponent<RollControl>())
         {
@@ -1491,7 +1491,7 @@ public class G_GuideMode : G_BaseMode
         SaveDataManager.FingerGuide_JumpStatus = 0;
 
         Time.timeScale = 0f;
-        while (this.pb.CurrentState != (int)ePlayerState.Jump1)
+        while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_1)
         {
             yield return null;
         }
@@ -1504,7 +1504,7 @@ public class G_GuideMode : G_BaseMode
         EasyTouch.SetEnabled(true);
 
         Time.timeScale = 0f;
-        while (this.pb.CurrentState != (int)ePlayerState.Jump2)
+        while (this.pb.CurrentState != (int)StateMachine.StateType.Jump_2)
         {
             yield return null;
         }
@@ -1519,7 +1519,7 @@ public class G_GuideMode : G_BaseMode
         EasyTouch.SetEnabled(true);
 
         Time.timeScale = 0f;
-        while (this.pb.CurrentState != (int)ePlayerState.Glide)
+        while (this.pb.CurrentState != (int)StateMachine.StateType.Gliding)
         {
             yield return null;
         }
@@ -1529,10 +1529,10 @@ public class G_GuideMode : G_BaseMode
         while (glideTime > 0f)
         {
             glideTime -= Time.deltaTime;
-            this.pb.PerformTransition((int)ePlayerState.Glide);
+            this.pb.PerformTransition((int)StateMachine.StateType.Gliding);
             yield return null;
         }
-        while (this.pb.CurrentState != (int)ePlayerState.Run)
+        while (this.pb.CurrentState != (int)StateMachine.StateType.Run)
         {
             yield return null;
         }
@@ -1544,7 +1544,7 @@ public class G_GuideMode : G_BaseMode
         SaveDataManager.GuideProgress = 12;
         SetAllButtonEnable(true);
 
-        (owner.GetState((int)eGameState.Level) as G_LevelMode).Resume(owner, true, pb.transform.position, true);
+        (owner.GetState((int)GameFlowState.E_Level) as G_LevelMode).Resume(owner, true, pb.transform.position, true);
     }
 
     ScenceInteractItem GetNearestItem(InteractItemType type)

@@ -30,7 +30,7 @@ public class G_TravelMode : G_BaseMode
     {
         base.Enter(owner);
         EasyTouch.SetEnabled(true);
-        UIManager.UIEventNotify(UIManager.UIEventType.ShowLogoEffect, "时空穿越");
+        UIManager.UIEventNotify(UIEventType.ShowLogoEffect, "时空穿越");
         Reset();
 
         UIManager.Instance.CloseUI("UI_Main");
@@ -109,7 +109,7 @@ public class G_TravelMode : G_BaseMode
 
         AudioController.Instance.Play(SoundID.Background_Travel);
 
-        pb.SetState(GAME_LOGIC_STATE.TRAVEL);
+        pb.SetState((long)StateMachine.StateType.TravelTime);
     }
 
     public override void Run(GameFlow owner)
@@ -123,12 +123,12 @@ public class G_TravelMode : G_BaseMode
             stopFollow = true;
             RuntimeGlobalValue.FollowCamera.enabled = false;
 
-            SceneAssetManager.Instance.UpdateCacheAuto(SceneData.SceneType.Travel);
+            SceneAssetManager.Instance.UpdateCacheAuto((int)SceneData.SceneType.Travel);
         }
 
         if (overrunDistance > totalDistance - 10)
         {
-            owner.SetState(GAME_STATE.COMMON_MODE);
+            owner.SetState((long)GameFlowState.E_Endless);
         }
     }
 

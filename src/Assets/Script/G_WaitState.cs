@@ -23,9 +23,9 @@ public class G_WaitState : FSMState<GameFlow>
 
         if (G_GuideMode.IsOpenGuideMode)
         {
-            G_GuideMode guideMode = (GameFlow.Instance.GetState((long)GAME_STATE.GUIDE_MODE) as G_GuideMode);
+            G_GuideMode guideMode = (GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode);
             guideMode.SetParam(G_GuideMode.EnterMode.OnGuide, false);
-            GameFlow.Instance.SetState(GAME_STATE.GUIDE_MODE);
+            GameFlow.Instance.SetState((long)GameFlowState.E_GuideMode);
         }
 
         SaveDataHelper.Save();

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Aperture;
 using GameCommon;
-using Aperture.CoreConcept;
 
 public class UI_GiftSend : UIBase
 {

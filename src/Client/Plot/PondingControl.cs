@@ -13,7 +13,7 @@ public class PondingControl : MonoBehaviour {
 	{
 		pb.JumpingFlag = -1;
 		pb.SlideFlag = 0;
-		pb.PerformTransition((long)GameCommon.GameStateID.FallWater);
+		pb.PerformTransition((long)StateMachine.StateType.Slide);
 		pb.enabled = false;
 		EffectAssetManager.Instance.CreateEffect("organ_17_jishui_jianshui",pb.gameObject.transform.position,delegate(GameObject o) {
 			EffectAssetManager.Instance.DestroyEffect(o,0.1f);
@@ -25,9 +25,9 @@ public class PondingControl : MonoBehaviour {
 		pb.enabled = true;
 		pb.JumpingFlag = 0;
 		pb.SlideFlag = 1;
-		pb.AddTransition((long)GameCommon.GameStateID.FallWater,(long)GameCommon.GameStateID.Run);
-		pb.PerformTransition((long)GameCommon.GameStateID.Run);
-		pb.RemoveTransition((long)GameCommon.GameStateID.Run,(long)GameCommon.GameStateID.FallWater);
+		pb.AddTransition((long)StateMachine.StateType.Slide,(long)StateMachine.StateType.Run);
+		pb.PerformTransition((long)StateMachine.StateType.Run);
+		pb.RemoveTransition((long)StateMachine.StateType.Run,(long)StateMachine.StateType.Slide);
 	}
 
 }

@@ -13,7 +13,7 @@ public class RelayControl : MonoBehaviour
 		SetNewPlayer (SetOldPlayer ());
 		
 		//任务
-		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.UseRelay);
+		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.UseRelay, 1);
 		SaveDataManager.RolerelayProCount --;
 		StartCoroutine ("OnRelay");
 	}
@@ -28,11 +28,11 @@ public class RelayControl : MonoBehaviour
 		(RuntimeGlobalValue.FollowCamera as FollowCamera_Normal).ForceSmoothY = false;
 		FollowCameraBase.SetCamera (FollowCameraBase.CamType.Normal, n_pb.transform, 0f);
 		n_pb.PawnContorl.enablePawnMove = true;
-		n_pb.SetState ((long)GameCommon.GameStateID.Run);
+		n_pb.SetState ((long)StateMachine.StateType.Run);
 		n_pb.PawnContorl.MoveDefault ();
 		n_pb.PawnContorl.collider.enabled = true;
 		yield return null;
-		(GameFlow.Instance.GetState((long)GameCommon.GameStateID.Endless) as G_EndlessMode).Resume (n_pb);
+		(GameFlow.Instance.GetState((long)GameFlowState.E_Endless) as G_EndlessMode).Resume (n_pb);
 		Destroy (this);
 	}
 	
@@ -59,8 +59,8 @@ public class RelayControl : MonoBehaviour
 		
 		
 		//任务
-		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.UseRelay);
-		GlobalEvent.NotifyAchieveChanged(GameCommon.AchieveData.eAchieveConditionType.BuyRolerelayProp);
+		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.UseRelay, 1);
+		GlobalEvent.NotifyAchieveChanged(GameCommon.AchieveData.eAchieveConditionType.BuyRolerelayProp, 1);
 		
 	}
 	float SetOldPlayer ()

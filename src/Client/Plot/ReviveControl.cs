@@ -71,7 +71,7 @@ public class ReviveControl : MonoBehaviour {
 			(RuntimeGlobalValue.FollowCamera as FollowCamera_Normal).ForceSmoothY = false;
 			FollowCameraBase.SetCamera (FollowCameraBase.CamType.Normal, owner.transform, 0f);
 			owner.PawnContorl.enablePawnMove = true;
-			owner.SetState ((long)GameCommon.GameStateID.Run);
+			owner.SetState ((long)StateMachine.StateType.Run);
 			owner.PawnContorl.MoveDefault ();
 			yield return null;
 			Destroy (this);

@@ -60,7 +60,7 @@ public class EffectAssetManager : AssetPoolingBase
     private void CreateEffectBase(string name, Action<GameObject> callback, Vector3? pos, Transform parent, PlayerMountPoint? pmp)
     {
         //低质量下程序统称使用一个低面数的对象
-        if (RuntimeGlobalValue.QALevel == QAAssetsLevel.Low && !includeList_Low.Contains(name))
+        if (RuntimeGlobalValue.QALevel == RuntimeGlobalValue.QualityLevel.Low && !includeList_Low.Contains(name))
         {
             name = emptyPoolingKey;
         }

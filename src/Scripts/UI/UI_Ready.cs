@@ -77,7 +77,7 @@ public class UI_Ready : UIBase
 						              {
 							UIManager.Instance.CloseAllUI(true);
 							GameFlow.Instance.mode = GameFlow.GameMode.Endless;
-							GameFlow.Instance.SetState((int)GameCommon.GameState.Init);
+							GameFlow.Instance.SetState((int)GameFlowState.E_RunReady);
 						});
 					}
 					else
@@ -169,8 +169,8 @@ public class UI_Ready : UIBase
 				griditems [i].GetComponent<UI_ReadyItems> ().thisProtype = ItemsAssetManageer.Instance.GetItems () [i].Protype.ToString ();
 				griditems [i].GetComponent<UI_ReadyItems> ().Spritename.spriteName = griditems [i].GetComponent<UI_ReadyItems> ().thisProtype;
 				griditems [i].name = ItemsAssetManageer.Instance.GetItems () [i].Protype.ToString ();
-				if (ItemsAssetManageer.Instance.GetItems () [i].PayType == (int)ItemsAssetManageer.Paytype.Coin) {
-				} else if (ItemsAssetManageer.Instance.GetItems () [i].PayType == (int)ItemsAssetManageer.Paytype.Diamond) {
+				if (ItemsAssetManageer.Instance.GetItems () [i].PayType == (int)PayType.Coin) {
+				} else if (ItemsAssetManageer.Instance.GetItems () [i].PayType == (int)PayType.Diamond) {
 					griditems [i].GetComponent<UI_ReadyItems> ().Paytype.spriteName = "UI_Menu_Diamond";
 				}
 				//更新道具数量

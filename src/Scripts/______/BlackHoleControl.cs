@@ -30,7 +30,7 @@ public class BlackHoleControl : MonoBehaviour
 	{
 		pb = gameObject.GetComponent<UnitBehaviour>();
 		pb.PawnContorl.fallSpeed = 0f;
-		pb.SetState((long)GameCommon.PlayerState.StateMagic);	
+		pb.SetState((long)StateMachine.StateType.JumpFly);	
 
 		GameCommon.IIParam_Move param = item.InnerData.GetParam<GameCommon.IIParam_Move>();
 		if (param == null)
@@ -45,7 +45,7 @@ public class BlackHoleControl : MonoBehaviour
 		{
 			if (direction == "out")
 			{
-				pb.SetState((long)GameCommon.PlayerState.StateFall);	
+				pb.SetState((long)StateMachine.StateType.Fall);	
 				
 				gameObject.AddComponent<PathMoveControl>()
 							.MoveInWorldSpace(0.5f, wps, () =>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Aperture;
-using Framework;
 
 public class UI_LoadingLevel : UIBase
 {
@@ -65,7 +63,7 @@ public class UI_LoadingLevel : UIBase
             item.gameObject.SetActive(true);
         }
         TitleTip[0].transform.parent.parent.gameObject.AddComponent<UIScaleControl>();
-        int levelId = (GameFlow.Instance.GetState(StateID.LevelMode) as G_LevelMode).NowLevelId;
+        int levelId = (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId;
         
         if (levelId <= 10)
         {

@@ -133,7 +133,7 @@ public class PetEmotionTrigger : MonoBehaviour
 	}
 
 	private bool isGuideMode() {
-		return GameFlow.Instance.CurrentState == (long)EGamePlayState.eFS_GuideLvel;
+		return GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode;
 	}
 
 	private bool isUseUIPage(Type type) {

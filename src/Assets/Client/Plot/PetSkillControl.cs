@@ -211,19 +211,19 @@ public class PetSkillControl : MonoBehaviour
 		if (remove) {
 			peb.gameObject.GetComponent<SphereCollider> ().enabled = false;
 			Destroy (peb.gameObject.GetComponent<Rigidbody> ());
-			peb.RemoveState ((long)GameCommon.PetStateID.Fall);
-			peb.RemoveState ((long)GameCommon.PetStateID.Jump);
-			peb.RemoveState ((long)GameCommon.PetStateID.Run);
-			peb.RemoveState ((long)GameCommon.PetStateID.Stand);
-			peb.RemoveState ((long)GameCommon.PetStateID.Jump2);
+			peb.RemoveState ((long)EPetState.PET_Fall);
+			peb.RemoveState ((long)EPetState.PET_Jump1);
+			peb.RemoveState ((long)EPetState.PET_Run);
+			peb.RemoveState ((long)EPetState.PET_Stand);
+			peb.RemoveState ((long)EPetState.PET_Jump2);
 		} else {
 			peb.gameObject.GetComponent<SphereCollider> ().enabled = true;
 			peb.gameObject.AddComponent<Rigidbody> ();
-			peb.AddState (new Pet_RunState ((long)GameCommon.PetStateID.Run));
-			peb.AddState (new Pet_JumpState ((long)GameCommon.PetStateID.Jump));
-			peb.AddState (new Pet_FallState ((long)GameCommon.PetStateID.Fall));
-			peb.AddState (new Pet_StandState ((long)GameCommon.PetStateID.Stand));
-			peb.AddState (new Pet_Jump2State ((long)GameCommon.PetStateID.Jump2));
+			peb.AddState (new Pet_RunState ((long)EPetState.PET_Run));
+			peb.AddState (new Pet_JumpState ((long)EPetState.PET_Jump1));
+			peb.AddState (new Pet_FallState ((long)EPetState.PET_Fall));
+			peb.AddState (new Pet_StandState ((long)EPetState.PET_Stand));
+			peb.AddState (new Pet_Jump2State ((long)EPetState.PET_Jump2));
 		}
 	}
 
@@ -232,18 +232,18 @@ public class PetSkillControl : MonoBehaviour
 		while (true) {
 			if(!enterFlag)
 			{
-				if (pb.CurrentState == (long)GameCommon.GameStateID.Slide
-					|| pb.CurrentState == (long)GameCommon.GameStateID.SpinSlide
-				    ||  pb.CurrentState == (long)GameCommon.GameStateID.Lava
-				    ||  pb.CurrentState == (long)GameCommon.GameStateID.Ham
-				    ||  pb.CurrentState == (long)GameCommon.GameStateID.NonGrotunidae
-				    ||  pb.CurrentState == (long)GameCommon.GameStateID.NonGrotunidaeBurn
+				if (pb.CurrentState == (long)StateMachine.StateType.Slide
+					|| pb.CurrentState == (long)StateMachine.StateType.SlideRoad
+				    ||  pb.CurrentState == (long)StateMachine.StateType.Lava
+				    ||  pb.CurrentState == (long)StateMachine.StateType.Ham
+				    ||  pb.CurrentState == (long)StateMachine.StateType.NonGrotunidae
+				    ||  pb.CurrentState == (long)StateMachine.StateType.NonGrotunidaeBurn
 				        ) {
 					SetStatus(enterFlag);
 					enterFlag=true;
 				}
 			}
-			if (enterFlag && pb.CurrentState == (long)GameCommon.GameStateID.Run) {
+			if (enterFlag && pb.CurrentState == (long)StateMachine.StateType.Run) {
 				SetStatus(enterFlag);
 				enterFlag=false;
 			}
@@ -287,7 +287,7 @@ public class PetSkillControl : MonoBehaviour
 			SetVisibleState (false);
 			SetStatus (false,true);
 			peb.PetRenderOff = true;
-			pb.SetState ((long)GameCommon.GameStateID.Run);  
+			pb.SetState ((long)StateMachine.StateType.Run);  
 			
 			// 技能或坐骑结束，返现金币
 			pb.gameObject.AddComponent<FullScreenCoinControl>();

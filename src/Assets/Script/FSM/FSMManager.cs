@@ -95,7 +95,7 @@ public class FSMManager<T>
         if (_CurrrentState != null)
             _CurrrentState.Enter(_owner);
 
-        Debuger.Log("State Change To " + ((PlayerState)stateId).ToString());
+        Debuger.Log("State Change To " + ((StateMachine.StateType)stateId).ToString());
     }
 
     public void SetCurrentState(FSMState<T> state)

@@ -14,12 +14,12 @@ public class RollControl : MonoBehaviour {
     {
 
         pb = GameFlow.Instance.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-        pb.SetState(PlayersState.Stat_Fall);
+        pb.SetState((long)StateMachine.StateType.Fall);
         pb.PawnContorl.enablePawnMove = false;
         GameFlow.Instance.CurrentMode.invincible=true;
 
-        if (GameFlow.Instance.GetLastState() == PlayersState.Stat_Wait
-            || GameFlow.Instance.GetLastState() == PlayersState.Stat_DefaultSkill)
+        if (GameFlow.Instance.GetLastState() == (long)GameFlowState.E_RunReady
+            || GameFlow.Instance.GetLastState() == (long)GameFlowState.E_GuideMode)
             showStart = true;
 
         if (BlackHole != null)
@@ -102,7 +102,7 @@ public class RollControl : MonoBehaviour {
     {
 
         pb.PawnContorl.enablePawnMove = true;
-        pb.SetState(PlayersState.Stat_Stand);
+        pb.SetState((long)StateMachine.StateType.Idle1);
         GameObject.Destroy(BlackHole.gameObject);
        
         UIManager.Instance.ShowUI("UI_Main");
@@ -131,7 +131,7 @@ public class RollControl : MonoBehaviour {
     }
     void GameStart()
     {
-        if (GameFlow.Instance.mode != GameFlow.GameMode.MainLobby)
+        if (GameFlow.Instance.mode != GameFlow.GameMode.Endless)
             return;
         if (SaveDataManager.StartAddSpeedProCount > 0)
         {

@@ -156,9 +156,9 @@ public class RopeControl : MonoBehaviour
             {
                 CrossAnimation("run01", WrapMode.Loop, 0.5f, 0.14f, lastAniTime - 0.1f);
             }
-            (pb.GetState(PlayersState.Stat_GraspingRope) as P_GraspingRopeState).SetParam(axisObj);
-            if (pb.CurrentState != PlayersState.Stat_GraspingRope)
-                pb.SetState(PlayersState.Stat_GraspingRope);
+            (pb.GetState((long)StateMachine.StateType.GraspingRope) as P_GraspingRopeState).SetParam(axisObj);
+            if (pb.CurrentState != (long)StateMachine.StateType.GraspingRope)
+                pb.SetState((long)StateMachine.StateType.GraspingRope);
         }
     }
 
@@ -169,6 +169,6 @@ public class RopeControl : MonoBehaviour
     }
 
 	public void CatoffRope(){
-		pb.SetState(PlayersState.Stat_Fall);
+		pb.SetState((long)StateMachine.StateType.Fall);
 	}
 }

@@ -56,7 +56,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
     {
         get
         {
-            if (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.ENDLESS)
+            if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_Endless)
             {
                 return 15;
             }
@@ -70,7 +70,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
     {
         get
         {
-            if (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.ENDLESS)
+            if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_Endless)
             {
                 return 15;
             }
@@ -94,8 +94,8 @@ public class ScenceInteractObjectManager : MonoBehaviour
         {
             return;
         }
-        if (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.STORY ||
-            (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.BOSS && GameFlow.Instance.mode == GameFlow.GameMode.Level))
+        if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode ||
+            (GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode && GameFlow.Instance.mode == GameFlow.GameMode.Level))
         {
             return;
         }
@@ -153,11 +153,11 @@ public class ScenceInteractObjectManager : MonoBehaviour
         string fileName = string.Empty;
         if (GameFlow.Instance.mode == GameFlow.GameMode.Level)
         {
-            fileName = (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.LEVEL) as G_LevelMode).fileQueue.Dequeue();
+            fileName = (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).fileQueue.Dequeue();
         }
         else
         {
-            fileName = "lm_" + sRoot.resName + (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.ENDLESS) as G_EndlessMode).GetNextFile();
+            fileName = "lm_" + sRoot.resName + (GameFlow.Instance.GetState((long)GameFlowState.E_Endless) as G_EndlessMode).GetNextFile();
         }
         DataOwner_InteractItem iiContainer = LMAssets.LoadFile(fileName);
         if (iiContainer == null)
@@ -198,8 +198,8 @@ public class ScenceInteractObjectManager : MonoBehaviour
 
         ScenceInteractItem item = InteractAssetManager.Instance.GetII();
         item.id = ++_Guid;
-        if (ii.type == InteractItemType.Abyss || GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.STORY ||
-            GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.BOSS)
+        if (ii.type == InteractItemType.Abyss || GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode ||
+            GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode)
         {
             item.transform.parent = sRoot.transform;
             item.worldPos = sRoot.transform.TransformPoint(ii.position);
@@ -287,7 +287,7 @@ public class ScenceInteractObjectManager : MonoBehaviour
                 item.gameObject.AddComponent<BrickDisintegrateControl>();
                 break;
             case InteractItemType.Mushroom:
-                if (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.BOSS && item.GetComponentInChildren<SkinnedMeshRenderer>())
+                if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode && item.GetComponentInChildren<SkinnedMeshRenderer>())
                 {
                     item.GetComponentInChildren<SkinnedMeshRenderer>().enabled = false;
                 }

@@ -7,7 +7,7 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
     {
         InteractItemType type = scenceInteractItem.InnerData.type;
         UnitBehaviour pb = gameObject.GetComponent<UnitBehaviour>();
-        if (pb.CurrentState == (long)GameConstCommon.PLAYER_HASH_CODE.SKATE)
+        if (pb.CurrentState == (long)StateMachine.StateType.RewardTime)
         {
             return;
         }
@@ -49,7 +49,7 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
             case InteractItemType.GoldConverter:
             case InteractItemType.Balloon:
             case InteractItemType.Key:
-                if (pb.CurrentState == (long)GameConstCommon.PLAYER_HASH_CODE.SKATE)
+                if (pb.CurrentState == (long)StateMachine.StateType.RewardTime)
                 {
                     return;
                 }
@@ -65,7 +65,7 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
             case InteractItemType.Block:
             case InteractItemType.RandomBlock:
             case InteractItemType.Boss:
-                if (pb.CurrentState == (long)GameConstCommon.PLAYER_HASH_CODE.SKATE)
+                if (pb.CurrentState == (long)StateMachine.StateType.RewardTime)
                 {
                     return;
                 }
@@ -98,7 +98,7 @@ public class ScenceInteractPlayerReceive : MonoBehaviour
             case InteractItemType.TrvalPath:
             case InteractItemType.TrvalAddSpeed:
 
-                if (pb.CurrentState == (long)GameConstCommon.PLAYER_HASH_CODE.SKATE)
+                if (pb.CurrentState == (long)StateMachine.StateType.RewardTime)
                 {
                     return;
                 }

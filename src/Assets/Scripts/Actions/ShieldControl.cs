@@ -40,9 +40,9 @@ public class ShieldControl : MonoBehaviour
             {
                 ExistTime = 30;
             }
-            (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.ENDLESS) as G_BaseMode).invincible = true;
-            (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.LEVEL) as G_BaseMode).invincible = true;
-            (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.BOSS) as G_BossMode).invincible = true;
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Endless) as G_BaseMode).invincible = true;
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_BaseMode).invincible = true;
+            (GameFlow.Instance.GetState((long)GameFlowState.E_BossMode) as G_BossMode).invincible = true;
             EffectAssetManager.Instance.CreateEffect("effect_hudun_all", GameFlow.Instance.LocalPlayerObj.transform, delegate(GameObject o)
             {
                 effectObj = o;
@@ -80,9 +80,9 @@ public class ShieldControl : MonoBehaviour
         {
             EffectAssetManager.Instance.DestroyEffect(effectObj);
         }
-        (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.ENDLESS) as G_BaseMode).invincible = false;
-        (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.LEVEL) as G_BaseMode).invincible = false;
-        (GameFlow.Instance.GetState((long)GameConstCommon.MODE_HASH_CODE.BOSS) as G_BossMode).invincible = false;
+        (GameFlow.Instance.GetState((long)GameFlowState.E_Endless) as G_BaseMode).invincible = false;
+        (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_BaseMode).invincible = false;
+        (GameFlow.Instance.GetState((long)GameFlowState.E_BossMode) as G_BossMode).invincible = false;
         AudioController.Instance.Stop(3);
     }
 

@@ -91,7 +91,7 @@ public class G_RewardMode : G_BaseMode
                             offset = new Vector3(0f, 1f, -0.5f);
                             break;
                     }
-                    pet.SetFollow(pb, offset);
+                    pet.SetFollow(pb, offset, 0f);
                 }
             }
         }

@@ -35,7 +35,7 @@ public class G_RunEndState : FSMState<GameFlow>
             }
         }
 
-        if (GameFlow.Instance.mode == GameFlow.GameMode.Battle)
+        if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
         {
             if (UIManager.Instance.IsShowing("UI_ActionPro"))
                 UIManager.Instance.CloseUI("UI_ActionPro", false);

@@ -244,7 +244,7 @@ public class G_RunReadyState : FSMState<GameFlow>
         
         
         owner.OneTurnData.Clear();
-        if (GameFlow.Instance.mode == GameFlow.GameMode.Battle)
+        if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
             owner.SetState(4L);
         else
             owner.SetState(3L);

@@ -38,7 +38,7 @@ public class ChainControl : MonoBehaviour {
 	void OnBegin(Vector3 dir,string param)
 	{
 		pb = this.gameObject.GetComponent<UnitBehaviour> ();
-		(pb.GetState (P2SPathDefine.UnitStateName.Chaining) as P_ChainingState).SetParam (dir,param);
+		(pb.GetState ((long)StateMachine.StateType.Chaining) as P_ChainingState).SetParam (dir,param);
 		this.StartCoroutine ("Checking");
 	}
 
@@ -74,10 +74,10 @@ public class ChainControl : MonoBehaviour {
 		}
         cachedTransform.position = posInChain;
 
-		pb.SetState (P2SPathDefine.UnitStateName.Chaining);
+		pb.SetState ((long)StateMachine.StateType.Chaining);
 
 		while (true) {
-            if (pb.CurrentState == P2SPathDefine.UnitStateName.DeadState)
+            if (pb.CurrentState == (long)StateMachine.StateType.DeadFall)
             {
                 Destroy(this);
                 yield break;
@@ -85,8 +85,8 @@ public class ChainControl : MonoBehaviour {
 			posInChain = cachedTransform.position + Vector3.right*headOffset;
             if (Helper.IsBetweenTwo(from, to, posInChain) == false)
             {
-                pb.SetState(P2SPathDefine.UnitStateName.Falling);
-                (pb.GetState(P2SPathDefine.UnitStateName.Running) as P_RunState).useDefaultSpeedFlag = true;
+                pb.SetState((long)StateMachine.StateType.Fall);
+                (pb.GetState((long)StateMachine.StateType.Run) as P_RunState).useDefaultSpeedFlag = true;
                 transform.position = new Vector3(transform.position.x + headOffset, transform.position.y, transform.position.z);
                 Destroy(this);
                 yield break;
@@ -100,7 +100,7 @@ public class ChainControl : MonoBehaviour {
 					if(cachedTransform.position.y < posInChain.y)
 					{
                         cachedTransform.position = posInChain;
-						pb.SetState (P2SPathDefine.UnitStateName.Chaining);
+						pb.SetState ((long)StateMachine.StateType.Chaining);
 					}
 				}
 			}

@@ -34,9 +34,9 @@ public class ClimbingWallControl : MonoBehaviour {
 
         wallBottom = -si.colliderSize.y * 0.5f - 0.25f;
         wallTop = si.colliderSize.y * 0.5f - 0.1f;
-        (pb.GetState(P2SPathDefine.UnitStateName.ClimbingState) as P_ClimbingWallState).SetParam(eulerY);
+        (pb.GetState((long)StateMachine.StateType.ClimbingWall) as P_ClimbingWallState).SetParam(eulerY);
 
-        pb.SetState(P2SPathDefine.UnitStateName.ClimbingState);
+        pb.SetState((long)StateMachine.StateType.ClimbingWall);
 
         StartCoroutine("Checking");
     }
@@ -63,8 +63,8 @@ public class ClimbingWallControl : MonoBehaviour {
             {
                 yield return null;
                 pb.JumpingFlag = 0;
-                (pb.GetState(P2SPathDefine.UnitStateName.ClimbingState) as P_ClimbingWallState).SetParam(0);
-                pb.SetState(P2SPathDefine.UnitStateName.Falling);
+                (pb.GetState((long)StateMachine.StateType.ClimbingWall) as P_ClimbingWallState).SetParam(0);
+                pb.SetState((long)StateMachine.StateType.Fall);
                 yield break;
             }
             yield return null;

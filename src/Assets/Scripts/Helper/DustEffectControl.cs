@@ -29,7 +29,7 @@ public class DustEffectControl : MonoBehaviour
             return;
         }
 
-        if (pb.CurrentState == P2SPathDefine.UnitStateName.Running)
+        if (pb.CurrentState == (long)StateMachine.StateType.Run)
         {
             if(!VisibleState)
             {

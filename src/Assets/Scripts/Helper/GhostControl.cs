@@ -95,7 +95,7 @@ public class GhostControl : MonoBehaviour {
         (RuntimeGlobalValue.FollowCamera as FollowCamera_Normal).ForceSmoothY = false;
         FollowCameraBase.SetCamera(FollowCameraBase.CamType.Normal, pb.transform, 0);
         pb.PawnContorl.enablePawnMove = true;
-        pb.SetState(P2SPathDefine.UnitStateName.Running);
+        pb.SetState((long)StateMachine.StateType.Run);
         pb.PawnContorl.MoveDefault(-1);
         while(existTime > 0)
         {

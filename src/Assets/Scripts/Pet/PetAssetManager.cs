@@ -12,6 +12,18 @@ public class PetAssetManager : MonoBehaviour
         Cat = 3,
     };
 
+    /// <summary>
+    /// 宠物进化阶段，与 GetEvolveLevel 的返回值一致（从 1 开始）
+    /// </summary>
+    public enum EvolveLevel
+    {
+        Pet_born = 1,
+        Pet_Baby = 2,
+        Pet_Adolescence = 3,
+        Pet_Adult = 4,
+        Pet_large = 5,
+    }
+
     private List<PetData> PetDataList = new List<PetData>();
     private List<PetFoodData> PetFoodDataList = new List<PetFoodData>();
     private List<PetLevelProData> PetLevelDataList = new List<PetLevelProData>();

@@ -27,30 +27,30 @@ public class P_BaseState : FSMState<UnitBehaviour>
         }
         if (peb != null)
         {
-            PetState petState = PetState.eStand;
-            switch ((PlayerState)pb.CurrentState)
+            EPetState petState = EPetState.PET_Stand;
+            switch ((StateMachine.StateType)pb.CurrentState)
             {
-                case PlayerState.eRun:
-                    petState = PetState.eRun;
+                case StateMachine.StateType.Run:
+                    petState = EPetState.PET_Run;
                     break;
-                case PlayerState.eJump_1:
-                    petState = PetState.eJump;
+                case StateMachine.StateType.Jump_1:
+                    petState = EPetState.PET_Jump1;
                     break;
-                case PlayerState.eJump_2:
-                    petState = PetState.eJump2;
+                case StateMachine.StateType.Jump_2:
+                    petState = EPetState.PET_Jump2;
                     break;
-                case PlayerState.eStand:
-                    petState = PetState.eStand;
+                case StateMachine.StateType.Stand:
+                    petState = EPetState.PET_Stand;
                     break;
-                case PlayerState.eFall:
-                    if (peb.CurrentState != (long)PetState.eSlew)
+                case StateMachine.StateType.Fall:
+                    if (peb.CurrentState != (long)EPetState.PET_Slew)
                     {
-                        petState = PetState.eFall;
+                        petState = EPetState.PET_Fall;
                     }
                     break;
             }
             yield return new WaitForSeconds(0.15f);
-            if (peb.CurrentState == (long)PetState.eCollide && petState != PetState.eJump2)
+            if (peb.CurrentState == (long)EPetState.PET_Collide && petState != EPetState.PET_Jump2)
                 yield break;
             peb.SetState((int)petState);
         }

@@ -33,7 +33,7 @@ public class P_ChainingState : P_BaseState
     {
         owner.AnimStats.ChainingAnimation02();
         yield return new WaitForSeconds(1.067f);
-        if (owner.CurrentState == (long)PlayerState.eRopeAct)
+        if (owner.CurrentState == (long)StateMachine.StateType.Chaining)
             owner.AnimStats.ChainingAnimation();
     }
     public override void Run(UnitBehaviour owner)

@@ -60,7 +60,7 @@ public class P_ClimbingWallState : P_BaseState
         if (cwc)
         {
             GameObject.Destroy(cwc);
-            (owner.GetState((long)PlayerState.eJump_1) as P_Jump_1State).isClimbingJump = true;
+            (owner.GetState((long)StateMachine.StateType.Jump_1) as P_Jump_1State).isClimbingJump = true;
         }
     }
 }

@@ -21,13 +21,13 @@ public class P_DeadState : P_BaseState
 		deadPos = p.transform.position;
         if (p.RideState)
         {
-            p.SetState((long)UnitDriveState.Idle);
+            p.SetState((long)StateMachine.StateType.Stand);
             ReviveControl.SetRevive(owner, ReviveControl.ReviveType.Ride,deadPos, RuntimeGlobalValue.FollowCameraObj);
             return;
         }
 		GlobalEvent.NotifyAchieveChanged(AchieveData.eAchieveConditionType.Death, 1);
 
-        if (GameFlow.Instance.mode == GameFlow.GameMode.Normal)
+        if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
         {
             OnEnterDead(owner);
         }
@@ -205,8 +205,8 @@ public class P_DeadState : P_BaseState
                 yield return null;
             while (UIManager.Instance.IsShowing(typeof(UI_TipFrame).Name))
                 yield return null;
-            (GameFlow.Instance.GetState((long)G_SubState.eRunEnd) as G_RunEndState).showReward = true;
-            GameFlow.Instance.SetState((long)G_SubState.eRunEnd);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_RunEnd) as G_RunEndState).showReward = true;
+            GameFlow.Instance.SetState((long)GameFlowState.E_RunEnd);
         }
     }
     public override void Run(UnitBehaviour owner)

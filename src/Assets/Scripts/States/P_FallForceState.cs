@@ -9,7 +9,7 @@ public class P_FallForceState : P_BaseState
     {
         base.Enter(owner);
         
-        owner.SetState((long)PlayerState.eFall);
+        owner.SetState((long)StateMachine.StateType.Fall);
         owner.PawnContorl.gravity = 9.8f * 2;
         owner.PawnContorl.fallSpeed = -5f;
     }

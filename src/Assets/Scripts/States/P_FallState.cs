@@ -45,7 +45,7 @@ public class P_FallState : P_BaseState
             isExiting = true;
             lastJumpFlag = owner.JumpingFlag;
 
-            owner.SetState((long)PlayerState.eRun);
+            owner.SetState((long)StateMachine.StateType.Run);
             owner.PawnContorl.fallSpeed = 0.0f;
             owner.AnimStats.StopAnimation();
 
@@ -72,7 +72,7 @@ public class P_FallState : P_BaseState
 			yield return new WaitForSeconds(0.067f);
         }
 
-        if (owner.CurrentState == (long)PlayerState.eRun)//若落地过程中没有翻身转换状态，则恢复跑动
+        if (owner.CurrentState == (long)StateMachine.StateType.Run)//若落地过程中没有翻身转换状态，则恢复跑动
             owner.AnimStats.RunAnimation();
         yield return null;
     }

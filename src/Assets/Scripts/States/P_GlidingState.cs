@@ -33,7 +33,7 @@ public class P_GlidingState : P_BaseState
 
         if(owner.PawnContorl.isGrounded)
         {
-            owner.SetState((long)PlayerState.eRun);
+            owner.SetState((long)StateMachine.StateType.Run);
         }
     }
     public override void Exit(UnitBehaviour owner)

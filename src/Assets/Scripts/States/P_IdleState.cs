@@ -15,7 +15,7 @@ public class P_IdleState : P_BaseState
 
         if (owner.PawnContorl.isGrounded)
         {
-            owner.SetState((long)PlayerState.eRun);
+            owner.SetState((long)StateMachine.StateType.Run);
         }
     }
     public override void Exit(UnitBehaviour owner)

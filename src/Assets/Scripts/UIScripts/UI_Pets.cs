@@ -202,7 +202,7 @@ public class UI_Pets : UIBase
             {
                 if (UI_Name.IsSensitiveTxt(x))
                 {
-                    UI_TipFrame.ShowTip("提示", "不能包含敏感词汇", UI_TipFrame.eLevel.notify);
+                    UI_TipFrame.ShowTip("提示", "不能包含敏感词汇", 1);
                 }
                 else if (!String.IsNullOrEmpty(x) && x.Length > 0)
                 {
@@ -341,14 +341,14 @@ public class UI_Pets : UIBase
 
         else if (clickedObj.name == "UI_PetType_Pro")
         {
-            if (PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Cat) == 0)
+            if (PetAssetManager.Instance.GetPetIDInPos((int)PetType.PropertyAddtion) == 0)
             {
                 UIManager.Instance.ShowUI("UI_PetsSel", "PetType.PropertyAddtion", visibleLevel: UIManager.UIRootType.Normal);
             }
             else
             {
-                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Cat);
-                posID = (int)PetInPos.Cat;
+                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetType.PropertyAddtion);
+                posID = (int)PetType.PropertyAddtion;
                 PetIns(false);
                
                 effectjingyan.transform.localEulerAngles = Vector3.zero;
@@ -363,15 +363,15 @@ public class UI_Pets : UIBase
         }
         else if (clickedObj.name == "UI_PetType_Ji")
         {
-            if (PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Wolf) == 0)
+            if (PetAssetManager.Instance.GetPetIDInPos((int)PetType.Mount) == 0)
             {
                 UIManager.Instance.ShowUI("UI_PetsSel", "PetType.Mount", visibleLevel: UIManager.UIRootType.Normal);
             }
 
             else
             {
-                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Wolf);
-                posID = (int)PetInPos.Wolf;
+                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetType.Mount);
+                posID = (int)PetType.Mount;
                 PetIns(false);
                
                 effectjingyan.transform.localEulerAngles = Vector3.zero;
@@ -386,15 +386,15 @@ public class UI_Pets : UIBase
         }
         else if (clickedObj.name == "UI_PetType_Skill")
         {
-            if (PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Penguin) == 0)
+            if (PetAssetManager.Instance.GetPetIDInPos((int)PetType.Skill) == 0)
             {
                 UIManager.Instance.ShowUI("UI_PetsSel", "PetType.Skill", visibleLevel: UIManager.UIRootType.Normal);
             }
 
             else
             {
-                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetInPos.Penguin);
-                posID = (int)PetInPos.Penguin;
+                ID = PetAssetManager.Instance.GetPetIDInPos((int)PetType.Skill);
+                posID = (int)PetType.Skill;
                 PetIns(false);
                 
                 effectjingyan.transform.localEulerAngles = Vector3.zero;
@@ -694,7 +694,7 @@ public class UI_Pets : UIBase
         if (PetAssetManager.Instance.CanEvolve(ID))
         {
             Effect_AddFood.gameObject.SetActive(false);
-            ((GameFlow.Instance.GetState(GameFlow.GameState.PetSel) as G_GuideMode)).SetAllButtonEnable(false, string.Empty);
+            ((GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode)).SetAllButtonEnable(false, string.Empty);
             if (PetAssetManager.Instance.EvolveChoosen(ID) == 1)
             {
                 DesUnselpets();
@@ -815,7 +815,7 @@ public class UI_Pets : UIBase
         LvUpSkillItem();
         if (!G_GuideMode.IsOpenGuideMode)
         {
-            ((GameFlow.Instance.GetState(GameFlow.GameState.PetSel) as G_GuideMode)).SetAllButtonEnable(true, string.Empty);
+            ((GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode)).SetAllButtonEnable(true, string.Empty);
         }
         Effect_AddFood.gameObject.SetActive(true);
 
@@ -870,7 +870,7 @@ public class UI_Pets : UIBase
             {
                 havefood[i].gameObject.GetComponent<BoxCollider>().enabled = false;
             }
-            ((GameFlow.Instance.GetState(GameFlow.GameState.PetSel) as G_GuideMode)).SetAllButtonEnable(false, string.Empty);
+            ((GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode)).SetAllButtonEnable(false, string.Empty);
         }
         if (CurPetLVSlider.value >= sliderval)
         {
@@ -1176,7 +1176,7 @@ public class UI_Pets : UIBase
 	        else
 	        {
 	
-	            UI_TipFrame.ShowTip("喂食", "食物不足，快去购买食物",UI_TipFrame.eLevel.select, (bool b) => {
+	            UI_TipFrame.ShowTip("喂食", "食物不足，快去购买食物",2, (bool b) => {
 	
 	                if (b)
 	                {
@@ -1228,7 +1228,7 @@ public class UI_Pets : UIBase
     private void GetIDinspets(int i)
     {
         CurUnselpetID = PetAssetManager.Instance.GetPetIDInPos(i);
-        if (CurUnselpetID == (int)PenguinLevelID.penguin)
+        if (CurUnselpetID == (int)PetAssetManager.PetSystemName.Penguin)
         {
             UnselPet = PetAssetManager.CreatPet(PetAssetManager.Instance.GetModel(CurUnselpetID), 5, false);
             if (PetAssetManager.Instance.GetEvolveLevel(CurUnselpetID) == (int)PetAssetManager.EvolveLevel.Pet_born)
@@ -1259,7 +1259,7 @@ public class UI_Pets : UIBase
             UnCurselpet[UncurselpetID] = UnselPet;
             UncurselpetID++;
         }
-        else if (CurUnselpetID == (int)PenguinLevelID.wolf)
+        else if (CurUnselpetID == (int)PetAssetManager.PetSystemName.Wolf)
         {
             UnselPet = PetAssetManager.CreatPet(PetAssetManager.Instance.GetModel(CurUnselpetID), 5, false);
             if (PetAssetManager.Instance.GetEvolveLevel(CurUnselpetID) == (int)PetAssetManager.EvolveLevel.Pet_born)
@@ -1290,7 +1290,7 @@ public class UI_Pets : UIBase
             UnCurselpet[UncurselpetID] = UnselPet;
             UncurselpetID++;
         }
-        else if (CurUnselpetID == (int)PenguinLevelID.cat)
+        else if (CurUnselpetID == (int)PetAssetManager.PetSystemName.Cat)
         {
             UnselPet= PetAssetManager.CreatPet(PetAssetManager.Instance.GetModel(CurUnselpetID), 5, false);
             if (PetAssetManager.Instance.GetEvolveLevel(CurUnselpetID) == (int)PetAssetManager.EvolveLevel.Pet_born)

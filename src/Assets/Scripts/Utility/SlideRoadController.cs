@@ -52,7 +52,7 @@ public class SlideRoadController : MonoBehaviour
             {
                 if (IsSliding)
                 {
-                    pb.SetState((long)GameConstCommon.PLAYER_HASH_CODE.SLIDEROAD);
+                    pb.SetState((long)StateMachine.StateType.SlideRoad);
                     if (yanchen == null)
                     {
                         EffectAssetManager.Instance.CreateEffect("huachan_yanchen_all", pb.transform, delegate (GameObject o)

@@ -13,7 +13,7 @@ public class MagnetControl : MonoBehaviour {
 	{
 		get
 		{
-			if(GameFlow.Instance.CurrentState == GameCommon.RunStatus.Electromagnetic)
+			if(GameFlow.Instance.CurrentState == (long)GameFlowState.E_Reward)
 				return 8;
 			return 2.5f;
 		}

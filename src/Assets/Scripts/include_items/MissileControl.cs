@@ -35,7 +35,7 @@ public class MissileControl : MonoBehaviour {
 			disMax = System.Convert.ToSingle(item.InnerData.simpleData);
 		}
 
-		if(GameFlow.Instance.CurrentState == GameCommon.RunStatus.Boss)
+		if(GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode)
 		{
 			GameObject obj = transform.GetChild(0).gameObject;
 			obj.SetActive(false);

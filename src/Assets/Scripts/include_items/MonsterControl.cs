@@ -43,7 +43,7 @@ public class MonsterControl : MonoBehaviour {
 
 	void OnUpdate()
 	{
-		if(GameFlow.Instance.CurrentState == GameCommon.RunStatus.Electromagnetic)
+		if(GameFlow.Instance.CurrentState == (long)GameFlowState.E_Reward)
 			return;
 
 		if(playerObj == null)

@@ -61,7 +61,7 @@ public class PathMoveControl : MonoBehaviour {
 	
 	public static void DeathFly(PlayerBehaviour pb)
 	{
-		pb.SetState(GameCommon.PlayerState.Death);
+		pb.SetState((long)StateMachine.StateType.DeadFall);
 	}
 	
 	public void Move(float time,List<Vector3> points,System.Action callback,bool orienttopath = false)

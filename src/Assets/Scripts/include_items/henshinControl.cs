@@ -6,7 +6,7 @@ public class HenshinControl : MonoBehaviour {
 	// Use this for initialization
 	IEnumerator Start () {
 		PlayerBehaviour pb = GameFlow.Instance.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-		pb.SetState(GameCommon.PlayerState.Transform);
+		pb.SetState((long)StateMachine.StateType.Stand);
 		pb.AnimStats.TransformAnimation(1f);
 		yield return new WaitForSeconds(0.6f);
 		
@@ -17,7 +17,7 @@ public class HenshinControl : MonoBehaviour {
 		pb.ChangePlayerModel("role_xx_rabbit_bianshen");
 		pb.AnimStats.TransformAnimation(0.4f);
 		yield return new WaitForSeconds(1.92f);
-		pb.SetState(GameCommon.PlayerState.Run);
+		pb.SetState((long)StateMachine.StateType.Run);
 		GameFlow.Instance.CurrentMode.invincible = true;
 		yield return new WaitForSeconds(15f);
 		
@@ -25,7 +25,7 @@ public class HenshinControl : MonoBehaviour {
 		  EffectAssetManager.Instance.DestroyEffect(o,1f);
 		});
 		pb.ChangePlayerModel("role_xx_rabbit");
-		pb.SetState(GameCommon.PlayerState.Run);
+		pb.SetState((long)StateMachine.StateType.Run);
 		GameFlow.Instance.CurrentMode.invincible = false;
 		
 		Destroy(this);

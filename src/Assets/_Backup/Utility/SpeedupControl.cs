@@ -18,7 +18,7 @@ public class SpeedupControl : MonoBehaviour
     void Start()
     {
         pb = GameFlow.Instance.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-        state = pb.GetState((long)GameConstCommon.PLAYER_HASH_CODE.TRAVELTIME) as P_TravelTimeState;
+        state = pb.GetState((long)StateMachine.StateType.TravelTime) as P_TravelTimeState;
         state.speedFactor++;
         EffectAssetManager.Instance.CreateEffect("hudun_01", pb.transform, delegate(UnityEngine.GameObject o)
         {
@@ -35,7 +35,7 @@ public class SpeedupControl : MonoBehaviour
         {
             Destroy(this);
         }
-        if (GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.ENDLESS || GameFlow.Instance.CurrentState == (long)GameConstCommon.MODE_HASH_CODE.LEVEL)
+        if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_Endless || GameFlow.Instance.CurrentState == (long)GameFlowState.E_Level)
         {
             Destroy(this);
         }

@@ -24,7 +24,7 @@ public class TaskAssetManager : MonoBehaviour
 		{
 			if ( loadedLevelId == 0 )
 			{
-				loadedLevelId = ((GameFlow.Instance.GetState(GameFlow.GameMode.Level) as G_LevelMode).NowLevelId);
+				loadedLevelId = ((GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId);
 			}
 			
 			return loadedLevelId;

@@ -114,7 +114,7 @@ public class LevelItem : MonoBehaviour
             var p = new IIParam_Collider();
             p.colliderType = colliderType;
             p.center = center;
-            p.customSize = colliderType == IIParam_Collider.ColliderType.AUTO ? false : customSize;
+            p.customSize = colliderType == IIParam_Collider.ColliderType.Default ? false : customSize;
             p.size = size;
             p.radius = radius;
 
@@ -202,7 +202,7 @@ public class LevelItem : MonoBehaviour
                 center = param.center;
                 size = param.size;
                 radius = param.radius;
-                if (!customSize || colliderType == IIParam_Collider.ColliderType.AUTO)
+                if (!customSize || colliderType == IIParam_Collider.ColliderType.Default)
                 {
                     Destroy(gameObject.GetComponent<Collider>());
                 }

@@ -1,5 +1,5 @@
 using GameCommon;
-using GameCommon.SceneData;
+using static GameCommon.SceneData;
 using UnityEngine;
 
 public class G_BossMode : G_BaseMode

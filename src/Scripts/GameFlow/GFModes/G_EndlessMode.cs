@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GameCommon;
-using GameCommon.SceneData;
+using static GameCommon.SceneData;
 using UnityEngine;
 
 public class G_EndlessMode : G_BaseMode

@@ -212,6 +212,10 @@ namespace GameCommon
             /// 指定关卡完成目标
             /// </summary>
             PlayInLevelMode = 18,
+            /// <summary>
+            /// 使用指定副道具达到分数
+            /// </summary>
+            ReachPointwithSpecViceTool,
         }
 
 

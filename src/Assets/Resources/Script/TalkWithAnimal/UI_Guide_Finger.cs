@@ -322,10 +322,10 @@ public class UI_Guide_Finger : UIBase
                 anim.Play("flash");
             }
 
-            AudioController.Instance.Play(SoundID.PetEggBroken, false, AudioPriority.High);
+            AudioController.Instance.Play(SoundID.PetEggBroken, false, (int)SoundPriority.High);
             EffectAssetManager.Instance.CreateEffect("chongwudan_flash", egg.transform.position, (o) => { EffectAssetManager.Instance.DestroyEffect(o, 6f); } );
             yield return new WaitForSeconds(1f);
-            AudioController.Instance.Play(SoundID.PetEvolve, false, AudioPriority.High);
+            AudioController.Instance.Play(SoundID.PetEvolve, false, (int)SoundPriority.High);
             
             yield return new WaitForSeconds(1);
             Destroy(egg);

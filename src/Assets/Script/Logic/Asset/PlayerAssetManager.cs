@@ -65,7 +65,7 @@ public class PlayerAssetManager : AssetBufferBase
     public int GetRoleId()
     {        
         int roleID = 1;
-        if (GameFlow.Instance.mode == GameFlow.gameMode.LAZY_MODE) // 休闲模式
+        if (GameFlow.Instance.mode == GameFlow.GameMode.Endless) // 休闲模式
         {
             if (IsClothType())
             {

@@ -203,7 +203,7 @@ public class RewardAssetManager : MonoBehaviour
     /// <returns>返回结果 0：作废 1：不作废</returns>
     public int RefreshHighScore(int finalScore)
     {
-        if (GameFlow.Instance.mode == GameFlow.gameMode.LAZY_MODE)
+        if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
         {
             var b = finalScore > SaveDataManager.HighScoreInEndless ? 1 : 0;
             if (b == 1)

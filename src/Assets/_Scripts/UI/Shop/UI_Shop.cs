@@ -53,7 +53,7 @@ public class UI_Shop : UIBase
 
     private void SetUIShopArrow()
     {
-        if (GameFlow.Instance.CurrentState == EStateType.Gameplay_Pet)
+        if (GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode)
         {
             return;
         }

@@ -3,9 +3,7 @@ using GameCommon;
 using System;
 using System.Collections;
 using System.Linq;
-using Aperture.VisualEffects;
 using System.Collections.Generic;
-using Clover;
 
 public class UI_TaskAndAchieve : UIBase
 {

@@ -42,7 +42,7 @@ public class P_JumpState : P_BaseState
         owner.PawnContorl.ShadowDepth(2);
         if (owner.PawnContorl.fallSpeed < 0)
         {
-            owner.SetState((long)PlayerState.Fall);
+            owner.SetState((long)StateMachine.StateType.Fall);
         }
     }
 

@@ -80,8 +80,8 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
         else if (ExtraSkills.ContainsKey(PetEvolveData.EvolveSkill.E_AddJump3))
         {
             pb.AddState(new P_Jump_3State(3));
-            pb.AddTransition((long)EGamePlayState.eFS_Jump2, 3);
-            pb.AddTransition((long)EGamePlayState.eFS_Jump3, 3);
+            pb.AddTransition((long)StateMachine.StateType.Jump_2, 3);
+            pb.AddTransition((long)StateMachine.StateType.Fall, 3);
         }
 
         if (PType != PetType.PropertyAddtion)
@@ -351,7 +351,7 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
         get
         {
             if (!_FollowTarget.PawnContorl.enablePawnMove) return true;
-            if (_FollowTarget.CurrentState == (long)EGamePlayState.eFS_CarEnter) return true;
+            if (_FollowTarget.CurrentState == (long)StateMachine.StateType.CarEnter) return true;
             return false;
         }
     }
@@ -408,15 +408,15 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
                 }
                 if (!entered)
                 {
-                    if (_FollowTarget.CurrentState == (long)EGamePlayState.eFS_Drill || _FollowTarget.CurrentState == (long)EGamePlayState.eFS_Balance ||
-                       _FollowTarget.CurrentState == (long)EGamePlayState.eFS_CarEnter || _FollowTarget.CurrentState == (long)EGamePlayState.eFS_Transition || _FollowTarget.CurrentState == (long)EGamePlayState.eFS_Run ||
-                       _FollowTarget.CurrentState == (long)EGamePlayState.eFS_Magnet ||
+                    if (_FollowTarget.CurrentState == (long)StateMachine.StateType.Drill || _FollowTarget.CurrentState == (long)StateMachine.StateType.Balance ||
+                       _FollowTarget.CurrentState == (long)StateMachine.StateType.CarEnter || _FollowTarget.CurrentState == (long)StateMachine.StateType.Transition || _FollowTarget.CurrentState == (long)StateMachine.StateType.Run ||
+                       _FollowTarget.CurrentState == (long)StateMachine.StateType.Magnet ||
                        _FSM.CurrentState == (long)EPetState.PET_Jump3)
                         EffectControl(true);
                 }
                 else
                 {
-                    if (entered && _FollowTarget.CurrentState == (long)EGamePlayState.eFS_Dead)
+                    if (entered && _FollowTarget.CurrentState == (long)StateMachine.StateType.DeadFall)
                         EffectControl(false);
                 }
             }

@@ -64,7 +64,7 @@ public class UI_PauseMenu : UIBase
         }
         else if (clickedObj.name == "UI_PauseMenu_AgainGamebg")
         {
-            GameFlow.Instance.SetState((long)GameFlow.States.End);
+            GameFlow.Instance.SetState((long)GameFlowState.E_RunEnd);
             UIManager.Instance.CloseUI("UI_PauseMenu", false);
             UIManager.Instance.CloseUI("UI_Main", true);
             UIManager.Instance.ShowUI("UI_Ready", null, UIManager.UIRootType.Normal);
@@ -72,7 +72,7 @@ public class UI_PauseMenu : UIBase
         }
         else if (clickedObj.name == "UI_PauseMenu_ReturnMenubg")
         {
-            GameFlow.Instance.SetState((long)GameFlow.States.End);
+            GameFlow.Instance.SetState((long)GameFlowState.E_RunEnd);
             
             UIManager.Instance.CloseAllUI(true);
             UIManager.Instance.ShowUI("UI_Menu", null, UIManager.UIRootType.Normal);
@@ -80,14 +80,14 @@ public class UI_PauseMenu : UIBase
         }
         else if (clickedObj.name == "UI_PauseMenu_ReturnMapbg")
         {
-            (GameFlow.Instance.GetState((long)GameFlow.States.Playing) as G_LevelMode).EndLevelGame(false,G_GuideMode.EnterMode.OnGuide);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(false,G_GuideMode.EnterMode.OnGuide);
         }
         else if (clickedObj.name == "UI_PauseMenu_AgainGame_Level")
         {
             PlayerBehaviour player = GameFlow.Instance.LocalPlayerObj.GetComponent<PlayerBehaviour>();
             if (player)
             {
-                if (player.CurrentState == PlayerBasicState.Reborn)
+                if (player.CurrentState == (long)StateMachine.StateType.DeadFall)
                 {
                     this.Hide();
                     return;
@@ -100,7 +100,7 @@ public class UI_PauseMenu : UIBase
             }
 
             SaveDataManager.BloodCount--;
-            (GameFlow.Instance.GetState((long)GameFlow.States.Playing) as G_LevelMode).ReStart();
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).ReStart();
         }
     }
 

@@ -40,7 +40,7 @@ public class StartSprintControl : MonoBehaviour
             gameObject.AddComponent<FullScreenCoinControl>();
             Destroy(this);
         }
-        if (GameFlow.Instance.CurrentState != GameState.START_GAME)
+        if (GameFlow.Instance.CurrentState != (long)GameFlowState.E_Endless)
         {
             Destroy(this);
         }
@@ -58,7 +58,7 @@ public class StartSprintControl : MonoBehaviour
             pb.PawnContorl.controller.center = oldCenter;
 
             //去除无敌状态
-            if (GameFlow.Instance.CurrentState != GameState.UNLOCKED_SKILL)
+            if (GameFlow.Instance.CurrentState != (long)GameFlowState.E_Wait)
             {
                 GameFlow.Instance.CurrentMode.invincible = false;
             }

@@ -25,7 +25,7 @@ public class TransferControl : MonoBehaviour
 	public void IntoTravelMode()
 	{
         pb = GameFlow.Instance.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-        pb.SetState(PlayerBehaviour.STATE_TRAVEL);
+        pb.SetState((long)StateMachine.StateType.TravelTime);
         pb.PawnContorl.enablePawnMove = false;
         pb.PawnContorl.controller.enabled = false;
 
@@ -49,7 +49,7 @@ public class TransferControl : MonoBehaviour
         veStart = true;
         yield return new WaitForSeconds(1.4f);
         GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.IntoTravelMode, 1);
-        GameFlow.Instance.SetState(GameState.TRAVEL);
+        GameFlow.Instance.SetState((long)GameFlowState.E_Travel);
         AudioController.Instance.Play(GameCommon.SoundID.IntoTravel, false, 3);
         Destroy(this);
     }

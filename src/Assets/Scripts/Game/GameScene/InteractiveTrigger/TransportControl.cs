@@ -89,14 +89,14 @@ public class TransportControl : MonoBehaviour
         {
             if (!pb.RelayOrGhostState)
             {
-                GameFlow.Instance.SetState(GameState.BOSS_MODE);
+                GameFlow.Instance.SetState((long)GameFlowState.E_BossMode);
                 AudioController.Instance.Play(GameCommon.SoundID.IntoTravel, false, 3);
             }
         }
         else
         {
             GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.IntoTravelMode, 1);
-            GameFlow.Instance.SetState(GameState.TRAVEL);
+            GameFlow.Instance.SetState((long)GameFlowState.E_Travel);
             AudioController.Instance.Play(GameCommon.SoundID.IntoTravel, false, 3);
         }
         vortexEffect.angle = 0;

@@ -1,4 +1,3 @@
-using Aperture.Character.NPC;
 using GameCommon;
 using System;
 using UnityEngine;

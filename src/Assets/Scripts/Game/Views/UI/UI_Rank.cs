@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GameCommon;
 /// <summary>
 /// 排行榜UI模块 0.0.1版本
 /// </summary>

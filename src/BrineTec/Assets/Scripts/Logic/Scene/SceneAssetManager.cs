@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
 using UnityEngine;
-using Apt = Aperture;
 
 #endregion
 
@@ -132,13 +131,13 @@ public class SceneAssetManager : MonoBehaviour
     {
         if (SceneRootNow == null)
             return;
-        if (GameFlow.Instance.CurrentState == (long) GameFlow.FlowState.Running)
+        if (GameFlow.Instance.CurrentState == (long) GameFlowState.E_Endless)
         {
             //加载
             if ((loadNext && GameFlow.Instance.OneTurnData.meters > 40) ||
                 GetCacheCount(SceneData.SceneType.Normal) <= 3)
             {
-                LoadSceneNext(((G_EndlessMode) GameFlow.Instance.GetState((long) GameFlow.FlowState.Running)).GetNextLoad());
+                LoadSceneNext(((G_EndlessMode) GameFlow.Instance.GetState((long) GameFlowState.E_Endless)).GetNextLoad());
             }
 
             //卸载
@@ -359,7 +358,7 @@ public class SceneAssetManager : MonoBehaviour
         Application.backgroundLoadingPriority = ThreadPriority.Low;
         if (data.additive)
         {
-            yield return StartCoroutine(AssetLoader.Instance.LoadScene(data.resName));
+            yield return StartCoroutine(AssetLoader.Instance.LoadScene(data.resName, true));
         }
         else
         {
@@ -378,7 +377,7 @@ public class SceneAssetManager : MonoBehaviour
         {
             root.gameObject.SetActive(false);
         }
-        if (!data.additive || GameFlow.Instance.CurrentState == (long) GameFlow.FlowState.EndlessCoinToBonus)
+        if (!data.additive || GameFlow.Instance.CurrentState == (long) GameFlowState.E_Reward)
         {
             yield return StartCoroutine("OnLoadBackground", root);
         }
@@ -409,7 +408,7 @@ public class SceneAssetManager : MonoBehaviour
         if (rootBG == null || rootBG.resName != backName)
         {
             FollowCamera_BlackScreen blackScreen = FindObjectOfType<FollowCamera_BlackScreen>();
-            if (blackScreen != null && GameFlow.Instance.CurrentState == (long) GameFlow.FlowState.Running)
+            if (blackScreen != null && GameFlow.Instance.CurrentState == (long) GameFlowState.E_Endless)
             {
                 blackScreen.ToBlack(null, 1f);
             }
@@ -421,14 +420,14 @@ public class SceneAssetManager : MonoBehaviour
                 Destroy(rootBG.gameObject);
             }
 
-            yield return StartCoroutine(AssetLoader.Instance.LoadScene(backName));
+            yield return StartCoroutine(AssetLoader.Instance.LoadScene(backName, true));
             rootBG = FindLoadedScene(backName, (int) SceneData.SceneType.Background);
             rootBG.gameObject.name = "Root_BG";
-            if (blackScreen != null && GameFlow.Instance.CurrentState == (long) GameFlow.FlowState.Running)
+            if (blackScreen != null && GameFlow.Instance.CurrentState == (long) GameFlowState.E_Endless)
             {
                 blackScreen.ToClear(null, 1f);
             }
-            if (GameFlow.Instance.CurrentState == (long) GameFlow.FlowState.Running)
+            if (GameFlow.Instance.CurrentState == (long) GameFlowState.E_Endless)
             {
                 PlayBGAudio();
             }
@@ -489,7 +488,7 @@ public class SceneAssetManager : MonoBehaviour
     {
         if (rootBG == null)
             return;
-        if (GameFlow.Instance.GetLastState() == (long) GameFlow.FlowState.EndlessCoinToBonus)
+        if (GameFlow.Instance.GetLastState() == (long) GameFlowState.E_Reward)
         {
             rootBG.RevertBGPosition();
         }

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Aperture;
-using Aperture.Pinching;
 
 public class UI_ShowCG : UIBase {
 	private const string firstStr = "哥哥说，书中的世界里，有一个神奇的娃娃。";

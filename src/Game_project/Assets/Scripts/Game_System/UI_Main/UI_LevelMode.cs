@@ -157,7 +157,7 @@ public class UI_LevelMode : UIBase
 
 		if (mode == EnterMode.OpenLast) 
 		{
-			int lastLevel = (GameFlow.Instance.GetState (GameFlowState.Level) as G_LevelMode).NowLevelId - 1;
+			int lastLevel = (GameFlow.Instance.GetState ((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId - 1;
 			if(lastLevel >= 0 && lastLevel < points.Count)
 			{
 				yield return StartCoroutine (OnFocusPoint (lastLevel, true));

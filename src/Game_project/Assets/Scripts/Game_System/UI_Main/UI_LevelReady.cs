@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using GameCommon;
 
 public class UI_LevelReady : UIBase
 {
@@ -203,16 +204,16 @@ public class UI_LevelReady : UIBase
                     }
                     else
                     {
-                        (GameFlow.Instance.GetState(GameFlowState.Guide) as G_GuideMode).SetParam(G_GuideMode.EnterMode.BeforeLevel,false);
+                        (GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode).SetParam(G_GuideMode.EnterMode.BeforeLevel,false);
                         GlobalEvent.NotifyLevelMode(levelPoint.levelId);
                         UIManager.UIEventNotify(UIEventType.PlayTilieffect, clickedObj);
                         RuntimeGlobalValue.DisableInputEvent(true);
                         CustomerUpdateMono.Instance.SetTimer(1.5f, delegate
                         {
                             RuntimeGlobalValue.DisableInputEvent(false);
-                            (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).SetLevelId(levelPoint.levelId);
+                            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).SetLevelId(levelPoint.levelId);
                             UIManager.Instance.CloseAllUI();
-                            GameFlow.Instance.SetState(GameFlowState.Play);
+                            GameFlow.Instance.SetState((long)GameFlowState.E_RunReady);
                         });
 						//记录关卡帧率
 						JavaCommunication.Instance.RecordLevel(levelPoint.levelId.ToString(),FramesPerSecond.mInstance.fps.ToString());

@@ -53,11 +53,11 @@ public class UI_LevelRevive : UIBase
         listener.onClick = (g) =>
         {
             Destroy(listener);
-            (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).EndLevelGame(false, G_GuideMode.EnterMode.OnGuide);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(false, G_GuideMode.EnterMode.OnGuide);
             CustomerUpdateMono.Instance.StartCoroutine(OnShowShop());
         };
 		//关卡失败次数统计
-		int lev = (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).NowLevelId;
+		int lev = (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId;
 		JavaCommunication.Instance.OnTDEvent(string.Format("第{0}关失败米数统计",lev),"米数:" + GameFlow.Instance.OneTurnData.meters);
 		JavaCommunication.Instance.OnTDMissionFailed(string.Format("关卡_{0}",lev),string.Empty);
     }
@@ -98,7 +98,7 @@ public class UI_LevelRevive : UIBase
 
             if (clickedObj.name == "UI_Retrun_Btn")
             {
-                (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).EndLevelGame(false, G_GuideMode.EnterMode.OnGuide);
+                (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(false, G_GuideMode.EnterMode.OnGuide);
             }
             else if (clickedObj.name == "UI_Again_Btn")
             {
@@ -114,7 +114,7 @@ public class UI_LevelRevive : UIBase
                 CustomerUpdateMono.Instance.SetTimer(1.8f, delegate
                 {
                     RuntimeGlobalValue.DisableInputEvent(false);
-                    (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).ReStart();
+                    (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).ReStart();
 
                 });
 

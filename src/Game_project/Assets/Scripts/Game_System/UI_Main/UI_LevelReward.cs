@@ -100,7 +100,7 @@ public class UI_LevelReward : UIBase {
 	/// <returns></returns>
 	private IEnumerator OnOpenBox()
 	{
-		int levelid = (GameFlow.Instance.GetState(GameFlowState.Level) as G_LevelMode).NowLevelId;
+		int levelid = (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId;
 		int rewardid = RewardAssetManager.Instance.GetLevelReward(levelid);
 		Rewarddict = RewardAssetManager.Instance.GetRewardList(rewardid);
 	
@@ -169,7 +169,7 @@ public class UI_LevelReward : UIBase {
             }
             else
             {
-                GameFlow.Instance.SetState(GameFlowState.Shop);
+                GameFlow.Instance.SetState((long)GameFlowState.E_Wait);
             }
 				
 		}	

@@ -77,7 +77,7 @@ public class UI_PetItem : MonoBehaviour
                 {
                     if (UI_Name.IsSensitiveTxt(x))
                     {
-                        UI_TipFrame.ShowTip("提示", "不能包含敏感词汇", (int)UI_TipFrame.Style.ok);
+                        UI_TipFrame.ShowTip("提示", "不能包含敏感词汇", 1);
                         return;
                     }
                     if (!string.IsNullOrEmpty(x) && x.Length > 0)

@@ -44,7 +44,7 @@ public class UI_ShowClothers : UIBase
                 if (SaveDataManager.JoeLevel > 0)
                 {
                     if (!SaveDataManager.GethasClothers(Curselclo) &&
-                        GameFlow.Pay(GameFlow.PayMode.diamond, int.Parse(CloPrice.text)))
+                        GameFlow.Pay((int)PayType.Diamond, int.Parse(CloPrice.text)))
                     {
                         BuySucess();
                         SaveDataManager.SetHasClothers(SaveDataManager.CurUseClothers);
@@ -65,7 +65,7 @@ public class UI_ShowClothers : UIBase
                 if (SaveDataManager.AiJiLevel > 0)
                 {
                     if (!SaveDataManager.GethasClothers(Curselclo) &&
-                        GameFlow.Pay(GameFlow.PayMode.diamond, int.Parse(CloPrice.text)))
+                        GameFlow.Pay((int)PayType.Diamond, int.Parse(CloPrice.text)))
                     {
                         BuySucess();
                         SaveDataManager.SetHasClothers(SaveDataManager.CurUseClothers);
@@ -86,7 +86,7 @@ public class UI_ShowClothers : UIBase
                 if (SaveDataManager.YeShouLevel > 0)
                 {
                     if (!SaveDataManager.GethasClothers(Curselclo) &&
-                        GameFlow.Pay(GameFlow.PayMode.diamond, int.Parse(CloPrice.text)))
+                        GameFlow.Pay((int)PayType.Diamond, int.Parse(CloPrice.text)))
                     {
                         BuySucess();
                         SaveDataManager.SetHasClothers(SaveDataManager.CurUseClothers);
@@ -105,7 +105,7 @@ public class UI_ShowClothers : UIBase
             else
             {
                 if (!SaveDataManager.GethasClothers(Curselclo) &&
-                    GameFlow.Pay(GameFlow.PayMode.diamond, int.Parse(CloPrice.text)))
+                    GameFlow.Pay((int)PayType.Diamond, int.Parse(CloPrice.text)))
                 {
                     BuySucess();
                     SaveDataManager.SetHasClothers(SaveDataManager.CurUseClothers);

@@ -145,8 +145,8 @@ public class G_BaseMode : FSMState<GameFlow>
 
         if (item.touchSide == ScenceInteractItem.TouchSide.Up)
         {
-            (pb.GetState(P_SubStateId.P_Jump_MonsterState) as P_Jump_MonsterState).SetParam(true);
-            pb.SetState(P_SubStateId.P_Jump_MonsterState);
+            (pb.GetState((long)StateMachine.StateType.JumpOnMonster) as P_Jump_MonsterState).SetParam(true);
+            pb.SetState((long)StateMachine.StateType.JumpOnMonster);
             GameFlow.Instance.OneTurnData.monsters++;
 
             PathMoveControl.FlyOff(item.gameObject, false, true);
@@ -203,7 +203,7 @@ public class G_BaseMode : FSMState<GameFlow>
             {
                 EffectAssetManager.Instance.DestroyEffect(o, 1);
             });
-            pb.SetState(P_SubStateId.P_Break);
+            pb.SetState((long)StateMachine.StateType.FallForce);
         }
         else
         {
@@ -211,8 +211,8 @@ public class G_BaseMode : FSMState<GameFlow>
             {
                 EffectAssetManager.Instance.DestroyEffect(o, 1);
             });
-            (pb.GetState(P_SubStateId.P_Jump_MonsterState) as P_Jump_MonsterState).SetParam(false);
-            pb.SetState(P_SubStateId.P_Jump_MonsterState);
+            (pb.GetState((long)StateMachine.StateType.JumpOnMonster) as P_Jump_MonsterState).SetParam(false);
+            pb.SetState((long)StateMachine.StateType.JumpOnMonster);
         }
 
 
@@ -233,12 +233,12 @@ public class G_BaseMode : FSMState<GameFlow>
 
         if (item.touchSide == ScenceInteractItem.TouchSide.Down)
         {
-            pb.SetState(P_SubStateId.P_Break);
+            pb.SetState((long)StateMachine.StateType.FallForce);
         }
         else
         {
-            (pb.GetState(P_SubStateId.P_Jump_MonsterState) as P_Jump_MonsterState).SetParam(false);
-            pb.SetState(P_SubStateId.P_Jump_MonsterState);
+            (pb.GetState((long)StateMachine.StateType.JumpOnMonster) as P_Jump_MonsterState).SetParam(false);
+            pb.SetState((long)StateMachine.StateType.JumpOnMonster);
         }
 
         RandomBlockControl.MakeRandomItem(item);
@@ -337,7 +337,7 @@ public class G_BaseMode : FSMState<GameFlow>
     {
         if (!pb)
             return;
-        if (pb.CurrentState == P_SubStateId.P_Flying)
+        if (pb.CurrentState == (long)StateMachine.StateType.Fly)
         {
             return;
         }
@@ -366,19 +366,19 @@ public class G_BaseMode : FSMState<GameFlow>
             GameCommon.IIParam_Move move = item.InnerData.GetParam<GameCommon.IIParam_Move>();
             if (move != null)
             {
-                (pb.GetState(P_SubStateId.P_JumpFly) as P_JumpFlyState).SetParam(item.InnerData.simpleData2, move.costTime, true);
-                pb.SetState(P_SubStateId.P_JumpFly);
+                (pb.GetState((long)StateMachine.StateType.JumpFly) as P_JumpFlyState).SetParam(item.InnerData.simpleData2, move.costTime, true);
+                pb.SetState((long)StateMachine.StateType.JumpFly);
 
                 if (move.moveMode == GameCommon.IIParam_Move.MoveModel.WhiteCat)
                 {
                     pb.gameObject.AddComponent<PathMoveControl>().WhiteCatMove(move.whiteCatKey, () =>
                     {
-                        pb.SetState(P_SubStateId.P_JumpDown);
+                        pb.SetState((long)StateMachine.StateType.Fall);
                     }, false, item.transform);
                 }
                 else
                 {
-                    float sp = GameFlow.Instance.CurrentState == GameFlow.StateId.LevelMode || GameFlow.Instance.CurrentState == GameFlow.StateId.MiniLevelMode ? 22 : 7;
+                    float sp = GameFlow.Instance.CurrentState == (long)GameFlowState.E_Level || GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode ? 22 : 7;
                     string tempsp = item.InnerData.simpleData;
                     if (!string.IsNullOrEmpty(tempsp))
                     {
@@ -387,13 +387,13 @@ public class G_BaseMode : FSMState<GameFlow>
 
                     pb.gameObject.AddComponent<PathMoveControl>().MoveWorldBySpeed(sp, Helper.ToWorldPoints(item.transform, move.points), () =>
                     {
-                        pb.SetState(P_SubStateId.P_JumpDown);
+                        pb.SetState((long)StateMachine.StateType.Fall);
                     },false);
                 }
             }
             else
             {
-                pb.SetState(P_SubStateId.P_Jump);
+                pb.SetState((long)StateMachine.StateType.Jump_1);
                 pb.JumpingFlag = 1;
             }
 
@@ -403,7 +403,7 @@ public class G_BaseMode : FSMState<GameFlow>
         {
             AudioController.Instance.Play(GameCommon.SoundID.Fly, false, 3);
 
-            pb.SetState(P_SubStateId.P_Flying);
+            pb.SetState((long)StateMachine.StateType.Fly);
             invincible = true;//飞行器模式，保持无敌
 
             GameCommon.IIParam_Move move = item.InnerData.GetParam<GameCommon.IIParam_Move>();
@@ -413,7 +413,7 @@ public class G_BaseMode : FSMState<GameFlow>
                 {
                     pb.gameObject.AddComponent<PathMoveControl>().WhiteCatMove(move.whiteCatKey, () =>
                     {
-                        pb.SetState(P_SubStateId.P_JumpDown);
+                        pb.SetState((long)StateMachine.StateType.Fall);
                         invincible = false;
                     }, true, item.transform);
                 }
@@ -421,7 +421,7 @@ public class G_BaseMode : FSMState<GameFlow>
                 {
                     pb.gameObject.AddComponent<PathMoveControl>().MoveInWorldSpace(move.costTime, Helper.ToWorldPoints(item.transform, move.points), () =>
                     {
-                        pb.SetState(P_SubStateId.P_JumpDown);
+                        pb.SetState((long)StateMachine.StateType.Fall);
                         invincible = false;
                     },false);
                 }
@@ -479,7 +479,7 @@ public class G_BaseMode : FSMState<GameFlow>
             {
                 return;
             }
-            GameFlow.Instance.SetState(GameFlow.StateId.Perform);//进入惊喜奖励状态
+            GameFlow.Instance.SetState((long)GameFlowState.E_Reward);//进入惊喜奖励状态
 
             GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.IntoSuperMode, 1); //进入超级模式 遇到奖励传送门
         }
@@ -498,7 +498,7 @@ public class G_BaseMode : FSMState<GameFlow>
         {
             if (pb.SlideFlag == 0)
             {
-                pb.SetState(P_SubStateId.P_CollideWithSlide);
+                pb.SetState((long)StateMachine.StateType.SlideRoad);
             }
             else
             {
@@ -579,12 +579,12 @@ public class G_BaseMode : FSMState<GameFlow>
         }
         else if (item.InnerData.type == GameCommon.InteractItemType.EndPoint)
         {
-            if (GameFlow.Instance.mode == GameCommon.GameModeType.Stroy)
+            if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
             {
                 return;
             }
 
-            (GameFlow.Instance.GetState(GameFlow.StateId.LevelMode) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.AfterLevel);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).EndLevelGame(true, G_GuideMode.EnterMode.AfterLevel);
             GlobalEvent.NotyfyTaskChangedOther(GameCommon.TaskData.eTaskConditionType_Other.PlayInLevelMode, 1);
         }
     }
@@ -642,7 +642,7 @@ public class G_BaseMode : FSMState<GameFlow>
         {
             AudioController.Instance.Play(GameCommon.SoundID.Sprint, false, 3);
             InteractAssetManager.Instance.RecycleItem(item);
-            if (pb.CurrentState == P_SubStateId.P_Fall)
+            if (pb.CurrentState == (long)StateMachine.StateType.TravelTime)
             {
                 pb.gameObject.AddComponent<SpeedupControl>().Begin(item.InnerData.simpleData);
             }
@@ -651,7 +651,7 @@ public class G_BaseMode : FSMState<GameFlow>
                 float start_sp = float.Parse(item.InnerData.simpleData.ToString());
                 start_sp = start_sp == 0 ? 4f : start_sp;
                 pb.PawnContorl.MoveDefault(start_sp);
-                if (GameFlow.Instance.mode == GameCommon.GameModeType.Stroy)
+                if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
                 {
                     UIManager.UIEventNotify(UIEventType.ShowLogoEffect, "加速前进");
                 }

@@ -270,9 +270,9 @@ public class UI_Menu : UIBase
                             UIManager.Instance.ShowUI("UI_EveryDayLogin", null, UIManager.UIRootType.Normal);                    
                         IsloadEveryLogin = false;
                     }
-                    if (GameFlow.Instance.CurrentState != (long)GameFlow.GameState.UIMenu)
+                    if (GameFlow.Instance.CurrentState != (long)GameFlowState.E_Wait)
                     {
-                        GameFlow.Instance.SetState((long)GameFlow.GameState.UIMenu);
+                        GameFlow.Instance.SetState((long)GameFlowState.E_Wait);
                     }
                     
                     break;
@@ -300,7 +300,7 @@ public class UI_Menu : UIBase
         //成就模块可领取奖励标志刷新
         Achieventhasreward.gameObject.SetActive(AchieveAssetManager.Instance.HasRewardAllItem);
 
-        if (RuntimeGlobalValue.QALevel == EQAlevel.Low)
+        if (RuntimeGlobalValue.QALevel == RuntimeGlobalValue.QualityLevel.Low)
         {
             EnableAllLight(false);            
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JetDataManager;
 
 public class UI_Menu_PreShow : MonoBehaviour
 {
@@ -29,14 +28,14 @@ public class UI_Menu_PreShow : MonoBehaviour
         Instance = this;
     }
 
-    public void RoleShow(int RoleID,int Showobj,int Layers=16)
+    public void RoleShow(int RoleID,int Showobj=0,int Layers=16)
     {
         if (Role != null)
         {
             DestroyImmediate(Role);
         }
 
-        XmlMountData RoleData = RoleAssetmanager.Instance.GetRoleData(RoleID);
+        string RoleData = RoleAssetmanager.Instance.GetRoleData(RoleID);
         Role = PlayerAssetManager.CreatRole(RoleData, Layers);
         
         if (Role.GetComponent<UI_Menu_Preview>() == null)

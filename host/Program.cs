@@ -1,0 +1,89 @@
+// The start (DESIGN.md, "The start"): plays Unity's part - builds the first scene, then runs frames driven by
+// commands read from standard input, one a line, until the input ends or the game quits.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string data = Path.Combine(Directory.GetCurrentDirectory(), "save");
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+            else
+            {
+                Console.Error.WriteLine("usage: Host [--data DIR]   (commands on standard input: wait SECONDS, key NAME, click NAME, touch X Y, screen, quit)");
+                return 2;
+            }
+        }
+        Directory.CreateDirectory(data);
+
+        EngineHost.Reset(data);
+        FirstScene.Build();
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.In.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            string[] parts = line.Split(new char[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            string cmd = parts[0].ToLowerInvariant();
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (cmd)
+            {
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds) || seconds < 0f)
+                    {
+                        Console.WriteLine("wait: expected a number of seconds, got '" + arg + "'");
+                        break;
+                    }
+                    EngineHost.RunSeconds(seconds);
+                    break;
+
+                case "key":
+                    KeyCode key;
+                    if (!Enum.TryParse(arg, true, out key) || !Enum.IsDefined(typeof(KeyCode), key))
+                    {
+                        Console.WriteLine("key: unknown key '" + arg + "'");
+                        break;
+                    }
+                    EngineHost.PressKey(key);
+                    EngineHost.Frame();
+                    break;
+
+                case "quit":
+                    return 0;
+
+                case "click":
+                    UICommands.Click(arg);
+                    EngineHost.Frame();
+                    break;
+
+                case "touch":
+                    string[] xy = arg.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    float x, y;
+                    if (xy.Length != 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+                        || !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+                    {
+                        Console.WriteLine("touch: expected X Y, got '" + arg + "'");
+                        break;
+                    }
+                    EasyTouch.SimulateTouch(new Vector2(x, y));
+                    EngineHost.Frame();
+                    break;
+
+                case "screen":
+                    UICommands.Screen();
+                    break;
+
+                default:
+                    Console.WriteLine("unknown command: " + line + "   (commands: wait SECONDS, key NAME, click NAME, touch X Y, screen, quit)");
+                    break;
+            }
+        }
+        return 0;
+    }
+}
