@@ -10,7 +10,8 @@ public static class FirstScene
     /// and the managers that GameFlow.OnStart switches on (placed disabled, as the scene holds them).</summary>
     public static GameFlow Build()
     {
-        Place("AssetLoader", typeof(AssetLoader));
+        // AssetLoader serves the whole game (its async load queue runs on it), so it outlives the level loads
+        Place("AssetLoader", typeof(AssetLoader), typeof(DontDestroy));
         Place("UIManager", typeof(UIManager));
         Place("_MainLight", typeof(Light));
         Place("FramesPerSecond", typeof(FramesPerSecond));
@@ -38,11 +39,14 @@ public static class FirstScene
         return gameFlow;
     }
 
-    static void Place(string name, System.Type component)
+    static void Place(string name, params System.Type[] components)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
-        go.AddComponent(component);
+        foreach (System.Type component in components)
+        {
+            go.AddComponent(component);
+        }
         go.SetActive(true);
     }
 }

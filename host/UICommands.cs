@@ -9,7 +9,8 @@ public static class UICommands
     /// <summary>
     /// A tap on the widget named name. The showing windows are searched from the one on top (the latest
     /// shown) down for an active widget of that name; where none has it, the tap lands on a blank child of
-    /// that name made under the window on top that takes clicks (the button's art is missing, not its name).
+    /// that name made under the window on top whose click handler names it (else the top one that takes
+    /// clicks): the button's art is missing, not its name.
     /// The tap is delivered as UICamera delivers one: the OnClick message to the widget. Returns whether it
     /// was delivered (not when input is locked or the widget's collider is switched off).
     /// </summary>
@@ -37,7 +38,7 @@ public static class UICommands
         }
         if (target == null)
         {
-            window = TopWindowTakingClicks(showing);
+            window = TopWindowTakingClicks(showing, name);
             target = new GameObject(name);
             target.layer = window.gameObject.layer;
             target.transform.parent = window.transform;
@@ -96,14 +97,34 @@ public static class UICommands
         return null;
     }
 
-    /// <summary>The latest shown window that handles clicks (overrides OnClickEventEntry), else the latest.</summary>
-    static UIBase TopWindowTakingClicks(List<UIBase> showing)
+    /// <summary>The latest shown window whose OnClickEventEntry names the widget (the windows match clicks by the
+    /// widget's name), else the latest that handles clicks (overrides OnClickEventEntry), else the latest.</summary>
+    static UIBase TopWindowTakingClicks(List<UIBase> showing, string name)
     {
+        UIBase taking = null;
         for (int i = showing.Count - 1; i >= 0; i--)
         {
-            Type declaring = showing[i].GetType().GetMethod("OnClickEventEntry", new Type[] { typeof(GameObject) }).DeclaringType;
-            if (declaring != typeof(UIBase)) return showing[i];
+            System.Reflection.MethodInfo entry = showing[i].GetType().GetMethod("OnClickEventEntry", new Type[] { typeof(GameObject) });
+            if (entry.DeclaringType == typeof(UIBase)) continue;
+            if (NamesString(entry, name)) return showing[i];
+            if (taking == null) taking = showing[i];
         }
-        return showing[showing.Count - 1];
+        return taking ?? showing[showing.Count - 1];
+    }
+
+    /// <summary>Whether the method's code loads the string literal s (IL ldstr).</summary>
+    static bool NamesString(System.Reflection.MethodInfo method, string s)
+    {
+        byte[] il = method.GetMethodBody().GetILAsByteArray();
+        for (int i = 0; i + 4 < il.Length; i++)
+        {
+            if (il[i] != 0x72 || il[i + 4] != 0x70) continue;
+            try
+            {
+                if (method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)) == s) return true;
+            }
+            catch (ArgumentException) { }
+        }
+        return false;
     }
 }

@@ -252,7 +252,8 @@ namespace UnityEngine
                 {
                     c.m_Destroyed = true;
                     MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null) { StopCoroutines(mb, null); CancelInvoke(mb, null); }
+                    // a plain reference test: the script already compares equal to null once marked destroyed
+                    if (!ReferenceEquals(mb, null)) { StopCoroutines(mb, null); CancelInvoke(mb, null); }
                 }
                 go.m_Destroyed = true;
                 go.m_Live = false;

@@ -152,7 +152,9 @@ namespace UnityEngine
                 float b = Vector3.Dot(m, d);
                 float cc = Vector3.Dot(m, m) - sr * sr;
                 t = 0f;
-                if (cc > 0f && b > 0f) return false;
+                // as in Unity, a ray that starts inside (or on) the shape does not hit it
+                if (cc <= 0f) return false;
+                if (b > 0f) return false;
                 float disc = b * b - cc;
                 if (disc < 0f) return false;
                 t = Math.Max(0f, -b - (float)Math.Sqrt(disc));
@@ -186,6 +188,8 @@ namespace UnityEngine
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
+            // the origin lies inside (or on) the box: as in Unity, a ray does not hit a collider it starts in
+            if (axis < 0) return false;
             tHit = tmin;
             if (axis >= 0) normal[axis] = sign;
             return true;

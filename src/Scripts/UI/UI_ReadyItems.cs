@@ -55,7 +55,7 @@ public class UI_ReadyItems : MonoBehaviour
 	{
 		AudioController.Instance.Play(GameCommon.SoundID.PressKey);
 
-		if (ItemsAssetManageer.Instance.GetItemsCount(thisProtype) < 100)
+		if (ItemsAssetManageer.Instance.GetItemsCount(thisProtype) < 99)
 		{
 			if (Paytype.spriteName == "UI_Ready_CoinIcon")
 			{

@@ -39,7 +39,7 @@ public class AchieveAssetManager : MonoBehaviour
     }
 
     /// <summary>
-    /// 达到类条件(上报的是当前达到的数值，取最大值)，其余为累计类条件
+    /// 达到类条件(上报的是本局当前达到的数值，本局取最大值)，其余为累计类条件
     /// </summary>
     private bool IsReachCondition(AchieveData.eAchieveConditionType type)
     {
@@ -122,7 +122,8 @@ public class AchieveAssetManager : MonoBehaviour
         {
             run = runCondition[data.ConditionType];
         }
-        if (IsReachCondition(data.ConditionType))
+        //米数、分数与任务(TaskAssetManager的addUpCondition)一样各局累计，亲密度取最大值
+        if (data.ConditionType == AchieveData.eAchieveConditionType.GetIntimatePetByParam)
         {
             return Mathf.Max(saved, run);
         }

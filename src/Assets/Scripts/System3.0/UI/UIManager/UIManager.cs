@@ -135,12 +135,22 @@ public class UIManager : MonoBehaviour
         }
 
         _openedUI.Add(name);
-        ui.DoShow(name, param);
+        try
+        {
+            ui.DoShow(name, param);
+        }
+        finally
+        {
+            //界面的 OnShow 出错（异常照常抛出）时，已经显示的界面同样记入显示顺序
+            if (ui && ui.IsShowing)
+            {
+                _showOrder.Remove(ui);
+                _showOrder.Add(ui);
+            }
+        }
 
         if (ui && ui.IsShowing)
         {
-            _showOrder.Remove(ui);
-            _showOrder.Add(ui);
             UIEventNotify(UIEventType.OnShowUI, ui.transform);
         }
         return ui;
