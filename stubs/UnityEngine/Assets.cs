@@ -203,10 +203,6 @@ namespace UnityEngine
         public float bounciness { get; set; }
     }
 
-    public class Font : Object
-    {
-    }
-
     /// <summary>No network, so bundles are never downloaded; an empty bundle has no main asset.</summary>
     public sealed class AssetBundle : Object
     {

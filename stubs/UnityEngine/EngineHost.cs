@@ -57,12 +57,6 @@ namespace UnityEngine
             Input.SetMouse(position, buttonHeld);
         }
 
-        /// <summary>Touches seen by Input.touches/GetTouch from the next frame on (empty or null: none).</summary>
-        public static void SetTouches(Touch[] touches)
-        {
-            Input.SetTouches(touches);
-        }
-
         /// <summary>Sends OnApplicationPause(paused) to every active script, as the phone does when the app goes to the background.</summary>
         public static void Pause(bool paused)
         {

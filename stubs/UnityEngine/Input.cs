@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input, KeyCode, Touch and TouchPhase (Unity 4 API): keys, mouse and touches that the host feeds through EngineHost.
+// Stand-in for UnityEngine.Input, KeyCode, Touch and TouchPhase (Unity 4 API): keys and mouse that the host feeds through EngineHost (touches go through EasyTouch).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,7 +15,6 @@ namespace UnityEngine
         static bool s_MouseHeld;
         static bool s_MouseDown;
         static bool s_MouseUp;
-        static Touch[] s_NextTouches = new Touch[0];
         static Touch[] s_Touches = new Touch[0];
 
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -46,11 +45,6 @@ namespace UnityEngine
             s_MouseHeldNext = held;
         }
 
-        internal static void SetTouches(Touch[] touches)
-        {
-            s_NextTouches = touches != null ? (Touch[])touches.Clone() : new Touch[0];
-        }
-
         /// <summary>A key pressed for the next frame is down (and held) during that frame and up during the one after.</summary>
         internal static void BeginFrame()
         {
@@ -69,7 +63,6 @@ namespace UnityEngine
             s_MouseDown = s_MouseHeldNext && !s_MouseHeld;
             s_MouseUp = !s_MouseHeldNext && s_MouseHeld;
             s_MouseHeld = s_MouseHeldNext;
-            s_Touches = s_NextTouches;
         }
 
         internal static void Reset()
@@ -80,8 +73,6 @@ namespace UnityEngine
             s_Up.Clear();
             s_MousePosition = Vector3.zero;
             s_MouseHeldNext = s_MouseHeld = s_MouseDown = s_MouseUp = false;
-            s_NextTouches = new Touch[0];
-            s_Touches = new Touch[0];
         }
     }
 

@@ -125,11 +125,6 @@ namespace UnityEngine
             if (m == null) return null;
             return Call(mb, m, null);
         }
-
-        internal static bool Has(MonoBehaviour mb, string name)
-        {
-            return FindNoArg(mb.GetType(), name) != null;
-        }
     }
 
     internal static class TypeFinder

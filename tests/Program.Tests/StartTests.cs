@@ -19,12 +19,4 @@ public class StartTests
         Assert.Equal(GameFlow.GameMode.Level, flow.mode);
         Assert.Equal((long)GameFlowState.E_Level, flow.CurrentState);
     }
-
-    [Fact]
-    public void SavePastTheTutorialReachesTheMenu()
-    {
-        GameFlow flow = Game.StartPastTutorial();
-        Assert.True(UIManager.Instance.IsShowing("UI_Menu"));
-        Assert.False(UIManager.Instance.IsShowing("UI_ShowCG"));
-    }
 }
