@@ -71,7 +71,11 @@ public static class Program
                         Console.WriteLine("touch: expected X Y, got '" + arg + "'");
                         break;
                     }
+                    // On the phone Unity also reports the first finger as mouse button 0.
+                    EngineHost.SetMouse(new Vector3(x, y, 0f), true);
                     EasyTouch.SimulateTouch(new Vector2(x, y));
+                    EngineHost.Frame();
+                    EngineHost.SetMouse(new Vector3(x, y, 0f), false);
                     EngineHost.Frame();
                     break;
 
