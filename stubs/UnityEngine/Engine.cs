@@ -74,7 +74,7 @@ namespace UnityEngine
             }
         }
 
-        static List<GameObject> Subtree(GameObject root)
+        internal static List<GameObject> Subtree(GameObject root)
         {
             List<GameObject> list = new List<GameObject>();
             Collect(root.m_Transform, list);

@@ -205,8 +205,19 @@ namespace UnityEngine
             return res;
         }
 
+        /// <summary>A new engine: the old one's assets are gone, so scripts' statics that still hold them see null.</summary>
         internal static void Reset()
         {
+            foreach (Object o in s_Cache.Values)
+            {
+                GameObject asset = o as GameObject;
+                if (asset == null) { o.m_Destroyed = true; continue; }
+                foreach (GameObject go in Engine.Subtree(asset))
+                {
+                    go.m_Destroyed = true;
+                    foreach (Component c in go.m_Components) c.m_Destroyed = true;
+                }
+            }
             s_Cache.Clear();
         }
     }
