@@ -138,7 +138,7 @@ public class PlayerBehaviour : UnitBehaviour
     }
 
     /// <summary>
-    /// 吃到金币/宝石：宠物吃宝石充能技能，吃宠物粮(金币)攻击BOSS
+    /// 吃到金币/宝石：宠物吃宝石充能技能，吃宠物粮(金币)攻击BOSS；吃掉的回收
     /// </summary>
     public void EatCoin(ScenceInteractItem item)
     {
@@ -160,6 +160,7 @@ public class PlayerBehaviour : UnitBehaviour
                 pet.EatCoin();
             }
         }
+        InteractAssetManager.Instance.RecycleItem(item);
     }
 
     /// <summary>

@@ -530,7 +530,7 @@ public class GameFlow : FSMOwner<GameFlow>
             {
                 int recovernum = (int)(time.TotalSeconds / fixedtime);
 
-                if (recovernum >= 5)
+                if (SaveDataManager.BloodCount + recovernum >= 5)
                 {
                     SaveDataManager.BloodCount = 5;
                 }
@@ -629,7 +629,7 @@ public class SettlementData
         {
             _pointsForReward += (int)t;
             UIManager.UIEventNotify(UIEventType.ShowRewardProgress, coinsForReward / (float)(_enterRewardTimes * 66 + 312));
-            if (coinsForReward - _enterRewardTimes * 66 == 312)
+            if (coinsForReward - _enterRewardTimes * 66 >= 312)
             {
                 _isRewardTime = true;
                 _enterRewardTimes++;

@@ -214,6 +214,9 @@ public class ProgressTests
         StartInLobby(SaveToday("\"Key_BloodCount\":\"1\",\"Key_Lasttime\":\"" + DateTime.Now.AddHours(-3).ToString() + "\""));
         Assert.Equal(5, SaveDataManager.BloodCount);
 
+        StartInLobby(SaveToday("\"Key_BloodCount\":\"2\",\"Key_Lasttime\":\"" + DateTime.Now.AddMinutes(-45).ToString() + "\""));
+        Assert.Equal(5, SaveDataManager.BloodCount);
+
         StartInLobby(Save("\"Key_LastLoginDate\":\"" + Yesterday + "\",\"Key_BloodCount\":\"2\""));
         Assert.Equal(5, SaveDataManager.BloodCount);
 
@@ -468,6 +471,7 @@ public class ProgressTests
         int coins = SaveDataManager.CoinCount;
         EndEndlessRun(flow, 1000, 30);
         UI_Balance balance = Showing<UI_Balance>();
+        Assert.Equal("99999999", balance.HighScore.text);
         Assert.Equal(99999999, SaveDataManager.HighScoreInEndless);
         Assert.Equal(5000, SaveDataManager.MaxDistance);
         Assert.True(SaveDataManager.CoinCount > coins);

@@ -249,7 +249,7 @@ public class RunTests
         // so far only whole coins (9 points each) were picked up
         int coins = Flow.OneTurnData.coins;
         Place(InteractItemType.BigCoin, 1.5f, 0.5f);
-        Place(InteractItemType.Coin, 2.5f, 0.5f);
+        ScenceInteractItem coin = Place(InteractItemType.Coin, 2.5f, 0.5f);
         for (int i = 0; i < 3; i++) Place(InteractItemType.SilverCoin, 3.5f + i, 0.5f);
         for (int i = 0; i < 9; i++) Place(InteractItemType.CopperCoin, 6.5f + i, 0.5f);
         Place(InteractItemType.Diamond, 16f, 0.5f);
@@ -258,6 +258,7 @@ public class RunTests
         Assert.True(StepUntil(() => Flow.OneTurnData.luckyCoins == 1, 8f));
         Assert.Equal(coins + 8, Flow.OneTurnData.coins);
         Assert.Equal(1, Flow.OneTurnData.diamonds);
+        Assert.True(coin == null);   // an eaten coin leaves the road
     }
 
     // Job 9: the magnet lasts 6 s plus the role's bonus and pulls coins beside the path; the shield makes the runner
@@ -350,8 +351,11 @@ public class RunTests
     {
         StartRun();
         ScenceInteractObjectManager.Instance.Clear();
-        // what collecting 312 coins sets (SettlementData.AddCoinVaue)
-        Flow.OneTurnData.isRewardTime = true;
+        // 308 coins, then a gem worth 5 passes the mark of 312
+        while (Flow.OneTurnData.coinsForReward < 308) Flow.OneTurnData.AddCoinVaue(SettlementData.PointType.Coin);
+        Assert.False(Flow.OneTurnData.isRewardTime);
+        Flow.OneTurnData.AddCoinVaue(SettlementData.PointType.Gem);
+        Assert.True(Flow.OneTurnData.isRewardTime);
         Assert.True(StepUntil(() => Flow.CurrentState == (long)GameFlowState.E_Travel, 4f));
         Assert.Equal("时空穿越", Logo);
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.TravelTime, 4f));

@@ -310,6 +310,12 @@ public class StoryTests
             Assert.Equal(2, inLevel);
             Assert.Equal(SaveDataManager.CurrentRoleID, SaveDataManager.LevelCurRoleID);
             Assert.True(SaveDataManager.GetMainTaskProgress(5, (int)TaskData.eTaskConditionType.GetPoints) > 0);
+
+            // the run's distance counts once towards "run 1000 m", however long the results stay up
+            float ran = SaveDataManager.GetAchieveProgress(1);
+            Assert.Equal(flow.OneTurnData.meters / 1000f, ran, 2);
+            Game.Run(5f);
+            Assert.Equal(ran, AchieveAssetManager.Instance.GetProgress(0));
         }
         finally
         {

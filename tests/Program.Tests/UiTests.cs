@@ -265,6 +265,7 @@ public class UiTests
         // Key_Date holds today, no list is cached (the very first visit never writes Key_Date: IsNeedResetRank stops
         // at the missing cache, so the first day's list is drawn twice; this save is past that)
         Menu(",\"Key_EndlessMode_PlayerName\":\"Tester\",\"Key_HighScoreInEndless\":\"59000\",\"Key_Date\":\"" + System.DateTime.Now.Day + "\"");
+        Assert.True(((UI_Menu)UI.GetUI("UI_Menu")).mButtonRank.activeSelf);
         Tap("UI_Menu", "UI_Menu_Rank");
         Assert.True(UI.IsShowing("UI_Rank"));
         int count = SaveDataManager.GetSavaData("Rank_List_Count");

@@ -56,6 +56,12 @@ public class AchieveAssetManager : MonoBehaviour
             return;
         }
         KeyValuePair<AchieveData.eAchieveConditionType, int> aimToDo = (KeyValuePair<AchieveData.eAchieveConditionType, int>)para;
+        //结算时本局米数、分数已写入存档，结算界面下人物还在跑，之后的上报不再计入
+        if ((aimToDo.Key == AchieveData.eAchieveConditionType.RunOverMeter || aimToDo.Key == AchieveData.eAchieveConditionType.GetScore)
+            && GameFlow.Instance.CurrentState == (long)GameFlowState.E_RunEnd)
+        {
+            return;
+        }
 
         if (runCondition.ContainsKey(aimToDo.Key))
         {

@@ -169,7 +169,7 @@ public class RewardAssetManager : MonoBehaviour
     /// <returns></returns>
     public int GetHighScore()
     {
-        return SaveDataManager.HighScore;
+        return GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.HighScoreInEndless : SaveDataManager.HighScore;
     }
 
     /// <summary>

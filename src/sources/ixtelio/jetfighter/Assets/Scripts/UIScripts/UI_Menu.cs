@@ -237,7 +237,7 @@ public class UI_Menu : UIBase
     {
         if (mButtonRank != null)
         {
-            bool show = !string.IsNullOrEmpty(SaveDataManager.EndLessModePlayerName) && SaveDataManager.HighScore > 0;
+            bool show = !string.IsNullOrEmpty(SaveDataManager.EndLessModePlayerName) && SaveDataManager.HighScoreInEndless > 0;
             NGUITools.SetActive(mButtonRank, show);
         }
     }
