@@ -67,7 +67,7 @@ public class PlayerBehaviour : UnitBehaviour
         {
             if (FollowPets[i] != null)
             {
-                FollowPets[i].gameObject.SetActive(!disable);
+                FollowPets[i].PetRenderOff = !disable;
             }
         }
     }

@@ -36,7 +36,8 @@ namespace UnityEngine
             return num;
         }
 
-        public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+        // out of int's range (or NaN) the engine's Mono conversion gives int.MinValue, not a saturated value
+        public static int RoundToInt(float f) { double r = Math.Round(f, MidpointRounding.ToEven); return r >= int.MinValue && r <= int.MaxValue ? (int)r : int.MinValue; }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 

@@ -92,7 +92,7 @@ public class PetTests
         GameFlow flow = Game.Start(save, 0f);
         UI_Menu menu = Prefab<UI_Menu>("UI_Menu");
         menu.mask = Pieces("Mask", menu.transform, 2);
-        foreach (string b in new[] { "UI_Menu_StartButton", "UI_Menu_Pets", "UI_Menu_SelRole" }) Button(b, menu.transform);
+        foreach (string b in new[] { "UI_Menu_StartButton", "UI_Menu_Pets", "UI_Menu_SelRole", "UI_Menu_Rides" }) Button(b, menu.transform);
         AssetLoader.Instance.LoadUI("UI_Loading").AddComponent<BoxCollider>();
         UI_GiftSend gifts = Prefab<UI_GiftSend>("UI_GiftSend");
         gifts.GiftSend = Pieces("Gift", gifts.transform, 4);
@@ -404,6 +404,8 @@ public class PetTests
         Drop(pets, "Apple");
         Assert.Equal("0", SaveDataManager.GetData(count));
         Assert.Equal("0", SaveDataManager.GetData(tick));
+        Game.Run(1.5f);
+        Assert.InRange(int.Parse(SaveDataManager.GetData(count)), 0, 2);   // the clock starts again from zero
     }
 
     // ---- job 28: pets in the run ----
@@ -593,8 +595,7 @@ public class PetTests
     // ---- job 31: rides ----
 
     /// <summary>
-    /// No button in src opens UI_Rides (its entry is missing): it is shown by name, as a tap on that button would.
-    /// Its pieces: the two ride tabs (each with its "current" mark), the stars, the unlock and use buttons.
+    /// The lobby's UI_Menu_Rides button opens UI_Rides. Its pieces: the two ride tabs (each with its "current" mark), the stars, the unlock and use buttons.
     /// </summary>
     static UI_Rides OpenRides()
     {
@@ -610,7 +611,7 @@ public class PetTests
         rides.StarCount.hideInactive = false; // ShowStar walks all five stars by index while switching them
         rides.UnlockButton = Button("UnLockButton", rides.transform).AddComponent<UIButton>();
         Button("UseButton", rides.transform);
-        UIManager.Instance.ShowUI("UI_Rides");
+        Game.Click("UI_Menu_Rides");
         Game.Run(0.5f);
         return (UI_Rides)UIManager.Instance.GetUI("UI_Rides");
     }

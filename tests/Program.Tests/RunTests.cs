@@ -62,11 +62,18 @@ public class RunTests
         mount.AddComponent<Animation>();
         Child(mount, "PlayerPosition");
         Child(mount, "ShotPosition");
-        GameObject pet = AssetLoader.Instance.LoadAsset(PetAssetManager.Instance.GetModel(1), AssetLoader.PetPath) as GameObject;
-        pet.AddComponent<Animation>();
-        pet.AddComponent<SkinnedMeshRenderer>();
-        Child(pet, "Head");
+        for (int id = 1; id <= 2; id++)
+        {
+            GameObject pet = AssetLoader.Instance.LoadAsset(PetAssetManager.Instance.GetModel(id), AssetLoader.PetPath) as GameObject;
+            pet.AddComponent<Animation>();
+            pet.AddComponent<SkinnedMeshRenderer>();
+            new GameObject("Head").transform.parent = pet.transform;
+        }
         UI_Main hud = AssetLoader.Instance.LoadUI("UI_Main").GetComponent<UI_Main>();
+        hud.petSkillSprite.transform.parent = new GameObject("PetSkillButton").transform;
+        hud.petSkillSprite.transform.parent.parent = hud.transform;
+        hud.petMountSprite.transform.parent = new GameObject("PetMountButton").transform;
+        hud.petMountSprite.transform.parent.parent = hud.transform;
         hud.GameStartLogo.AddComponent<UISprite>();
         Child(hud.gameObject, "TopLeftAnchor");
         hud.GameStartLogoParticle.AddComponent<ParticleSystem>();
@@ -379,6 +386,18 @@ public class RunTests
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.Run, 4f));
         Assert.True(mount == null);
         Assert.True(pb.transform.position.y < 1f);
+    }
+
+    // The pets are hidden through the intro and charge all the same: the penguin's skill and the wolf's ride (its
+    // ride skill chosen) fill on the HUD as the run goes.
+    [Fact]
+    public void PetSkillAndRideChargeAsTheRunGoes()
+    {
+        StartRun(Save("\"Key_PetLevelID2\":\"1\"", "\"Key_PetPosID1\":\"2\"", "\"Key_PetSkillID24\":\"3\"", "\"Key_PetDataInit\":\"1\""), true);
+        UI_Main hud = UIManager.Instance.GetUI("UI_Main").GetComponent<UI_Main>();
+        Step(10f);
+        Assert.InRange(hud.petSkillSprite.fillAmount, 0.5f, 0.8f);
+        Assert.InRange(hud.petMountSprite.fillAmount, 0.6f, 0.9f);
     }
 
     // Job 15 and issue 7: a boss portal leads to the boss; the pet attacks it on every five coins eaten and the

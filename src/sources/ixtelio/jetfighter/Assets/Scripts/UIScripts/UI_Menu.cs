@@ -175,6 +175,11 @@ public class UI_Menu : UIBase
             UIManager.Instance.ShowUI(typeof(UI_Pets).Name, null, UIManager.UIRootType.Normal);
             JavaCommunication.Instance.OnTDEvent("点击宠物按钮次数", String.Empty);
         }
+        else if (clickedObj.name == "UI_Menu_Rides")
+        {
+            DestoryModel();
+            UIManager.Instance.ShowUI(typeof(UI_Rides).Name, null, UIManager.UIRootType.Normal);
+        }
         else if (clickedObj.name == "UI_Menu_Rank")
         {
             UIManager.Instance.ShowUI("UI_Rank", null, UIManager.UIRootType.Normal);
