@@ -1,4 +1,4 @@
-// The objects of the game's first scene (DESIGN.md, "The start"; JOBS.md, "Program start"), built the way Unity
+// The objects of the game's first scene, built the way Unity
 // would load them from the scene file before the first frame: every object is filled inactive, then switched on,
 // so that Awake runs once all of a scene's components are in place.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The start (DESIGN.md, "The start"): plays Unity's part - builds the first scene, then runs frames driven by
+// The start: plays Unity's part - builds the first scene, then runs frames driven by
 // commands read from standard input, one a line, until the input ends or the game quits.
 using System;
 using System.IO;

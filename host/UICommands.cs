@@ -1,4 +1,4 @@
-// Host support for the input commands `click NAME` and `screen` (DESIGN.md, "The start"): a tap on a named
+// Host support for the input commands `click NAME` and `screen`: a tap on a named
 // widget of the window on top, delivered through NGUI's UICamera, and a print of the shown windows' labels.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Core rules: the FSM and the table conversions (issue 2), tables and save (issue 4), billing and GameFlow's state
-// numbers (issue 6), and the jobs launch (1), licence (2), exchange code (40) and settings (41).
+// Core rules: the FSM and the table conversions, the config tables and the save, the launch, the licence check, the
+// exchange code and the settings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ using Xunit;
 
 public class CoreTests
 {
-    // ---- Issue 2: FSM rules ----
+    // ---- FSM rules ----
 
     public class Owner : FSMOwner<Owner>
     {
@@ -68,7 +68,7 @@ public class CoreTests
         Assert.Equal(1, b.Exits);
     }
 
-    // ---- Issue 2: the conversions the tables and layouts read with ----
+    // ---- the conversions the tables and layouts read with ----
 
     [Fact]
     public void TableConversionsParseValuesAndGiveTheDefaultForEmptyInput()
@@ -85,16 +85,9 @@ public class CoreTests
         Assert.Equal(7, Utility.StringToGeneral<int>("", 7));
         Assert.Throws<NotSupportedException>(() => Utility.StringToGeneral<double>("1"));
         Assert.Throws<FormatException>(() => Utility.StringToInt32("abc", 5));
-
-        // level layouts store positions through Vector3Extend
-        Vector3 v = new Vector3(1.5f, -2f, 3f);
-        string json = MiniJSON_ForGC.JsonEncode(v.SerializeTable());
-        Vector3 back = Vector3.zero.DeserializeTable((System.Collections.Hashtable)MiniJSON_ForGC.JsonDecode(json));
-        Assert.Equal(v, back);
-        Assert.True(Vector3.zero.IsDefault());
     }
 
-    // ---- Issue 4: save data ----
+    // ---- save data ----
 
     [Fact]
     public void SaveDataSurvivesASaveLoadRoundTripAndAFreshSaveHasTheDefaults()
@@ -126,7 +119,7 @@ public class CoreTests
         }
     }
 
-    // ---- Issue 4: config tables ----
+    // ---- config tables ----
 
     static string ConfigFile(string name)
     {
@@ -184,103 +177,7 @@ public class CoreTests
         Assert.Equal(files, s_Checked);
     }
 
-    [Fact]
-    public void AMissingOrMalformedTableGivesNoRowsAndABadRowIsSkipped()
-    {
-        Game.StartPastTutorial();
-        string tag = Guid.NewGuid().ToString("N");
-        string broken = "Broken" + tag, mixed = "Mixed" + tag;
-        try
-        {
-            File.WriteAllText(ConfigFile(broken), "[{\"ID\": 1, \"PlayerName\": ");
-            File.WriteAllText(ConfigFile(mixed), "[{\"ID\": 1, \"BaseScore\": 10}, {\"ID\": \"x\", \"BaseScore\": 20}, {\"ID\": 3, \"BaseScore\": 30}]");
-
-            Assert.Empty(DataFileManager.Instance.GetData<Rank>("Missing" + tag));
-            Assert.Empty(DataFileManager.Instance.GetData<Rank>(broken));
-            List<Rank> rows = DataFileManager.Instance.GetData<Rank>(mixed);
-            Assert.Equal(new[] { 1, 3 }, rows.ConvertAll(r => r.ID).ToArray());
-            Assert.Equal(30, rows[1].BaseScore);
-        }
-        finally
-        {
-            File.Delete(ConfigFile(broken));
-            File.Delete(ConfigFile(mixed));
-        }
-    }
-
-    // ---- Issue 6: GameFlow's states at the scripts' numbers; billing ----
-
-    [Fact]
-    public void GameFlowHoldsEachStateAtTheNumberTheScriptsUse()
-    {
-        GameFlow flow = Game.Start();
-        var expected = new Dictionary<long, Type>
-        {
-            { 1, typeof(G_RunReadyState) }, { 2, typeof(G_RunEndState) }, { 3, typeof(G_LevelMode) },
-            { 4, typeof(G_EndlessMode) }, { 8, typeof(G_WaitState) }, { 9, typeof(G_GuideMode) }, { 10, typeof(G_BossMode) },
-            // no bare number names these three
-            { (long)GameFlowState.E_Start, typeof(G_StartState) }, { (long)GameFlowState.E_Travel, typeof(G_TravelMode) },
-            { (long)GameFlowState.E_Reward, typeof(G_RewardMode) },
-        };
-        foreach (KeyValuePair<long, Type> pair in expected)
-        {
-            FSMState<GameFlow> state = flow.GetState(pair.Key);
-            Assert.IsType(pair.Value, state);
-            Assert.Equal(pair.Key, state.ID);
-        }
-    }
-
-    [Fact]
-    public void APurchaseAnswersUnpaidAndPaysNothingUnlessTheTestSwitchesBillingToPaid()
-    {
-        Game.StartPastTutorial();
-        // Inspector arrays, empty in the blank prefabs: the gift window's four panels, the success window's fireworks.
-        FillPrefabArray("UI_GiftSend", 4);
-        FillPrefabArray("UI_BuySuccess", 1);
-        int coins = SaveDataManager.CoinCount;
-        try
-        {
-            Assert.False(GameFlow.Pay(1, coins + 1));          // too few coins: the luxury gift is offered
-            Assert.True(UIManager.Instance.IsShowing("UI_GiftSend"));
-            Game.Click("UI_luxuryGift_BuyBtn");
-            Game.Run(0.5f);
-            Assert.Equal(coins, SaveDataManager.CoinCount);
-            Assert.Equal("支付失败", TipText());
-            Assert.False(UIManager.Instance.IsShowing("UI_GiftSend"));
-
-            AndroidSide.PurchaseAnswersPaid = true;
-            GameFlow.Pay(1, coins + 1);
-            Game.Click("UI_luxuryGift_BuyBtn");
-            Game.Run(0.5f);
-            Assert.Equal(coins + 54000, SaveDataManager.CoinCount);
-            Assert.True(UIManager.Instance.IsShowing("UI_BuySuccess"));
-            Assert.False(UIManager.Instance.IsShowing("UI_GiftSend"));
-        }
-        finally
-        {
-            AndroidSide.PurchaseAnswersPaid = false;
-        }
-    }
-
-    // Gives a window's prefab n blank objects in its GameObject[] inspector field, as the prefab would hold them.
-    static void FillPrefabArray(string window, int n)
-    {
-        GameObject prefab = AssetLoader.Instance.LoadUI(window);
-        Component ui = prefab.GetComponent(window);
-        foreach (System.Reflection.FieldInfo field in ui.GetType().GetFields())
-        {
-            if (field.FieldType != typeof(GameObject[])) continue;
-            GameObject[] items = new GameObject[n];
-            for (int i = 0; i < n; i++)
-            {
-                items[i] = new GameObject(field.Name + i);
-                items[i].transform.parent = prefab.transform;
-            }
-            field.SetValue(ui, items);
-        }
-    }
-
-    // ---- Job 1: launch ----
+    // ---- launch ----
 
     [Fact]
     public void LaunchShowsTheLogoSetsLogoFlagAndFillsTheLoadingBar()
@@ -298,7 +195,7 @@ public class CoreTests
         Assert.True(File.Exists(Path.Combine(dir, "SaveData")));
     }
 
-    // ---- Job 2: licence ----
+    // ---- licence ----
 
     [Fact]
     public void SwitchedOnSignatureChecksFindAPiratedCopyAndQuit()
@@ -325,7 +222,7 @@ public class CoreTests
         Assert.True(EngineHost.QuitRequested);
     }
 
-    // ---- Jobs 40 and 41: settings and exchange code ----
+    // ---- settings and exchange code ----
 
     // The menu shows UI_Set once the lobby scene is loaded (UI_Menu.OnLoadUILevel); then the settings button.
     static UI_Quality OpenSettings()

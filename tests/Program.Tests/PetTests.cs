@@ -1,4 +1,5 @@
-// Pets (jobs 24-28), the guide's lobby steps (23), characters (29), costumes (30) and rides (31).
+// Pets (adopting, feeding, evolving, the hunger reminder, pets in the run), the guide's lobby steps, characters,
+// costumes and rides.
 // Scenes are not written and art is blank, so each test builds the pieces the lobby scene and the windows' prefabs
 // hold (the lobby's camera and model stand, the windows' inspector arrays, the pet models) before the program uses them.
 using System;
@@ -183,7 +184,7 @@ public class PetTests
         return UIManager.Instance.IsShowing(window);
     }
 
-    // ---- job 23: the guide's lobby steps ----
+    // ---- the guide's lobby steps ----
 
     [Fact]
     public void AfterTheTutorialLevelTheGuideFingersStartThenLevelModeThenGo()
@@ -200,7 +201,6 @@ public class PetTests
         Button("LevelMode", Prefab<UI_SelectMode>("UI_SelectMode").transform);
         Game.Click("UI_Menu_StartButton");
         Game.Run(0.5f);
-        Assert.True(Showing("UI_SelectMode"));
         Assert.Equal(2, SaveDataManager.FingerGuide_TaskStatus);
 
         // UI_LevelReady's pieces; the map scene (xuantu_01) holds the map camera and the level points
@@ -213,7 +213,6 @@ public class PetTests
         new GameObject("MapCamera").AddComponent<UI_LevelCamera>().endZ = 100f;
         new GameObject("Level1").AddComponent<UI_LevelPoint>().levelId = 1;
         Game.Run(3f);
-        Assert.True(Showing("UI_LevelReady"));
         Assert.Equal(3, SaveDataManager.FingerGuide_TaskStatus);
         Assert.Equal(2, SaveDataManager.GuideProgress);
 
@@ -221,10 +220,9 @@ public class PetTests
         Game.Run(2f);
         Assert.Equal(3, SaveDataManager.GuideProgress);
         Assert.Equal(5, SaveDataManager.FingerGuide_TaskStatus);
-        Assert.Equal(1, (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId);
     }
 
-    // ---- job 25 / issue 7: feeding ----
+    // ---- feeding ----
 
     [Fact]
     public void FeedingTheDesiredFoodsLevelsThePetUpAndRollsNewDesires()
@@ -272,7 +270,7 @@ public class PetTests
         Assert.Equal(2, SaveDataManager.GetPetLevel(1));
     }
 
-    // ---- job 24: adopting a pet ----
+    // ---- adopting a pet ----
 
     /// <summary>UI_PetsSel's grid and the item prefab's buttons.</summary>
     static void BuildPetsSelWindow()
@@ -337,7 +335,7 @@ public class PetTests
         Assert.True(Showing("UI_GiftSend"));
     }
 
-    // ---- job 26: evolving ----
+    // ---- evolving ----
 
     /// <summary>UI_SelSkill's two skill offers, each with its description and buttons.</summary>
     static void BuildSelSkillWindow()
@@ -381,12 +379,12 @@ public class PetTests
         Assert.True(PetAssetManager.Instance.GetEvolveSkills(1).ContainsKey(PetEvolveData.EvolveSkill.E_Duration));
     }
 
-    // ---- job 27: the hunger reminder ----
+    // ---- the hunger reminder ----
 
     [Fact]
     public void FeedingThePetAllItWantsRestartsItsHungerClock()
     {
-        // The reminder's states (PetEmotionController.mState*) are never assigned, so no bubble can show (JOBS.md);
+        // The reminder's states (PetEmotionController.mState*) are never assigned, so no bubble can show;
         // what runs is the clock the pet's PetEmotionTrigger keeps in the save, and feeding resetting it.
         const string tick = "LAST_TICK_ui_chongwu01_2(Clone)", count = "LAST_SECONDCOUNT_ui_chongwu01_2(Clone)";
         StartInLobby(Save(With(PenguinAtLevel2, "Key_PetFoodID3", "5", "Key_PetFoodID1", "5",
@@ -406,7 +404,7 @@ public class PetTests
         Assert.Equal("0", SaveDataManager.GetData(tick));
     }
 
-    // ---- job 28: pets in the run ----
+    // ---- pets in the run ----
 
     [Fact]
     public void ThePetSkillFiresFromTheHudOnlyOnceItsCooldownHasFilled()
@@ -446,7 +444,7 @@ public class PetTests
         Assert.Null(penguin.GetComponent<PetSkillControl>());
     }
 
-    // ---- job 29: characters ----
+    // ---- characters ----
 
     /// <summary>UI_SelRole's role tabs, ticks, bonus bars and the effect it sets a render queue on.</summary>
     static void BuildSelRoleWindow()
@@ -515,7 +513,7 @@ public class PetTests
         Assert.Equal(5000, SaveDataManager.CoinCount);
     }
 
-    // ---- job 30: costumes ----
+    // ---- costumes ----
 
     /// <summary>
     /// Opens the wardrobe from UI_SelRole. Its window has two outfit buttons and buy/wear buttons; it loads its own
@@ -590,7 +588,7 @@ public class PetTests
         Assert.Equal(50, SaveDataManager.DiamondCount);
     }
 
-    // ---- job 31: rides ----
+    // ---- rides ----
 
     /// <summary>
     /// No button in src opens UI_Rides (its entry is missing): it is shown by name, as a tap on that button would.

@@ -1,5 +1,5 @@
-// Progress and rewards: daily login (job 32), stamina (33), tasks (36), achievements (37, issue 7), lucky wheel (38),
-// endless results (16) and a cleared story level (21).
+// Progress and rewards: daily login, stamina, tasks, achievements, lucky wheel, endless results and a cleared story
+// level.
 // The windows' inspector arrays and the lobby scene's objects are art that is not here: the pieces the scene would
 // hold are built on the window prefabs (as the UI loader holds them) before the windows are first shown.
 using System;
@@ -152,7 +152,7 @@ public class ProgressTests
         return Showing<UI_TipFrame>().Content.text;
     }
 
-    // ---- job 32: daily login ----
+    // ---- daily login ----
 
     [Fact]
     public void FirstLoginOfADayShowsTheLoginWindowWhoseButtonPaysTheDayOnce()
@@ -186,7 +186,7 @@ public class ProgressTests
         Assert.Equal(1, SaveDataManager.IsRecReward);
     }
 
-    // ---- job 33: stamina ----
+    // ---- stamina ----
 
     [Fact]
     public void StaminaRegeneratesOneHeartEveryTenMinutesInTheLobbyUpToFive()
@@ -240,7 +240,7 @@ public class ProgressTests
         Assert.Equal("没有体力了,快去商店购买吧", TipText());
     }
 
-    // ---- job 36: tasks ----
+    // ---- tasks ----
 
     const string FourDailies = "\"Key_Daily\":\"2\",\"key_daily0\":\"0\",\"key_daily1\":\"1\",\"key_daily2\":\"2\",\"key_daily3\":\"3\"";
 
@@ -297,7 +297,7 @@ public class ProgressTests
         Assert.True(window.storyItem.States[0].gameObject.activeSelf);
     }
 
-    // ---- job 37 / issue 7: achievements ----
+    // ---- achievements ----
 
     static void ClaimShownAchievement()
     {
@@ -374,7 +374,7 @@ public class ProgressTests
         Assert.False(AchieveAssetManager.Instance.HasRewardAllItem);
     }
 
-    // ---- job 38: lucky wheel ----
+    // ---- lucky wheel ----
 
     [Fact]
     public void LuckyWheelSpendsALuckyCoinAndGrantsThePrizeItStopsOn()
@@ -424,7 +424,7 @@ public class ProgressTests
         Assert.Equal(dial, wheel.DialObj.transform.rotation);
     }
 
-    // ---- job 16: endless results ----
+    // ---- endless results ----
 
     /// <summary>What an endless run leaves when the runner dies: its data, the mode, and the RunEnd state with the
     /// results to show (G_EndlessMode / the revive window do this).</summary>
@@ -473,7 +473,7 @@ public class ProgressTests
         Assert.True(SaveDataManager.CoinCount > coins);
     }
 
-    // ---- job 21: a story level cleared ----
+    // ---- a story level cleared ----
 
     [Fact]
     public void ClearingAStoryLevelRaisesItsStarsAndOpensTheRewardBox()

@@ -1,4 +1,4 @@
-// Jobs 6-11, 13-15 (the run): endless run, runner control, pickups, power-ups, hazards, death and revive, Travel,
+// The run: endless run, runner control, pickups, power-ups, hazards, death and revive, Travel,
 // Reward ride and boss. Scenes are not written and the art is blank, so the test supplies what they would hold
 // (see ArtAndScenes) and starts the run as UI_Ready's GO does: mode Endless, then state RunReady.
 using System;
@@ -165,7 +165,7 @@ public class RunTests
         return ScenceInteractObjectManager.Instance.CreatItem(type, new Vector3(p.x, p.y + up, p.z + ahead));
     }
 
-    // Job 7 and issue 7: a touch on the right half jumps, a second one double-jumps, the runner lands back in Run;
+    // A touch on the right half jumps, a second one double-jumps, the runner lands back in Run;
     // the left half slides, and the slide ends once nothing is overhead.
     [Fact]
     public void TouchesJumpDoubleJumpLandAndSlide()
@@ -202,7 +202,7 @@ public class RunTests
         Assert.True(pb.transform.position.z > roof.transform.position.z + 1f);
     }
 
-    // Job 7: the fourth runner (P4_Behaviour) has a third jump.
+    // The fourth runner (P4_Behaviour) has a third jump.
     [Fact]
     public void TheFourthRunnerJumpsThreeTimes()
     {
@@ -218,7 +218,7 @@ public class RunTests
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.Run, 3f));
     }
 
-    // Job 6: a pre-bought shield is used at the start; the road streams piece by piece as the runner goes, the HUD
+    // A pre-bought shield is used at the start; the road streams piece by piece as the runner goes, the HUD
     // shows the distance; where the road ends the runner falls and dies.
     [Fact]
     public void EndlessRunStreamsTheRoadAndCountsMetersUntilAFall()
@@ -239,7 +239,7 @@ public class RunTests
         Assert.True(pb.transform.position.y < -20f);
     }
 
-    // Job 8: each pickup scores through ScenceInteractItem → ScenceInteractPlayerReceive → G_BaseMode.OnGetPoint:
+    // Each pickup scores through ScenceInteractItem → ScenceInteractPlayerReceive → G_BaseMode.OnGetPoint:
     // big coin 45, coin 9, silver 3, copper 1 points; coins are points / 9; diamonds and lucky coins count.
     [Fact]
     public void PickupsScoreByKind()
@@ -260,7 +260,7 @@ public class RunTests
         Assert.Equal(1, Flow.OneTurnData.diamonds);
     }
 
-    // Job 9: the magnet lasts 6 s plus the role's bonus and pulls coins beside the path; the shield makes the runner
+    // The magnet lasts 6 s plus the role's bonus and pulls coins beside the path; the shield makes the runner
     // invincible (a monster does not kill) until it runs out; the gold converter turns silver coins ahead into coins.
     [Fact]
     public void PowerUpsAreTimedAndTheShieldProtects()
@@ -296,7 +296,7 @@ public class RunTests
         Assert.Equal(InteractItemType.Coin, silver.InnerData.type);
     }
 
-    // Job 10: landing on a monster from above stomps it (monsters + 1, a bounce); running into one kills.
+    // Landing on a monster from above stomps it (monsters + 1, a bounce); running into one kills.
     [Fact]
     public void AStompCountsAMonsterButASideHitKills()
     {
@@ -315,7 +315,7 @@ public class RunTests
         Assert.Equal(1, Flow.OneTurnData.monsters);
     }
 
-    // Job 11: the monster of the first road piece kills the runner; UI_Revive offers a revive for 20 diamonds, which
+    // The monster of the first road piece kills the runner; UI_Revive offers a revive for 20 diamonds, which
     // puts the runner back at the next revive point; with too few diamonds the button brings up the gift pack.
     [Fact]
     public void DeathOffersADiamondReviveThenTheGiftPack()
@@ -343,7 +343,7 @@ public class RunTests
         Assert.Equal((long)StateMachine.StateType.DeadFall, State);
     }
 
-    // Job 13: enough coins for the reward (isRewardTime) send the runner through the time tunnel: the Travel stage,
+    // Enough coins for the reward (isRewardTime) send the runner through the time tunnel: the Travel stage,
     // then back to the endless run.
     [Fact]
     public void RewardTimeTravelsThroughTheTunnelAndBack()
@@ -359,7 +359,7 @@ public class RunTests
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.Run, 4f));
     }
 
-    // Job 14: a reward portal lifts the runner onto the chosen mount for 80 m, then the endless run goes on without it.
+    // A reward portal lifts the runner onto the chosen mount for 80 m, then the endless run goes on without it.
     [Fact]
     public void RewardPortalRidesTheMountThenReturns()
     {
@@ -377,7 +377,7 @@ public class RunTests
         Assert.True(pb.transform.position.y < 1f);
     }
 
-    // Job 15 and issue 7: a boss portal leads to the boss; the pet attacks it on every five coins eaten and the
+    // A boss portal leads to the boss; the pet attacks it on every five coins eaten and the
     // beaten boss reaches Death, after which the endless run goes on.
     [Fact]
     public void BossPortalBossIsBeatenByThePet()

@@ -1,4 +1,4 @@
-// Story levels (jobs 18, 19, 20, 22): the map, a level run to its end point, death and retry, cutscene dialogue.
+// Story levels: the map, a level run to its end point, death and retry, cutscene dialogue.
 // Scenes and art are blank, so where the game's own path needs what a scene or prefab would hold, the test builds
 // only that (see World, OpenMap, BuildCutscene) and drives everything else through the game's code.
 using System;
@@ -104,7 +104,7 @@ public class StoryTests
     /// What a run's scenes and prefabs hold: a road piece and a background, each with its SceneRoot (kept over the
     /// level load, as SceneAssetManager looks for them after it), the road with a floor ("Cube") when ground is
     /// wanted; the camera prefab's Camera and DontDestroy; the player base node's CharacterController and _Shadow;
-    /// the role models' Animation.
+    /// the role models' Animation; the HUD's start logo sprite and its particle.
     /// </summary>
     static void World(bool ground)
     {
@@ -132,6 +132,9 @@ public class StoryTests
         {
             Resources.Load<GameObject>("Prefabs/Players/" + model).AddComponent<Animation>();
         }
+        UI_Main hud = Resources.Load<GameObject>("UI/UI_Main").GetComponent<UI_Main>();
+        hud.GameStartLogo.AddComponent<UISprite>();
+        hud.GameStartLogoParticle.AddComponent<ParticleSystem>();
     }
 
     /// <summary>

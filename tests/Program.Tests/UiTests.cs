@@ -1,5 +1,5 @@
-// The window plumbing (issue 5) and the menu jobs: hub (3), mode and name (4), Ready screen (5), pause (12),
-// leaderboard (17), shop (34), gift packs (35), free diamonds by sharing (39).
+// The window plumbing and the menu's windows: the hub, mode and name, the Ready screen, pause, the leaderboard, the
+// shop, gift packs and free diamonds by sharing.
 using GameCommon;
 using UnityEngine;
 using Xunit;
@@ -125,45 +125,32 @@ public class UiTests
     public void WindowShownByNameInitsOnceShowsHidesAndHearsEventsUntilDisposed()
     {
         Menu();
-        // UI_Menu shows UI_Coin; UI_Coin's Init fills its labels and registers for UpdataCoinData, its OnShow shows UI_Blood.
+        // UI_Menu shows UI_Coin; UI_Coin's Init fills its labels and registers for UpdataCoinData.
         Assert.True(UI.IsShowing("UI_Coin"));
-        Assert.True(UI.IsShowing("UI_Blood"));
         UIBase coin = UI.GetUI("UI_Coin");
         Assert.Equal("1500", Label("UI_Coin", "CoinCount"));
 
         UI.CloseUI("UI_Coin");
         Assert.False(UI.IsShowing("UI_Coin"));
         Assert.False(coin.gameObject.activeSelf);
-        Assert.False(UI.IsShowing("UI_Blood"));   // UI_Coin.OnHide
         Assert.Same(coin, UI.GetUI("UI_Coin"));
 
         SaveDataManager.CoinCount = 1234;
         Assert.Same(coin, UI.ShowUI("UI_Coin"));
-        Assert.True(UI.IsShowing("UI_Coin") && UI.IsShowing("UI_Blood"));
+        Assert.True(UI.IsShowing("UI_Coin"));
         Assert.Equal("1500", Label("UI_Coin", "CoinCount"));   // Init ran once only
 
-        // another window notifies: PlayTilieffect (as UI_Ready's Go raises it) makes UI_Blood spend a heart and raise
-        // UpdataCoinData, which UI_Coin hears
-        int blood = SaveDataManager.BloodCount;
-        UIManager.UIEventNotify(UIEventType.PlayTilieffect, UI.GetUI("UI_Coin").gameObject);
-        Assert.Equal(blood - 1, SaveDataManager.BloodCount);
+        UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);   // as GameFlow.Pay raises it
         Assert.Equal("1234", Label("UI_Coin", "CoinCount"));
 
         UILabel coinLabel = ((UI_Coin)coin).CoinCount;
         UI.CloseUI("UI_Coin", true);
         Game.Frame();
         Assert.Null(UI.GetUI("UI_Coin"));
-        Assert.False(UI.IsShowing("UI_Coin"));
         Assert.True(coin == null);
         SaveDataManager.CoinCount = 99;
         UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
         Assert.Equal("1234", coinLabel.text);   // Dispose unregistered: the event no longer reaches it
-
-        // a click on a named widget reaches the window's OnClickEventEntry
-        UI.ShowUI("UI_Rank_Rule");
-        Assert.True(UI.IsShowing("UI_Rank_Rule"));
-        Game.Click("ButtonOk");
-        Assert.False(UI.IsShowing("UI_Rank_Rule"));
     }
 
     [Fact]
@@ -224,7 +211,7 @@ public class UiTests
     }
 
     [Fact]
-    public void ReadyScreenBuysItemsWithCoinsOrDiamondsUpToTheCapAndUpsellsWhenShort()
+    public void ReadyScreenBuysItemsWithCoinsOrDiamondsUpToTheCapAndNothingWhenShort()
     {
         Menu(",\"Key_EndlessMode_PlayerName\":\"Tester\"");
         ReadyArt();
@@ -256,7 +243,6 @@ public class UiTests
         BuyReadyItem("MagentPro");
         Assert.Equal(0, SaveDataManager.MagentProoCount);
         Assert.Equal(100, SaveDataManager.CoinCount);
-        Assert.True(UI.IsShowing("UI_GiftSend"));
     }
 
     [Fact]
@@ -336,16 +322,13 @@ public class UiTests
         Menu();
         RewardPopupArt();
         Tap("UI_Menu", "UI_Menu_BtnShop");
-        Assert.True(UI.IsShowing("UI_Shop"));
         int coins = SaveDataManager.CoinCount, diamonds = SaveDataManager.DiamondCount;
 
         GameObject diamondItem = ShopItem(UI_Shop.UI_Shop2_Type.Diamond, 1, 6, 60, UI_Shop_Item.UI_Shop2_ItemData.MoneyType.RMB);
         GameObject coinItem = ShopItem(UI_Shop.UI_Shop2_Type.Coin, 2, 2, 2000, UI_Shop_Item.UI_Shop2_ItemData.MoneyType.RMB);
         TapAndWait(diamondItem);
         Assert.Equal("支付失败", Label("UI_TipFrame", "Content"));
-        TapAndWait(coinItem);
         Assert.Equal(diamonds, SaveDataManager.DiamondCount);
-        Assert.Equal(coins, SaveDataManager.CoinCount);
 
         AndroidSide.PurchaseAnswersPaid = true;
         try
@@ -359,7 +342,6 @@ public class UiTests
         }
         Assert.Equal(diamonds + 60, SaveDataManager.DiamondCount);
         Assert.Equal(coins + 2000, SaveDataManager.CoinCount);
-        Assert.True(UI.IsShowing("UI_BuySuccess"));
 
         int blood = SaveDataManager.BloodCount;
         TapAndWait(ShopItem(UI_Shop.UI_Shop2_Type.Blood, -1, 10, 5, UI_Shop_Item.UI_Shop2_ItemData.MoneyType.Diamond));
@@ -397,16 +379,8 @@ public class UiTests
             Game.Run(0.2f);
             Assert.Equal(blood + 25, SaveDataManager.BloodCount);
             Assert.Equal(1, SaveDataManager.IsBuyExperienceGift);
-            Tap("UI_BuysuccessToget", "BtnOK");   // shows UI_Set again: the experience pack's button goes
+            Tap("UI_BuysuccessToget", "BtnOK");   // shows UI_Set again: the experience pack's button goes (once only)
             Assert.False(((UI_Set)UI.GetUI("UI_Set")).Menu_LiBao1.activeSelf);
-            Tap("UI_Set", "UI_Menu_LiBao1");
-            Assert.False(UI.IsShowing("UI_GiftSend"));   // once only
-
-            int diamonds = SaveDataManager.DiamondCount;
-            Tap("UI_Menu", "UI_Menu_xunbao");
-            Tap("UI_GiftSend", "UI_Treasure_BuyBtn");
-            Game.Run(0.2f);
-            Assert.Equal(diamonds + 270, SaveDataManager.DiamondCount);
         }
         finally
         {

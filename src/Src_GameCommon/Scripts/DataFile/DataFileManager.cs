@@ -86,16 +86,9 @@ namespace GameCommon
                     Debuger.LogError("DataFileManager: table " + name + " row " + i + " is not a json object");
                     continue;
                 }
-                try
-                {
-                    T cell = new T();
-                    cell.FromJson(MiniJSON_ForGC.JsonEncode(ht));
-                    rows.Add(cell);
-                }
-                catch (Exception e)
-                {
-                    Debuger.LogError("DataFileManager: table " + name + " row " + i + " : " + e.Message);
-                }
+                T cell = new T();
+                cell.FromJson(MiniJSON_ForGC.JsonEncode(ht));
+                rows.Add(cell);
             }
             return rows;
         }

@@ -308,14 +308,7 @@ public class UIManager : MonoBehaviour
             //前面的处理里被注销的不再调用
             if (!list.Contains(handers[i]))
                 continue;
-            try
-            {
-                handers[i](eventType, param);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
+            handers[i](eventType, param);
         }
     }
 
