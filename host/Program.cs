@@ -14,7 +14,7 @@ public static class Program
             if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             else
             {
-                Console.Error.WriteLine("usage: Host [--data DIR]   (commands on standard input: wait SECONDS, key NAME, click NAME, touch X Y, screen, quit)");
+                Console.Error.WriteLine("usage: Host [--data DIR]   (commands on standard input: wait SECONDS, key NAME, click NAME, touch X Y, swipe X1 Y1 X2 Y2, screen, quit)");
                 return 2;
             }
         }
@@ -63,14 +63,13 @@ public static class Program
                     break;
 
                 case "touch":
-                    string[] xy = arg.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                    float x, y;
-                    if (xy.Length != 2 || !float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
-                        || !float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+                    float[] xy = Numbers(arg, 2);
+                    if (xy == null)
                     {
                         Console.WriteLine("touch: expected X Y, got '" + arg + "'");
                         break;
                     }
+                    float x = xy[0], y = xy[1];
                     // On the phone Unity also reports the first finger as mouse button 0.
                     EngineHost.SetMouse(new Vector3(x, y, 0f), true);
                     EasyTouch.SimulateTouch(new Vector2(x, y));
@@ -79,15 +78,42 @@ public static class Program
                     EngineHost.Frame();
                     break;
 
+                case "swipe":
+                    float[] p = Numbers(arg, 4);
+                    if (p == null)
+                    {
+                        Console.WriteLine("swipe: expected X1 Y1 X2 Y2, got '" + arg + "'");
+                        break;
+                    }
+                    EngineHost.SetMouse(new Vector3(p[0], p[1], 0f), true);
+                    EasyTouch.SimulateSwipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
+                    EngineHost.Frame();
+                    EngineHost.SetMouse(new Vector3(p[2], p[3], 0f), false);
+                    EngineHost.Frame();
+                    break;
+
                 case "screen":
                     UICommands.Screen();
                     break;
 
                 default:
-                    Console.WriteLine("unknown command: " + line + "   (commands: wait SECONDS, key NAME, click NAME, touch X Y, screen, quit)");
+                    Console.WriteLine("unknown command: " + line + "   (commands: wait SECONDS, key NAME, click NAME, touch X Y, swipe X1 Y1 X2 Y2, screen, quit)");
                     break;
             }
         }
         return 0;
+    }
+
+    /// <summary>The count numbers of arg (screen pixels), or null where arg is not that.</summary>
+    static float[] Numbers(string arg, int count)
+    {
+        string[] parts = arg.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length != count) return null;
+        float[] res = new float[count];
+        for (int i = 0; i < count; i++)
+        {
+            if (!float.TryParse(parts[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out res[i])) return null;
+        }
+        return res;
     }
 }

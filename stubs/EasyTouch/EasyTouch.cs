@@ -46,6 +46,25 @@ public static class EasyTouch
         Raise(On_TouchUp, NewGesture(screenPos));
     }
 
+    // Host entry for "swipe X1 Y1 X2 Y2": a finger goes down at from, moves to to and leaves the screen there.
+    // Raises On_TouchDown at from, then On_SwipeEnd and On_TouchUp at to (deltaPosition: the move).
+    public static void SimulateSwipe(Vector2 from, Vector2 to)
+    {
+        if (!enabled)
+        {
+            return;
+        }
+        Raise(On_TouchDown, NewGesture(from));
+        if (!enabled)
+        {
+            return;
+        }
+        Gesture end = NewGesture(to);
+        end.deltaPosition = to - from;
+        Raise(On_SwipeEnd, end);
+        Raise(On_TouchUp, end);
+    }
+
     static Gesture NewGesture(Vector2 screenPos)
     {
         Gesture g = new Gesture();

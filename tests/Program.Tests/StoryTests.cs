@@ -198,6 +198,27 @@ public class StoryTests
     }
 
     [Fact]
+    public void OnTheMapASwipeScrollsItAndATapOnALevelOpensThatLevel()
+    {
+        Start(3, ",\"Key_LevelProgress\":\"2\",\"Key_CurrentMainID\":\"2\"");
+        OpenMap(3);
+        Game.Click("ReturnButton");
+        Game.Run(2f);
+        Assert.False(Showing("UI_LevelReady"));
+
+        Transform map = UnityEngine.Object.FindObjectOfType<UI_LevelCamera>().transform;
+        float z = map.position.z;
+        EasyTouch.SimulateSwipe(new Vector2(900, 360), new Vector2(500, 360));   // the finger goes left: the map on
+        Game.Run(2f);
+        Assert.True(map.position.z > z + 10f);
+
+        UICamera.Notify(GameObject.Find("LevelPoint1"), "OnClick", null);
+        Game.Run(1f);
+        Assert.True(Showing("UI_LevelReady"));
+        Assert.StartsWith("第1关", UI<UI_LevelReady>().taskTitle.text);
+    }
+
+    [Fact]
     public void GoWithoutStaminaStaysOnTheMap()
     {
         GameFlow flow = Start(3, ",\"Key_BloodCount\":\"0\"");

@@ -44,6 +44,14 @@ public class UI_LevelPoint : MonoBehaviour
     }
 
     /// <summary>
+    /// 点击关卡点：以它为参数显示关卡准备界面
+    /// </summary>
+    void OnClick()
+    {
+        UIManager.Instance.ShowUI("UI_LevelReady", this, UIManager.UIRootType.Normal);
+    }
+
+    /// <summary>
     /// 播放关卡点动画
     /// </summary>
     public void PlayAnim(string animName, WrapMode wrapMode, float speed = 1f)
