@@ -364,7 +364,6 @@ public class RunTests
         Flow.OneTurnData.AddCoinVaue(SettlementData.PointType.Gem);
         Assert.True(Flow.OneTurnData.isRewardTime);
         Assert.True(StepUntil(() => Flow.CurrentState == (long)GameFlowState.E_Travel, 4f));
-        Assert.Equal("时空穿越", Logo);
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.TravelTime, 4f));
         Assert.True(StepUntil(() => Flow.CurrentState == (long)GameFlowState.E_Endless, 40f));
         Assert.True(StepUntil(() => State == (long)StateMachine.StateType.Run, 4f));

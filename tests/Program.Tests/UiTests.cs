@@ -130,7 +130,7 @@ public class UiTests
         UIBase coin = UI.GetUI("UI_Coin");
         Assert.Equal("1500", Label("UI_Coin", "CoinCount"));
 
-        UI.CloseUI("UI_Coin");
+        UI.CloseUI("UI_Coin", false);
         Assert.False(UI.IsShowing("UI_Coin"));
         Assert.False(coin.gameObject.activeSelf);
         Assert.Same(coin, UI.GetUI("UI_Coin"));
@@ -410,7 +410,7 @@ public class UiTests
         SaveDataManager.SaveData("UI_FreeDiamond", "OK");
         UI.CloseUI("UI_FreeDiamond");
         Tap("UI_Menu", "UI_Menu_BtnFreeDiamond");
-        Assert.False(share.activeSelf);
+        Assert.False(UI.GetUI("UI_FreeDiamond").transform.Find("mBtnShare").gameObject.activeSelf);
     }
 
     static void ResumeApp()

@@ -136,7 +136,7 @@ public class UIBase : MonoBehaviour
     /// </summary>
     public void Hide()
     {
-        UIManager.Instance.CloseUI(string.IsNullOrEmpty(_uiName) ? GetType().Name : _uiName);
+        UIManager.Instance.CloseUI(string.IsNullOrEmpty(_uiName) ? GetType().Name : _uiName, false);
     }
 
     /// <summary>

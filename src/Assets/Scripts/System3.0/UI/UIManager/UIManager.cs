@@ -161,7 +161,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     /// <param name="name">界面名字</param>
     /// <param name="destroy">true 销毁界面，false 只隐藏（下次显示复用）</param>
-    public void CloseUI(string name, bool destroy = false)
+    public void CloseUI(string name, bool destroy = true)
     {
         UIBase ui = GetUI(name);
         if (ui == null)
