@@ -5,11 +5,8 @@ using System;
 [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
 public class CutsceneEventOverrideNameAttribute : Attribute
 {
-    public readonly string name;
-
     public CutsceneEventOverrideNameAttribute(string name)
     {
-        this.name = name;
     }
 }
 

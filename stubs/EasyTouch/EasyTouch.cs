@@ -14,7 +14,6 @@ public static class EasyTouch
     public static event GestureHandler On_SwipeEnd;
 
     static bool enabled = true;
-    static Camera touchCamera;
 
     // false: no touch events are raised until it is switched on again.
     public static void SetEnabled(bool enable)
@@ -22,10 +21,9 @@ public static class EasyTouch
         enabled = enable;
     }
 
-    // The camera that touches are seen through (kept; the host gives screen points).
+    // The camera that touches are seen through (the host gives screen points).
     public static void SetCamera(Camera cam)
     {
-        touchCamera = cam;
     }
 
     // Host entry for "touch X Y": a finger goes down and comes up at screenPos (pixels, origin bottom left,

@@ -10,13 +10,11 @@ public class UIProgressBar : MonoBehaviour
     public UIWidget backgroundWidget
     {
         get { return mBG; }
-        set { mBG = value; }
     }
 
     public UIWidget foregroundWidget
     {
         get { return mFG; }
-        set { mFG = value; }
     }
 
     /// <summary>The bar's value, kept within 0..1.</summary>

@@ -148,11 +148,6 @@ public abstract class UITweener : MonoBehaviour
         EventDelegate.Set(onFinished, del);
     }
 
-    public void SetOnFinished(EventDelegate del)
-    {
-        EventDelegate.Set(onFinished, del);
-    }
-
     /// <summary>The tween of type T on go (added if missing), restarted from factor 0 forwards with this duration.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Animation, AnimationState, TrackedReference, WrapMode, QueueMode, PlayMode, Animator (Unity 4 API): play state of blank clips, advanced each frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -51,20 +50,8 @@ namespace UnityEngine
 
 
 
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
-        /// <summary>Length of the clip: 0 for the blank clips of this stand-in unless a script set it.</summary>
+        /// <summary>Length of the clip: 0 for the blank clips of this stand-in.</summary>
         public float length { get { return clip != null ? clip.length : 0f; } }
-
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
 
         public float normalizedTime
         {
@@ -125,14 +112,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         static readonly List<Animation> s_All = new List<Animation>();
 
         Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         List<AnimationState> m_Order = new List<AnimationState>();
 
-        public AnimationClip clip { get; set; }
+        public AnimationClip clip { get; }
         public WrapMode wrapMode { get; set; }
 
         /// <summary>Art is not here, so every clip name asked for exists as a blank clip (length 0).</summary>
@@ -201,7 +188,6 @@ namespace UnityEngine
 
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
         /// <summary>Plays the clip once the others have finished (CompleteOthers) or at once (PlayNow).</summary>
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
@@ -224,15 +210,7 @@ namespace UnityEngine
             foreach (AnimationState s in m_Order) { s.m_Enabled = false; s.m_Queued = false; s.Rewind(); }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s;
-            if (m_States.TryGetValue(name, out s)) { s.m_Enabled = false; s.m_Queued = false; s.Rewind(); }
-        }
-
         public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return m_Order.ToArray().GetEnumerator(); }
 
         void Advance(float dt)
         {

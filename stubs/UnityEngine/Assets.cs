@@ -20,8 +20,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-
         public override string ToString() { return text; }
     }
 
@@ -80,12 +78,6 @@ namespace UnityEngine
 
         public int renderQueue { get; set; }
         public Texture mainTexture { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
 
         /// <summary>Art is not here, so a property exists once it has been set (or is the main colour).</summary>
         public bool HasProperty(string propertyName)
@@ -191,14 +183,12 @@ namespace UnityEngine
     {
         public AnimationClip() { }
 
-        public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
+        public float length { get; }
     }
 
     public class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
 
         public float bounciness { get; set; }
     }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; }
-        public float pitch { get; set; }
 
         public float volume
         {
@@ -20,7 +19,7 @@ namespace UnityEngine
             set { m_Volume = Mathf.Clamp01(value); }
         }
 
-        public AudioSource() { playOnAwake = true; pitch = 1f; }
+        public AudioSource() { playOnAwake = true; }
 
         public void Play()
         {
@@ -31,8 +30,6 @@ namespace UnityEngine
         }
 
         public void Stop() { m_Playing = false; }
-
-        public void Pause() { m_Playing = false; }
 
         /// <summary>Playing from Play() until Stop(), the end of the clip (looping clips never end); the frame of Play() counts as playing.</summary>
         public bool isPlaying

@@ -19,9 +19,9 @@ namespace UnityEngine
         float m_Far = 1000f;
 
         public float fieldOfView { get { return m_Fov; } set { m_Fov = value; } }
-        public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
+        public float nearClipPlane { get { return m_Near; } }
         public float farClipPlane { get { return m_Far; } set { m_Far = value; } }
-        public bool orthographic { get; set; }
+        public bool orthographic { get; }
         public float orthographicSize { get; set; }
         public Color backgroundColor { get; set; }
         public CameraClearFlags clearFlags { get; set; }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
 
         public PhysicMaterial material { get; set; }
-        public PhysicMaterial sharedMaterial { get; set; }
 
         /// <summary>The Rigidbody this collider belongs to (on its object or a parent), as Unity.</summary>
         public Rigidbody attachedRigidbody
@@ -29,17 +28,6 @@ namespace UnityEngine
                     if (rb != null) return rb;
                 }
                 return null;
-            }
-        }
-
-        /// <summary>World axis-aligned box around the shape.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 c, e;
-                WorldBox(out c, out e);
-                return new Bounds(c, e * 2f);
             }
         }
 
@@ -142,8 +130,6 @@ namespace UnityEngine
     /// <summary>Meshes are not here: a mesh collider is a unit box (the mesh's bounds are unknown).</summary>
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
-
         internal override void WorldBox(out Vector3 c, out Vector3 e)
         {
             OrientedBox(transform, Vector3.zero, Vector3.one, out c, out e);
@@ -170,8 +156,6 @@ namespace UnityEngine
         public float height { get { return m_Height; } set { m_Height = value; } }
 
         public bool isGrounded { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
-        public Vector3 velocity { get; private set; }
 
         internal override void WorldBox(out Vector3 c, out Vector3 e)
         {
@@ -185,7 +169,6 @@ namespace UnityEngine
             CollisionFlags flags = CollisionFlags.None;
             if (!m_Enabled || m_GameObject == null)
             {
-                collisionFlags = flags;
                 return flags;
             }
             Transform t = transform;
@@ -205,10 +188,7 @@ namespace UnityEngine
                 }
             }
             t.position = target;
-            float dt = Time.deltaTime;
-            velocity = dt > 0f ? (target - start) / dt : Vector3.zero;
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            collisionFlags = flags;
             return flags;
         }
     }
@@ -228,7 +208,7 @@ namespace UnityEngine
         public float mass { get; set; }
         public float drag { get; set; }
         public bool useGravity { get; set; }
-        public bool isKinematic { get; set; }
+        public bool isKinematic { get; }
 
         internal Vector3 m_Force;        // accumulated force for the next step
         internal Vector3 m_Acceleration; // accumulated acceleration for the next step
@@ -252,9 +232,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-
-        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
         public void AddRelativeForce(float x, float y, float z, ForceMode mode) { AddRelativeForce(new Vector3(x, y, z), mode); }
 
@@ -277,9 +254,7 @@ namespace UnityEngine
     {
         internal Collider m_Other;
 
-        public Collider collider { get { return m_Other; } }
         public GameObject gameObject { get { return m_Other != null ? m_Other.gameObject : null; } }
         public Transform transform { get { return m_Other != null ? m_Other.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Other != null ? m_Other.attachedRigidbody : null; } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate (Unity 4 API).
+// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame (Unity 4 API).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -20,15 +20,10 @@ namespace UnityEngine
         public WaitForEndOfFrame() { }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-        public WaitForFixedUpdate() { }
-    }
-
     /// <summary>A running coroutine; yield it from another coroutine to wait until it ends.</summary>
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { None, NextFrame, Seconds, EndOfFrame, FixedUpdate, Child, Operation }
+        internal enum Wait { None, NextFrame, Seconds, EndOfFrame, Child, Operation }
 
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;

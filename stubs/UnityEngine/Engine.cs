@@ -101,7 +101,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return go.m_Transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new Type[] { req.m_Type0 })
                     if (t != null && t != type && go.GetComponent(t) == null) AddComponent(go, t);
             }
             Component c;
@@ -349,7 +349,6 @@ namespace UnityEngine
                     return;
                 }
                 if (y is WaitForEndOfFrame) { co.m_Wait = Coroutine.Wait.EndOfFrame; return; }
-                if (y is WaitForFixedUpdate) { co.m_Wait = Coroutine.Wait.FixedUpdate; return; }
                 AsyncOperation op = y as AsyncOperation;
                 if (op != null) { co.m_Wait = Coroutine.Wait.Operation; co.m_Operation = op; return; }
                 WWW www = y as WWW;
@@ -399,9 +398,6 @@ namespace UnityEngine
                     case Coroutine.Wait.EndOfFrame:
                         ready = kind == Coroutine.Wait.EndOfFrame;
                         break;
-                    case Coroutine.Wait.FixedUpdate:
-                        ready = kind == Coroutine.Wait.FixedUpdate;
-                        break;
                 }
                 if (ready) Step(co);
             }
@@ -424,14 +420,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_Invokes)
                 if (ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName))
                     e.Cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (methodName == null || e.Method == methodName))
-                    return true;
-            return false;
         }
 
         static void RunInvokes()
@@ -528,7 +516,6 @@ namespace UnityEngine
                 Time.s_InFixedStep = true;
                 CallAll("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
-                ResumeCoroutines(Coroutine.Wait.FixedUpdate);
                 Time.s_InFixedStep = false;
             }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A fresh engine: every object destroyed (scripts get OnDisable/OnDestroy), time 0, level "", Random seed fixed,
-        /// input cleared, quit flag cleared, loaded assets forgotten; persistentDataPath (and PlayerPrefs) point at this folder.
+        /// input cleared, quit flag cleared, loaded assets forgotten; persistentDataPath points at this folder.
         /// </summary>
         public static void Reset(string persistentDataPath)
         {
@@ -22,7 +22,6 @@ namespace UnityEngine
             AudioListener.Reset();
             Animation.ResetAll();
             Application.Reset(System.IO.Path.GetFullPath(persistentDataPath));
-            PlayerPrefs.Reset();
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject (Unity 4 API): active flags, tag/layer, components, Find, SendMessage/BroadcastMessage.
+// Stand-in for UnityEngine.GameObject (Unity 4 API): active flags, tag/layer, components, Find, SendMessage.
 using System;
 using System.Collections.Generic;
 
@@ -20,12 +20,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             Init(name, false);
-        }
-
-        public GameObject(string name, params Type[] components)
-        {
-            Init(name, false);
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool asset)
@@ -138,23 +132,10 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> res = new List<Component>();
-            foreach (Component c in m_Components)
-                if (!c.m_Destroyed && type.IsInstanceOfType(c)) res.Add(c);
-            return res.ToArray();
-        }
-
         /// <summary>First component of type T on this object or an active child (depth first), as Unity 4.</summary>
         public T GetComponentInChildren<T>()
         {
             return m_Transform.FindInChildren<T>(false);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return (Component)m_Transform.FindInChildren(type, false);
         }
 
         public T[] GetComponentsInChildren<T>()
@@ -169,35 +150,6 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> res = new List<Component>();
-            foreach (Component c in GetComponentsInChildren<Component>(includeInactive))
-                if (type.IsInstanceOfType(c)) res.Add(c);
-            return res.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> res = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                res.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return res.ToArray();
-        }
 
         // shortcut properties of Unity 4
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -211,7 +163,6 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
@@ -220,19 +171,6 @@ namespace UnityEngine
             bool received = Messages.Send(this, methodName, value, value != null);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Transform t in m_Transform.GetComponentsInChildren<Transform>(false))
-                if (Messages.Send(t.gameObject, methodName, parameter, parameter != null)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         // ---- finding ----

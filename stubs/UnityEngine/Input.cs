@@ -7,19 +7,14 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> s_PendingPress = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
         static Vector3 s_MousePosition;
         static bool s_MouseHeldNext;
         static bool s_MouseHeld;
         static bool s_MouseDown;
-        static bool s_MouseUp;
         static Touch[] s_Touches = new Touch[0];
 
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
         public static bool GetMouseButton(int button) { return button == 0 && s_MouseHeld; }
@@ -27,7 +22,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
         public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
         public static Touch GetTouch(int index)
         {
@@ -45,23 +39,15 @@ namespace UnityEngine
             s_MouseHeldNext = held;
         }
 
-        /// <summary>A key pressed for the next frame is down (and held) during that frame and up during the one after.</summary>
+        /// <summary>A key pressed for the next frame is down during that frame.</summary>
         internal static void BeginFrame()
         {
-            s_Up.Clear();
-            foreach (KeyCode k in s_Held)
-                if (!s_PendingPress.Contains(k)) s_Up.Add(k);
-            s_Held.Clear();
             s_Down.Clear();
             foreach (KeyCode k in s_PendingPress)
-            {
                 s_Down.Add(k);
-                s_Held.Add(k);
-            }
             s_PendingPress.Clear();
 
             s_MouseDown = s_MouseHeldNext && !s_MouseHeld;
-            s_MouseUp = !s_MouseHeldNext && s_MouseHeld;
             s_MouseHeld = s_MouseHeldNext;
         }
 
@@ -69,10 +55,8 @@ namespace UnityEngine
         {
             s_PendingPress.Clear();
             s_Down.Clear();
-            s_Held.Clear();
-            s_Up.Clear();
             s_MousePosition = Vector3.zero;
-            s_MouseHeldNext = s_MouseHeld = s_MouseDown = s_MouseUp = false;
+            s_MouseHeldNext = s_MouseHeld = s_MouseDown = false;
         }
     }
 
@@ -87,9 +71,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
+        public Vector2 deltaPosition { get; }
+        public TouchPhase phase { get; }
     }
 
     public enum KeyCode

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity 4 API): script base with coroutines, Invoke and the life-cycle state the frame loop drives.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -83,21 +82,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -9,24 +9,19 @@ namespace UnityEngine
         internal Collider m_Collider;
 
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         static Vector3 s_Gravity = new Vector3(0f, -9.81f, 0f);
         public static Vector3 gravity
         {
             get { return s_Gravity; }
-            set { s_Gravity = value; }
         }
 
         static readonly HashSet<long> s_Ignored = new HashSet<long>();
@@ -44,11 +39,6 @@ namespace UnityEngine
             int x = a.GetInstanceID(), y = b.GetInstanceID();
             if (x > y) { int t = x; x = y; y = t; }
             return ((long)x << 32) | (uint)y;
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2)
-        {
-            IgnoreCollision(collider1, collider2, true);
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
@@ -82,23 +72,6 @@ namespace UnityEngine
 
         // ---- ray casts ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
         {
             return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
@@ -123,31 +96,23 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask)) continue;
                 float t;
-                Vector3 normal;
-                if (!RayShape(c, origin, dir, out t, out normal) || t > distance) continue;
+                if (!RayShape(c, origin, dir, out t) || t > distance) continue;
                 RaycastHit h = new RaycastHit();
                 h.m_Collider = c;
                 h.distance = t;
                 h.point = origin + dir * t;
-                h.normal = normal;
                 res.Add(h);
             }
             res.Sort((a, b) => a.distance.CompareTo(b.distance));
             return res.ToArray();
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
-        {
-            return RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-        }
-
-        static bool RayShape(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 normal)
+        static bool RayShape(Collider c, Vector3 o, Vector3 d, out float t)
         {
             Vector3 sc;
             float sr;
             if (c.IsSphere(out sc, out sr))
             {
-                normal = Vector3.zero;
                 Vector3 m = o - sc;
                 float b = Vector3.Dot(m, d);
                 float cc = Vector3.Dot(m, m) - sr * sr;
@@ -158,21 +123,18 @@ namespace UnityEngine
                 float disc = b * b - cc;
                 if (disc < 0f) return false;
                 t = Math.Max(0f, -b - (float)Math.Sqrt(disc));
-                normal = (o + d * t - sc).normalized;
                 return true;
             }
             Vector3 center, ext;
             c.WorldBox(out center, out ext);
-            return RayBox(o, d, center - ext, center + ext, out t, out normal);
+            return RayBox(o, d, center - ext, center + ext, out t);
         }
 
-        static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tHit, out Vector3 normal)
+        static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float tHit)
         {
             float tmin = 0f, tmax = float.PositiveInfinity;
             int axis = -1;
-            float sign = 0f;
             tHit = 0f;
-            normal = Vector3.zero;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-9f)
@@ -182,22 +144,15 @@ namespace UnityEngine
                 }
                 float inv = 1f / d[i];
                 float t1 = (min[i] - o[i]) * inv, t2 = (max[i] - o[i]) * inv;
-                float s = -1f;
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; s = 1f; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                if (t1 > tmin) { tmin = t1; axis = i; }
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
             // the origin lies inside (or on) the box: as in Unity, a ray does not hit a collider it starts in
             if (axis < 0) return false;
             tHit = tmin;
-            if (axis >= 0) normal[axis] = sign;
             return true;
-        }
-
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            return OverlapSphere(position, radius, AllLayers);
         }
 
         /// <summary>Colliders touching the sphere (boxes by their world box).</summary>

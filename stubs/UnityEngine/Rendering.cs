@@ -62,7 +62,6 @@ namespace UnityEngine
         public Material[] materials
         {
             get { InstanceMaterials(); return (Material[])Shared.Clone(); }
-            set { sharedMaterials = value; m_Instanced = true; }
         }
 
         void InstanceMaterials()
@@ -95,8 +94,6 @@ namespace UnityEngine
     {
         Dictionary<int, float> m_BlendShapes = new Dictionary<int, float>();
 
-        public Mesh sharedMesh { get; set; }
-
         public void SetBlendShapeWeight(int index, float value) { m_BlendShapes[index] = value; }
 
         public float GetBlendShapeWeight(int index)
@@ -114,22 +111,11 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; }
     }
 
     public class MeshFilter : Component
     {
-        public Mesh sharedMesh { get; set; }
-
-        public Mesh mesh
-        {
-            get
-            {
-                if (sharedMesh == null) sharedMesh = new Mesh();
-                return sharedMesh;
-            }
-            set { sharedMesh = value; }
-        }
+        public Mesh sharedMesh { get; }
     }
 
     public class Skybox : Behaviour
@@ -141,7 +127,6 @@ namespace UnityEngine
     {
         float m_Intensity = 1f;
         public float intensity { get { return m_Intensity; } set { m_Intensity = value; } }
-        public Color color { get; set; }
     }
 
     public class Projector : Behaviour

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static float fixedDeltaTime
         {
             get { return s_FixedDeltaTime; }
-            set { s_FixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
         }
 
         public static float timeScale

@@ -75,13 +75,11 @@ namespace UnityEngine
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
         }
 
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
         }
 
         public Matrix4x4 localToWorldMatrix
@@ -96,7 +94,6 @@ namespace UnityEngine
         public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
         public Vector3 TransformPoint(Vector3 position) { return localToWorldMatrix.MultiplyPoint3x4(position); }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 position) { return worldToLocalMatrix.MultiplyPoint3x4(position); }
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
@@ -108,25 +105,6 @@ namespace UnityEngine
             if (relativeTo == Space.World) position += translation;
             else position += TransformDirection(translation);
         }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-            else position += translation;
-        }
-
-        public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 
         public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 
@@ -148,11 +126,6 @@ namespace UnityEngine
             if (target != null) LookAt(target.position, Vector3.up);
         }
 
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            if (target != null) LookAt(target.position, worldUp);
-        }
-
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -170,9 +143,6 @@ namespace UnityEngine
             get { return m_Parent; }
             set { SetParentInternal(value, true); }
         }
-
-        public void SetParent(Transform parent) { SetParentInternal(parent, true); }
-        public void SetParent(Transform parent, bool worldPositionStays) { SetParentInternal(parent, worldPositionStays); }
 
         internal void SetParentInternal(Transform newParent, bool worldPositionStays)
         {
@@ -196,16 +166,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.m_Parent != null) t = t.m_Parent;
-                return t;
-            }
-        }
 
         public int childCount { get { return m_Children.Count; } }
         public int GetChildCount() { return m_Children.Count; }
@@ -263,20 +223,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        internal object FindInChildren(Type type, bool includeInactive)
-        {
-            if (!includeInactive && !m_GameObject.activeInHierarchy) return null;
-            Component c = m_GameObject.GetComponent(type);
-            if (c != null) return c;
-            foreach (Transform child in m_Children)
-            {
-                if (child.m_Destroyed) continue;
-                object r = child.FindInChildren(type, includeInactive);
-                if (r != null) return r;
-            }
-            return null;
-        }
-
         internal void CollectInChildren<T>(List<T> res, bool includeInactive)
         {
             if (!includeInactive && !m_GameObject.activeInHierarchy) return;
@@ -295,7 +241,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 }

@@ -7,24 +7,19 @@ namespace UnityEngine
 {
     public sealed class WWW : IDisposable
     {
-        readonly string m_Url;
         string m_Error;
 
         public WWW(string url)
         {
-            m_Url = url;
             m_Error = "Could not resolve host: no network in this stand-in (" + url + ")";
             Debug.Log("[WWW] " + url + " -> " + m_Error);
         }
 
         public WWW(string url, WWWForm form) : this(url) { }
 
-        public string url { get { return m_Url; } }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get { return m_Error; } }
         public string text { get { return ""; } }
-        public byte[] bytes { get { return new byte[0]; } }
         public AssetBundle assetBundle { get { return null; } }
 
         public void Dispose() { }
@@ -66,13 +61,10 @@ namespace UnityEngine
 
     public sealed class WWWForm
     {
-        readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-
         public WWWForm() { }
 
         public void AddField(string fieldName, string value)
         {
-            m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
     }
 }
