@@ -56,6 +56,12 @@ namespace UnityEngine
             Input.SetMouse(position, buttonHeld);
         }
 
+        /// <summary>The build holds no asset at this Resources path (an authored prefab that a level has not): loading it gives null.</summary>
+        public static void LeaveOutAsset(string path)
+        {
+            Resources.s_LeftOut.Add(path);
+        }
+
         /// <summary>Sends OnApplicationPause(paused) to every active script, as the phone does when the app goes to the background.</summary>
         public static void Pause(bool paused)
         {

@@ -10,6 +10,8 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        // paths of assets that the build does not hold (EngineHost.LeaveOutAsset)
+        internal static readonly HashSet<string> s_LeftOut = new HashSet<string>();
         static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv" };
 
         public static T Load<T>(string path) where T : Object
@@ -25,7 +27,7 @@ namespace UnityEngine
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (path == null) return null;
+            if (path == null || s_LeftOut.Contains(path)) return null;
             Type type = systemTypeInstance ?? typeof(Object);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
@@ -214,6 +216,7 @@ namespace UnityEngine
                 }
             }
             s_Cache.Clear();
+            s_LeftOut.Clear();
         }
     }
 }

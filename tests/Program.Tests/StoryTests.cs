@@ -379,6 +379,27 @@ public class StoryTests
     }
 
     [Fact]
+    public void ClearingAStoryLevelPlaysTheTalkAfterItAndAdvancesTheStory()
+    {
+        // level 3 has a talk before and after it and no guide step after it (the build has no Cutscene_03_0)
+        GameFlow flow = StartStoryLevel();
+        BuildCutscene("Cutscenes/Cutscene_03_2", "格蕾丝", "到了");
+        EngineHost.LeaveOutAsset("Cutscenes/Cutscene_03_0");
+        Tap();
+        Game.Run(1f);
+        RunUntil(() => Showing("UI_LevelConversation"), 30f);
+        Assert.Equal((long)GameFlowState.E_GuideMode, flow.CurrentState);
+        Assert.Equal("到了0", UI<UI_LevelConversation>().levelDialog.Content.text);
+        // the talk holds the runner at the end point
+        float z = flow.LocalPlayerObj.transform.position.z;
+        Game.Run(1f);
+        Assert.Equal(z, flow.LocalPlayerObj.transform.position.z);
+        Tap();
+        RunUntil(() => flow.CurrentState == (long)GameFlowState.E_RunEnd, 10f);
+        Assert.Equal(4, SaveDataManager.StoryProgress);
+    }
+
+    [Fact]
     public void SkipEndsTheCutsceneAndResumesTheRunAtTheSpawnPoint()
     {
         GameFlow flow = StartStoryLevel();

@@ -6,7 +6,7 @@ using UnityEngine;
 /// 界面管理器
 /// 
 /// 界面按名字打开：Resources/UI/名字 的预设（根节点挂着同名的 UIBase 子类），
-/// 第一次打开时创建并挂到对应的根节点下，之后隐藏/显示复用，CloseUI(name, true) 时销毁
+/// 第一次打开时创建并挂到对应的根节点下，之后隐藏/显示复用，CloseUI(name, false) 时只隐藏，CloseUI(name) 时销毁
 /// 同时提供界面之间通讯的事件中心
 /// </summary>
 public class UIManager : MonoBehaviour
