@@ -248,9 +248,8 @@ public class UiTests
     [Fact]
     public void LeaderboardIsSimulatedOncePerDayWithYourHighScoreAndSavesYourRank()
     {
-        // Key_Date holds today, no list is cached (the very first visit never writes Key_Date: IsNeedResetRank stops
-        // at the missing cache, so the first day's list is drawn twice; this save is past that)
-        Menu(",\"Key_EndlessMode_PlayerName\":\"Tester\",\"Key_HighScoreInEndless\":\"59000\",\"Key_Date\":\"" + System.DateTime.Now.Day + "\"");
+        // the very first visit: no list is cached and no date saved
+        Menu(",\"Key_EndlessMode_PlayerName\":\"Tester\",\"Key_HighScoreInEndless\":\"59000\"");
         Assert.True(((UI_Menu)UI.GetUI("UI_Menu")).mButtonRank.activeSelf);
         Tap("UI_Menu", "UI_Menu_Rank");
         Assert.True(UI.IsShowing("UI_Rank"));

@@ -188,7 +188,7 @@ public class UI_Rank_LocalLoader : MonoBehaviour
 
     private bool IsNeedResetRank()
     {
-        return !IsExistCacheData() || IsDateChange();
+        return IsDateChange() || !IsExistCacheData();
     }
 
     private bool IsRankChange()
