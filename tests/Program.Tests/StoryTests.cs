@@ -399,6 +399,51 @@ public class StoryTests
         Assert.Equal(4, SaveDataManager.StoryProgress);
     }
 
+    /// <summary>A touch at x on the screen's middle line, as the host's touch line gives it.</summary>
+    static void Touch(float x)
+    {
+        EngineHost.SetMouse(new Vector3(x, 360, 0), true);
+        EasyTouch.SimulateTouch(new Vector2(x, 360));
+        Game.Frame();
+        EngineHost.SetMouse(new Vector3(x, 360, 0), false);
+    }
+
+    [Fact]
+    public void FromACleanSaveTheTutorialGuidesEachMoveUpTheClimbingWallToTheLobby()
+    {
+        Game.Start(null, 5f);
+        World(true);
+        // the art: the runner's capsule, the sign's animation, and the tutorial's opening cutscene (an animation)
+        CharacterController capsule = Resources.Load<GameObject>("Prefabs/CharacterBaseNode").GetComponent<CharacterController>();
+        capsule.center = new Vector3(0f, 0.3f, 0f);
+        capsule.height = 0.6f;
+        capsule.radius = 0.15f;
+        (AssetLoader.Instance.LoadAsset("logo_mupai", AssetLoader.InteractPath) as GameObject).AddComponent<Animation>();
+        CutSceneList opening = Resources.Load<GameObject>("Cutscenes/Cutscene_00_1").AddComponent<CutSceneList>();
+        opening.IsAniamation = true;
+        opening.CutScenes = new List<Cutscene> { Child(opening.transform, "Cutscene0").gameObject.AddComponent<Cutscene>() };
+        Game.Click("ReturnButton");
+
+        // each finger stops time until its move: a slide for 快铲一下, else a jump
+        List<string> fingers = new List<string>();
+        for (int i = 0; i < 40 / EngineHost.FrameSeconds && SaveDataManager.StoryProgress == 0; i++)
+        {
+            Game.Frame();
+            if (Showing("UI_TipFrame")) Game.Click("UI_TipFrame_BtnNo");   // 是否体验操作引导: take the guide
+            string tip = Showing("UI_Guide_Finger") ? UI<UI_Guide_Finger>().Tip.text : null;
+            if (tip != null && Time.timeScale == 0f && (fingers.Count == 0 || fingers[fingers.Count - 1] != tip))
+            {
+                fingers.Add(tip);
+                Touch(tip == "快铲一下~！" ? 200 : 1000);
+            }
+        }
+        Assert.Equal(new[] { "跳起来躲过它！", "快铲一下~！", "跳过去！", "再来一下~", "跳上去！", "快到顶儿了！" }, fingers);
+        Assert.Equal(1, SaveDataManager.StoryProgress);
+        Assert.Equal(2, SaveDataManager.GuideProgress);
+        Game.Run(1f);
+        Assert.True(Showing("UI_Menu"));
+    }
+
     [Fact]
     public void SkipEndsTheCutsceneAndResumesTheRunAtTheSpawnPoint()
     {
