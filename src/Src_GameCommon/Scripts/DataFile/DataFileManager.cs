@@ -80,14 +80,8 @@ namespace GameCommon
 
             for (int i = 0; i < list.Count; i++)
             {
-                Hashtable ht = list[i] as Hashtable;
-                if (ht == null)
-                {
-                    Debuger.LogError("DataFileManager: table " + name + " row " + i + " is not a json object");
-                    continue;
-                }
                 T cell = new T();
-                cell.FromJson(MiniJSON_ForGC.JsonEncode(ht));
+                cell.FromJson(MiniJSON_ForGC.JsonEncode(list[i]));
                 rows.Add(cell);
             }
             return rows;
