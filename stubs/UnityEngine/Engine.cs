@@ -101,8 +101,8 @@ namespace UnityEngine
             if (type == typeof(Transform)) return go.m_Transform;
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0 })
-                    if (t != null && t != type && go.GetComponent(t) == null) AddComponent(go, t);
+                Type t = req.m_Type0;
+                if (t != null && t != type && go.GetComponent(t) == null) AddComponent(go, t);
             }
             Component c;
             try
