@@ -600,7 +600,7 @@ public class SaveDataManager
 
     public static void FoodKeyDelete(int ID, int FID)
     {
-        SaveDataHelper.DeleteKey(Key_PetFoodID + ID.ToString() + FID.ToString());
+        SaveDataHelper.DeleteKey(Key_PetDesiredFoodID + ID.ToString() + FID.ToString());
     }
 
     public static void SetDesiredFood(int ID, int FID, int Count)
