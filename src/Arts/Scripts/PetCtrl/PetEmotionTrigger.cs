@@ -92,6 +92,7 @@ public class PetEmotionTrigger : MonoBehaviour
 		long lastTick = string.IsNullOrEmpty( tokenStr ) ? 0 : Convert.ToInt64( tokenStr );
 
 		long currentTick = DateTime.Now.Ticks;
+		if( lastTick <= 0 ) lastTick = currentTick;
 		
 		float diffSecond = ( currentTick - lastTick ) / 10000000.0f;
 
