@@ -30,6 +30,9 @@ namespace GameCommon
             item.scale = scale;
             item.mode = mode;
             item.simpleData = simpleData;
+            item.simpleData2 = simpleData2;
+            item.simpleData3 = simpleData3;
+            item.parameters = DeserializeParams(SerializeParams());
             return item;
         }
 
