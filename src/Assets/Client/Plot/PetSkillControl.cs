@@ -180,6 +180,7 @@ public class PetSkillControl : MonoBehaviour
 								});
 		
 								InteractAssetManager.Instance.RecycleItem (item, false);
+								items.Remove (item);
 							}
 						}
 					});
@@ -230,7 +231,7 @@ public class PetSkillControl : MonoBehaviour
 	IEnumerator OnBeginCheck ()
 	{
 		while (true) {
-			if(!enterFlag)
+			if(!enterFlag && p_obj != null)
 			{
 				if (pb.CurrentState == (long)StateMachine.StateType.Slide
 					|| pb.CurrentState == (long)StateMachine.StateType.SlideRoad
@@ -285,7 +286,8 @@ public class PetSkillControl : MonoBehaviour
 			CrossAnimation (RunAnimationName, WrapMode.Loop, 11);
 			pb.RideState = false;
 			SetVisibleState (false);
-			SetStatus (false,true);
+			if (!enterFlag)
+				SetStatus (false,true);
 			peb.PetRenderOff = true;
 			pb.SetState ((long)StateMachine.StateType.Run);  
 			
