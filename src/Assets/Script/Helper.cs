@@ -473,7 +473,7 @@ public static class Helper
 
             float value = enumerator.Current.Value;
             float random = UnityEngine.Random.Range(0, total);
-            float result = value + 1 + random;
+            float result = Mathf.Pow(random / total, 1f / value);
 
             outputList.Add(new KeyValuePair<int, float>(pair.Key, result));
         }
@@ -499,7 +499,7 @@ public static class Helper
 
             float value = enumerator.Current.Value;
             float random = UnityEngine.Random.Range(0, total);
-            float result = value + 1 + random;
+            float result = Mathf.Pow(random / total, 1f / value);
 
             outputList.Add(new KeyValuePair<int, float>(pair.Key, result));
         }
