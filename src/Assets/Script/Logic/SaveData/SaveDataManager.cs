@@ -163,5 +163,6 @@ public static class SaveDataHelper
         string path = Application.persistentDataPath + "/SaveData";
         File.Delete(path);
         PlayerPrefs.DeleteAll();
+        _cache.Clear();
     }
 }
