@@ -6,6 +6,7 @@ using System.Collections.Generic;
 public class ShieldControl : MonoBehaviour
 {
     float time = 0;
+    float startTime = 0;
     public InteractItemType ControlType = InteractItemType.Shield;
     float existTime = 6;
     public float ExistTime
@@ -48,13 +49,14 @@ public class ShieldControl : MonoBehaviour
                 effectObj = o;
             });
             ExistTime = Mathf.Clamp(ExistTime - 2, 0, ExistTime);
+            startTime = Time.time;
             InvokeRepeating("OnUpdate", 0, 0.02f);
         }
     }
 
     void OnUpdate()
     {
-        time += Time.deltaTime;
+        time = Time.time - startTime;
         if (time > ExistTime)
         {
             CancelInvoke("OnUpdate");
