@@ -422,6 +422,11 @@ namespace UnityEngine
                     e.Cancelled = true;
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            return s_Invokes.Exists(e => !e.Cancelled && ReferenceEquals(e.Owner, owner) && e.Method == methodName);
+        }
+
         static void RunInvokes()
         {
             InvokeEntry[] snapshot = s_Invokes.ToArray();

@@ -74,6 +74,11 @@ namespace UnityEngine
             Engine.AddInvoke(this, methodName, time, repeatRate);
         }
 
+        public bool IsInvoking(string methodName)
+        {
+            return Engine.IsInvoking(this, methodName);
+        }
+
         public void CancelInvoke()
         {
             Engine.CancelInvoke(this, null);

@@ -87,9 +87,11 @@ public class StalactiteControl : MonoBehaviour
 						Destroy(transform.GetComponent<Rigidbody>());
 					}
 		            animation["zhongrushi_posui"].wrapMode = WrapMode.Once;
-		            animation.Play("zhongrushi_posui");
-		            OnReset();
-		            Invoke("OnReset", 0.9f);
+		            if (!IsInvoking("OnReset"))
+		            {
+		                animation.Play("zhongrushi_posui");
+		                Invoke("OnReset", 0.9f);
+		            }
 				}
 			}
         }
