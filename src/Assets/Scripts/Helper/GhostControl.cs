@@ -39,6 +39,7 @@ public class GhostControl : MonoBehaviour {
         if(changed)
         {            
             changeTarget = AssetLoader.Instance.LoadMaterial("ghost_mat", "Prefabs/");
+            playerMaterial.Clear();
 
             if (GameFlow.Instance.LocalPlayerObj)
             {
@@ -72,11 +73,11 @@ public class GhostControl : MonoBehaviour {
                     if (ts[i].sharedMaterials.Length > 1)
                     {
                         ts[i].sharedMaterials = new Material[] { playerMaterial[count], playerMaterial[count + 1] };
-                        count = ts[i].sharedMaterials.Length - 1;
+                        count += ts[i].sharedMaterials.Length;
                     }
                     else
                     {
-                        ts[i].renderer.material = playerMaterial[i + count];
+                        ts[i].renderer.material = playerMaterial[count++];
                     }
                 }
             }
