@@ -212,7 +212,7 @@ public class PetAssetManager : MonoBehaviour
         //亲密度
         CoolDown += (GetPetLevel(ID) - 1) * (-1);
         float t = (SaveDataManager.GetPetIntimate(ID) / 10) * 0.01f;
-        CoolDown += CoolDown * t;
+        CoolDown -= CoolDown * t;
         return FloatAmend(CoolDown);
     }
     //获得该技能的持续时间
