@@ -75,7 +75,7 @@ public class CurveChangeFull : MonoBehaviour
     IEnumerator MyUpDown(bool isUp)
     {
         mLastTime = 0;
-        float percent = 0f;
+        float percent = isUp ? MIN : MAX;
         while (true)
         {
             if (mEventUpdate != null)
