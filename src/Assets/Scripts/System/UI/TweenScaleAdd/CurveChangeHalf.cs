@@ -75,7 +75,7 @@ public class CurveChangeHalf : MonoBehaviour
     IEnumerator MyUpDown(bool isUp)
     {
         mLastTime = 0;
-        float percent = MIN;
+        float percent = isUp ? MIN : mRunning / mLerpDuration * MAX;
         while (true)
         {
             if (mEventUpdate != null)
