@@ -1147,6 +1147,7 @@ public class UI_Pets : UIBase
                     {
                         IsEnoughFood(6, PetFoodData.FoodType.Prawn, i);
                     }
+	                break;
 	            }
 	        }
         Curclickfood = null;
