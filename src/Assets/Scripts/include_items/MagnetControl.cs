@@ -4,6 +4,7 @@ public class MagnetControl : MonoBehaviour {
 	Transform myTransform;
 
 	float time;
+	float startTime;
 	float existTime = 6;
 	GameObject effectObj;
 	
@@ -30,6 +31,7 @@ public class MagnetControl : MonoBehaviour {
 			effectObj = o;
 		});
 		
+		startTime = Time.time;
 		InvokeRepeating("OnUpdate",0,0.02f);
 	}
 	
@@ -46,9 +48,9 @@ public class MagnetControl : MonoBehaviour {
 			item = colliders[i].GetComponent<ScenceInteractItem>();
 			
 			
-			if(item.gameObject.GetComponent<BlockControl>())
+			if(item != null && item.gameObject.GetComponent<BlockControl>())
 			{
-				return;
+				continue;
 			}
 			
 			if(item != null && colliders[i].GetComponent<FlyObjControl>() == null)
@@ -70,7 +72,7 @@ public class MagnetControl : MonoBehaviour {
 			
 		}
 		
-		time +=Time.deltaTime;
+		time = Time.time - startTime;
 		if(time>existTime)
 		{
 			if(allRoad == true)
