@@ -27,7 +27,8 @@ public class RandomBlockControl : MonoBehaviour {
 		map.Add((int)GameCommon.InteractItemType.Coin,0.102564104f);
 		GameCommon.InteractItemType itemType = (GameCommon.InteractItemType)Helper.GetRandomByWeight(map);
 		ScenceInteractItem ibegin = ScenceInteractObjectManager.Instance.CreatItem(itemType, item.gameObject.transform.position, -1);
-		ibegin.gameObject.AddComponent<RandomBlockControl>();
+		RandomBlockControl rbc = ibegin.gameObject.AddComponent<RandomBlockControl>();
+		rbc.selfItem = ibegin;
 	}
 	
 	void Start () {
@@ -85,6 +86,7 @@ public class RandomBlockControl : MonoBehaviour {
 	}
 
 	ScenceInteractItem targetItem;
+	ScenceInteractItem selfItem;
 	bool endMove =false;
 
 	Transform playerTransform;
@@ -104,7 +106,8 @@ public class RandomBlockControl : MonoBehaviour {
 			{
 				EffectAssetManager.Instance.DestroyEffect(effectObj);
 
-				InteractAssetManager.Instance.RecycleItem (targetItem, false);
+				InteractAssetManager.Instance.RecycleItem (selfItem, false);
+				Destroy(this);
 			}
 			return;
 		}
