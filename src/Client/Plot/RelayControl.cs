@@ -59,7 +59,6 @@ public class RelayControl : MonoBehaviour
 		
 		
 		//任务
-		GlobalEvent.NotifyTaskChanged(GameCommon.TaskData.eTaskConditionType.UseRelay, 1);
 		GlobalEvent.NotifyAchieveChanged(GameCommon.AchieveData.eAchieveConditionType.BuyRolerelayProp, 1);
 		
 	}
