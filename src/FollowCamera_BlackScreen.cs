@@ -39,7 +39,7 @@ public class FollowCamera_BlackScreen : MonoBehaviour
 	IEnumerator Smooth( float start, float target, float duration )
 	{
 		bool mIsUp = start < target;
-		float mAccumulation = start;
+		float mAccumulation = start * duration;
 
 		while ( true )
 		{
