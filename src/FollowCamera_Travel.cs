@@ -22,6 +22,7 @@ public class FollowCamera_Travel : FollowCameraBase
 	float fogStartDistance = 0f;
 	float fogEndDistance = 300f;
 	float fieldOfView = 45;
+	float _appliedFov = 45;
 	float factor = 1f;
 
 	public override void Awake()
@@ -43,6 +44,7 @@ public class FollowCamera_Travel : FollowCameraBase
 		fogStartDistance = RenderSettings.fogStartDistance;
 		fogEndDistance = RenderSettings.fogEndDistance;
 		fieldOfView = camera.fieldOfView;
+		_appliedFov = fieldOfView;
 
 		RenderSettings.fog = true;
 		RenderSettings.fogColor = Color.white;
@@ -68,7 +70,10 @@ public class FollowCamera_Travel : FollowCameraBase
 
 		Destroy(effectOj);
 
-		camera.fieldOfView = fieldOfView;
+		if (Mathf.Approximately(camera.fieldOfView, _appliedFov))
+		{
+			camera.fieldOfView = fieldOfView;
+		}
 
 		if (lookAtPoint)
 		{
@@ -160,6 +165,7 @@ public class FollowCamera_Travel : FollowCameraBase
 				{
 					SpeedDown();
 				}
+				_appliedFov = camera.fieldOfView;
 
 				transform.position = lookAtTarget.TransformPoint(_initPos);
 				transform.LookAt(lookAtPoint);
