@@ -137,6 +137,7 @@ public class UI_MessageBox : UIBase
     private UIImageButton CloneButton(ref GameObject clone, Vector3 localPosition, string spriteName)
     {
         clone = (GameObject)Instantiate(_buttonTemplate);
+        NGUITools.SetActive(clone, true);
         clone.name = spriteName;//设置克隆的selfObject的名字为button按钮名
 
         clone.transform.parent = _buttonTemplate.transform.parent;
