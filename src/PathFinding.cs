@@ -66,7 +66,7 @@ public class PathFinding : MonoBehaviour
         else
         {
             Debuger.Log("PathFind ERROR!");
-            
+            pathfinding = false;
         }
     }
 
