@@ -119,22 +119,28 @@ public class UI_TaskAndAchieve : UIBase
             TaskAssetManager.Instance.OnCompleteData(type,id);
             ShowRewards(clickedObj);
 
+            UI_Task_Items claimedItem = clickedObj.transform.parent.GetComponent<UI_Task_Items>();
+            for (int i = 0, total = claimedItem.Rewards.Length; i < total; i++)
+            {
+                if (NGUITools.GetActive(claimedItem.Rewards[i]))
+                {
+                    string name = claimedItem.Rewards[i].spriteName;
+                    int amount = Convert.ToInt32(claimedItem.RewardsCount[i].text);
+               
+                    JavaCommunication.Instance.OnTDReward(amount, name);
+                }
+            }
+            if (type == GameCommon.TaskData.eTaskType.Daily)
+            {
+                // 每日任务达成领取次数
+                JavaCommunication.Instance.OnTDEvent("每日任务达成领取次数", string.Empty);
+            }
+
             UIManager.UIEventNotify(UIEventType.UpdataCoinData,true);
             OnInitTaskInfo();
             if (type == GameCommon.TaskData.eTaskType.Time)
             {
                 SetTimebtn();
-            }
-
-            for (int i = 0, total = storyItem.Rewards.Length; i < total; i++)
-            {
-                if (NGUITools.GetActive(storyItem.Rewards[i]))
-                {
-                    string name = storyItem.Rewards[i].spriteName;
-                    int amount = Convert.ToInt32(storyItem.RewardsCount[i].text);
-               
-                    JavaCommunication.Instance.OnTDReward(amount, name);
-                }
             }
         }
         else if (clickedObj.name == "LockCollider")
@@ -322,8 +328,6 @@ public class UI_TaskAndAchieve : UIBase
                 dailyItem.Progress_Slider.gameObject.SetActive(false);
                 dailyItem.States.First<UIButton>(c => c.gameObject.name == "Complete")
                         .gameObject.SetActive(true);
-                // 每日任务达成领取次数
-                JavaCommunication.Instance.OnTDEvent("每日任务达成领取次数", string.Empty);
             }
         }
     }
