@@ -135,6 +135,7 @@ public class TaskAssetManager : MonoBehaviour
 				UIManager.UIEventNotify(UIEventType.NotifyTimeTaskChanged,false);
 				startControl = false;
 				hasTimeTaskInfo = false;
+				TimeTask = null;
 			}
 		}
 	}
@@ -536,7 +537,7 @@ public class TaskAssetManager : MonoBehaviour
 				SaveDataManager.SetSaveData("TASK:" + item.ToString(), oneShotCondition[item]);
 				
 				//取这局游戏数据供UI判断指定任务状态
-				if (LoadedTaskData.Condition.ContainsKey(item))
+				if (LoadedTaskData != null && LoadedTaskData.Condition.ContainsKey(item))
 				{
 					//任务结束 存储关卡信息
 					if ( GameFlow.Instance.mode == GameFlow.GameMode.Level 
@@ -673,6 +674,8 @@ public class TaskAssetManager : MonoBehaviour
 		else if ( type == TaskData.eTaskType.Time )
 		{
 			TimeTask = null;
+			startControl = false;
+			hasTimeTaskInfo = false;
 			TmpSaveData.currentTimeNum = -1;
 			TmpSaveData.setTimeProgress(TmpSaveData.getTimeID(TmpSaveData.currentTimeNum),-1);
 			GlobalEvent.NotifyAchieveChanged(GameCommon.AchieveData.eAchieveConditionType.FinishTimeCount,1);
