@@ -44,6 +44,7 @@ public class RewardMode_SmallBird : MonoBehaviour
                 gameObject.GetComponent<SphereCollider>().isTrigger = true;
                 TweenPosition.Begin (gameObject, 4, new Vector3 (0, 2001, transform.position.z + 8));
                 Destroy (mycollider.gameObject);
+                Destroy (gameObject,4.5f);
             }
         }
         else if (mycollider.name == "item_04_hudun(Clone)")
@@ -56,7 +57,10 @@ public class RewardMode_SmallBird : MonoBehaviour
             if (BirdBlood <= 0)
             {
                 Destroy(gameObject);
-                EffectAssetManager.Instance.CreateEffect("paopao_guai", transform, null);
+                EffectAssetManager.Instance.CreateEffect("paopao_guai", transform.localPosition, new System.Action<GameObject>((o) =>
+                {
+                    EffectAssetManager.Instance.DestroyEffect(o, 1.0f);
+                }));
                 transform.name = "paopao_guai(Clone)";
                 Destroy(mycollider.gameObject);
             }
@@ -64,7 +68,6 @@ public class RewardMode_SmallBird : MonoBehaviour
         else if (mycollider.name == "role_01_grace")
         {
         }
-        Destroy (gameObject,4.5f);
     }
 
     IEnumerator WaitTime()
