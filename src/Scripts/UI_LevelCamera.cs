@@ -10,6 +10,7 @@ public class UI_LevelCamera : MonoBehaviour {
     // 控制镜头，对齐时让观察者看到的奖励更多点
     public float focusOffset = 2.5f;
     Vector2 lastPos = Vector2.zero;
+    Coroutine moveRoutine;
 
     /// <summary>
     /// 注册滑动事件
@@ -39,7 +40,7 @@ public class UI_LevelCamera : MonoBehaviour {
     /// </summary>
     private void On_SwipeEnd(Gesture gesture) {
         Vector2 deltaPos = gesture.position - lastPos;
-        StartCoroutine(MoveTo(CalcNewPos(deltaPos, 5f), deltaPos.magnitude));
+        moveRoutine = StartCoroutine(MoveTo(CalcNewPos(deltaPos, 5f), deltaPos.magnitude));
     }
 
     /// <summary>
@@ -79,7 +80,7 @@ public class UI_LevelCamera : MonoBehaviour {
     /// </summary>
     /// <param name="t">移动镜头时间，t = 0时没有动画效果</param>
     public void MoveToCenter(Vector3 targetPos, float t = 1) {
-        StopCoroutine("MoveTo");
+        if (moveRoutine != null) StopCoroutine(moveRoutine);
 
         Vector3 newPos = transform.position;
         newPos.z = targetPos.z + focusOffset;
@@ -93,7 +94,7 @@ public class UI_LevelCamera : MonoBehaviour {
     }
 
     public void MoveTo(float z) {
-        StopCoroutine("MoveTo");
+        if (moveRoutine != null) StopCoroutine(moveRoutine);
 
         Vector3 newPos = transform.position;
         newPos.z = z;

@@ -57,6 +57,11 @@ namespace UnityEngine
             Engine.StopCoroutines(this, methodName);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null && ReferenceEquals(routine.m_Owner, this)) routine.m_Done = true;
+        }
+
         public void StopAllCoroutines()
         {
             Engine.StopCoroutines(this, null);
