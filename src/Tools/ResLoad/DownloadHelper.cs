@@ -31,6 +31,9 @@ public class DownloadHelper : MonoBehaviour
             if (!string.IsNullOrEmpty(this.www.error))
             {
                 Debuger.LogError(this.www.error);
+                isLoading = false;
+                if (callback != null)
+                    callback();
                 yield break;
             }
             yield return this.www.assetBundle;
@@ -103,7 +106,7 @@ public class DownloadHelper : MonoBehaviour
         {
             if (this.www != null)
             {
-                if (this.www.isDone)
+                if (this.www.isDone && string.IsNullOrEmpty(this.www.error))
                     this.www.assetBundle.Unload(false);
                 this.www.Dispose();
             }
