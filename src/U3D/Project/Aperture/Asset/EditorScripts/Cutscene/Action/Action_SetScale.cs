@@ -7,6 +7,10 @@ public class Action_SetScale : CutsceneAction {
 
     public Vector3 scale;
 
+	void Reset () {
+		scale = transform.localScale;
+	}
+
 	[CutsceneEventExclude]
 	void Update () {
 		if (transform.localScale != scale) {
