@@ -159,6 +159,7 @@ public class UI_ActionPro : UIBase
                 actionSprint.enabled = false;
 				sprintCount = 1;
 				this.Hide();
+				return;
                 
 
             }
