@@ -123,7 +123,7 @@ public class UI_SelRole : UIBase {
     public override void OnClickEventEntry(GameObject clickedObj) {
         base.OnClickEventEntry(clickedObj);
         if (Linshi == 0) {
-            Linshi = SaveDataManager.CurrentRoleID;
+            Linshi = roleidtoGuide != 0 ? roleidtoGuide : SaveDataManager.CurrentRoleID;
         }
         if (clickedObj.name == "UI_SelRole_Use") {
             SaveDataManager.CurrentRoleID = Linshi;
