@@ -63,7 +63,7 @@ public class UI_Rank_LocalLoader : MonoBehaviour
             var key = KEY_RANK_LIST + i;
             var data = ParseCacheData(key);
             var rankData = new Rank();
-            rankData.PlayerName = data[2];
+            rankData.PlayerName = string.Join(KEY_CACHE_DATA_SPLIT.ToString(), data, 2, data.Length - 3);
             rankData.ID = int.Parse(data[0]);
             if (IsMe(rankData.ID))
             {
@@ -72,7 +72,7 @@ public class UI_Rank_LocalLoader : MonoBehaviour
             }
             else
             {
-                rankData.BaseScore = int.Parse(data[3]);
+                rankData.BaseScore = int.Parse(data[data.Length - 1]);
             }
             result.Add(rankData);
         }
@@ -249,7 +249,7 @@ public class UI_Rank_LocalLoader : MonoBehaviour
     {
         if (result.Count > 0)
         {
-            if (Before100(result[mMaxCount - 1].score))
+            if (Before100(result[mMaxCount - 1].score) || result.First(x => x != null && IsMe(x.id)).index < mMaxCount)
             {
                 result.RemoveRange(mMaxCount, result.Count - mMaxCount);
             }
