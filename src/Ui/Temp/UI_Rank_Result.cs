@@ -218,6 +218,7 @@ public class UI_Rank_Result: UIBase
     void DoAnimationRankNoFinishRepeating()
     {
         if (mRankNo > mResultData.GetMyRank()) mRankNo--;
+        else if (mRankNo < mResultData.GetMyRank()) mRankNo++;
         else
         {
             CancelInvoke("DoAnimationRankNoFinishRepeating");
