@@ -254,7 +254,7 @@ public class UI_RunningTask : UIBase
 
         if (_event != null)
         {
-            tween.onFinished.Add(_event);
+            EventDelegate.Set(tween.onFinished, _event);
         }
 
         tween.ResetToBeginning();
