@@ -20,7 +20,7 @@ public class AudioController : MonoBehaviour
         set
         {
             _SoundOff = value;
-            AudioListener.volume = _SoundOff ? 0 : 100;
+            AudioListener.volume = _SoundOff ? 0 : 1;
             if (audio)
             {
                 audio.mute = _SoundOff;
@@ -357,6 +357,11 @@ public class AudioController : MonoBehaviour
         am.gameObject.SetActive(true);
         CustomerUpdateMono.Instance.SetTimer(0.2f, () =>
         {
+            if (am.isPlaying)
+            {
+                RecyclePool(am);
+                return;
+            }
             am.gameObject.SetActive(false);
             ASPools.Enqueue(am);
 
