@@ -587,6 +587,13 @@ public class GameFlow : FSMOwner<GameFlow>
             UIManager.UIEventNotify(UIEventType.UpdataCoinData, true);
             firsttiming = true;
         }
+        else
+        {
+            fixedtime = 600;
+            RecoverbloodShowtime = null;
+            CancelInvoke("CountDown");
+            firsttiming = true;
+        }
     }
     public G_BaseMode CurrentMode
     {
