@@ -21,6 +21,7 @@ public class UI_LoadingLevel : UIBase
     public UILabel percentLabel;
     public UISlider Loading_slider;
     private float sliderval;
+    private Vector3 sliderScale;
     private Vector3 MinScale = new Vector3(0.8f, 0.8f, 0.8f);
     private Vector3 MaxScale = new Vector3(1.1f, 1.1f, 1.1f);
     protected override void OnShow()
@@ -169,6 +170,9 @@ public class UI_LoadingLevel : UIBase
     void DelayShowSlider()
     {
         Loading_slider.sliderValue = 0;
+        if (sliderScale == Vector3.zero) sliderScale = Loading_slider.transform.localScale;
+        Loading_slider.transform.localScale = sliderScale;
+        TweenAlpha.Begin(Loading_slider.gameObject, 0f, 1f);
         Loading_slider.gameObject.SetActive(true);
         InvokeRepeating("SliderController", 0.01f, 0.05f);
     }
