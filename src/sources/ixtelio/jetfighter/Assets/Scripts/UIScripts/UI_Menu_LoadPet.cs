@@ -36,7 +36,7 @@ public class UI_Menu_LoadPet : MonoBehaviour
         }
         else
         {
-            Pet = PetAssetManager.CreatPet("chongwu02", 16,false); SaveDataHelper.SetInt("Currentpet", 1);
+            Pet = PetAssetManager.CreatPet("chongwu02", 16,false); SaveDataHelper.SetInt("Currentpet", PetID);
         }
         Debuger.Log("Pet  Ins");
         Pet.transform.eulerAngles = new Vector3(0, 180, 0);
