@@ -75,7 +75,7 @@ public class UI_Menu_Preview : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            float x = Input.GetTouch(0).deltaPosition.x;
+            float x = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition.x : 0f;
             if (x > 0 || x < 0)
             {
                 if (Input.touchCount > 0)
