@@ -5,6 +5,7 @@ public class GoldConverterControl:MonoBehaviour {
 	Transform myTransform;
 	
 	float time;
+	float startTime;
 	float existTime = 20;
 	GameObject effectObj;
 	
@@ -17,6 +18,7 @@ public class GoldConverterControl:MonoBehaviour {
 		EffectAssetManager.Instance.CreateEffect("Hero_xitieshi",GameFlow.Instance.LocalPlayerObj.transform,delegate(GameObject o){
 			effectObj = o;
 		});
+		startTime = Time.time;
 		InvokeRepeating("OnUpdate",0,0.02f);
 	}
 	
@@ -48,7 +50,7 @@ public class GoldConverterControl:MonoBehaviour {
 			}
 		}
 		
-		time +=Time.deltaTime;
+		time = Time.time - startTime;
 		
 		if(time>existTime)
 		{
