@@ -446,6 +446,13 @@ public class PetTests
         Assert.Null(penguin.GetComponent<PetSkillControl>());
     }
 
+    [Fact]
+    public void ACloserPetCoolsDownSooner()
+    {
+        StartInLobby(Save(With(PenguinAtLevel2, "Key_PetIntimateID1", "50")));
+        Assert.Equal(27.6f, PetAssetManager.Instance.GetSkillCoolDown(1));   // 29 s, 5% less at intimacy 50
+    }
+
     // ---- characters ----
 
     /// <summary>UI_SelRole's role tabs, ticks, bonus bars and the effect it sets a render queue on.</summary>
