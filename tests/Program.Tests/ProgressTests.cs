@@ -206,6 +206,21 @@ public class ProgressTests
     }
 
     [Fact]
+    public void HeartsFilledWhileTheClockRunsLetTheNextSpentOneWaitItsFullTenMinutes()
+    {
+        StartInLobby(SaveToday("\"Key_BloodCount\":\"4\""));
+        Showing<UI_Blood>();
+        UI_Blood.IsGameGo = false;
+        Game.Run(2f);
+        SaveDataManager.BloodCount = 5;   // as a bought pack adds them (UI_Shop_Item)
+        Game.Run(600f);
+
+        UIManager.UIEventNotify(UIEventType.PlayTilieffect, new GameObject("UI_Ready_Go_Target"));
+        Game.Run(2f);
+        Assert.Equal(4, SaveDataManager.BloodCount);
+    }
+
+    [Fact]
     public void HeartsComeBackForTheTimeAwayAtLogin_CappedAtFive_AndANewDayRefills()
     {
         StartInLobby(SaveToday("\"Key_BloodCount\":\"1\",\"Key_Lasttime\":\"" + DateTime.Now.AddMinutes(-25).ToString() + "\""));
