@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Text;
 
 /// <summary>
-/// 缓存助手，缓存的数据最终以loon的形式保存在文件中
+/// 缓存助手，缓存的数据最终以json的形式保存在文件中
 /// </summary>
 public static class SaveDataHelper
 {
