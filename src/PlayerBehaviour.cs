@@ -67,7 +67,7 @@ public class PlayerBehaviour : UnitBehaviour
         {
             if (FollowPets[i] != null)
             {
-                FollowPets[i].PetRenderOff = !disable;
+                FollowPets[i].PetRenderOn = !disable;
             }
         }
     }

@@ -100,7 +100,7 @@ public class PetSkillControl : MonoBehaviour
 				skillEffect_Shield=o;
 			});
 		
-			peb.PetRenderOff = true;
+			peb.PetRenderOn = true;
 			// 暂时无敌状态
 			GameFlow.Instance.CurrentMode.invincible = true;
 		
@@ -133,7 +133,7 @@ public class PetSkillControl : MonoBehaviour
 			pb.AnimStats.SetInRideState (null);
 			
 			m_obj.transform.parent = null;
-			peb.PetRenderOff = false;
+			peb.PetRenderOn = false;
 			GameFlow.Instance.CurrentMode.invincible = false;
 		}
 	}
@@ -288,7 +288,7 @@ public class PetSkillControl : MonoBehaviour
 			SetVisibleState (false);
 			if (!enterFlag)
 				SetStatus (false,true);
-			peb.PetRenderOff = true;
+			peb.PetRenderOn = true;
 			pb.SetState ((long)StateMachine.StateType.Run);  
 			
 			// 技能或坐骑结束，返现金币

@@ -253,7 +253,7 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
     /// <summary>
     /// 显示隐藏
     /// </summary>
-    public bool PetRenderOff
+    public bool PetRenderOn
     {
         get { return PetRender[0].enabled; }
         set
@@ -363,7 +363,7 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
     void EffectControl(bool control)
     {
         entered = control;
-        PetRenderOff = !control;
+        PetRenderOn = !control;
         EffectAssetManager.Instance.CreateEffect("yan_boom", this.transform, (o) =>
         {
             o.transform.localPosition += Vector3.up * 0.5f;
@@ -402,7 +402,7 @@ public class PetBehaviour : FSMOwner<PetBehaviour>
             if (IsGrounded)
             {
                 transform.position = new Vector3(newpos.x, transform.position.y, newpos.z);
-                if (!PetRenderOff)
+                if (!PetRenderOn)
                 {
                     transform.position = _FollowTarget.transform.TransformPoint(_localPos);
                 }
