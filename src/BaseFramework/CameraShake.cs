@@ -25,7 +25,7 @@ public class CameraShake : MonoBehaviour
         {
             Destroy(c);
         }
-        CameraShake newShake = obj.AddComponent<CameraShake>() as CameraShake;
+        CameraShake newShake = obj.AddComponent<CameraShake>();
         newShake.duration = time;
         newShake.enableCurTrans = enable;
         newShake.shake_value = shakeValue;

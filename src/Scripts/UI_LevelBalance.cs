@@ -76,7 +76,7 @@ public class UI_LevelBalance : UIBase {
 		
 		for(int i = 0; i < data.details.Count; i++){
 			TargetDetails[i].text = string.Format("[ffffff]"+data.details[i]+"[-]", "[fc5759]"+data.maxProgressForMain[i]+"[-]");
-			if(i!=0 && int.Parse(data.curProgressForMain[i]) >= int.Parse(data.maxProgressForMain[i]) && i!=0){
+			if(i!=0 && int.Parse(data.curProgressForMain[i]) >= int.Parse(data.maxProgressForMain[i])){
 				MakePerfect(TargetSprite[i]);	
 			}
 		}

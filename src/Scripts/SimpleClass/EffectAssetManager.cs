@@ -97,12 +97,9 @@ public class EffectAssetManager : AssetPoolingBase
     {
         if (pos != null)
         {
-            if (pos != null)
-            {
-                obj.transform.parent = null;
-                obj.transform.position = (Vector3)pos;
-                obj.transform.rotation = Quaternion.identity;
-            }
+            obj.transform.parent = null;
+            obj.transform.position = (Vector3)pos;
+            obj.transform.rotation = Quaternion.identity;
         }
         else if (parent != null && pmp == null)
         {

@@ -435,7 +435,7 @@ public class LevelItem : MonoBehaviour
                 Gizmos.color = Color.black;
                 Gizmos.matrix = transform.localToWorldMatrix;
                 float length = !string.IsNullOrEmpty(InnerData.simpleData) ? Convert.ToSingle(InnerData.simpleData) : 5f;
-                Gizmos.DrawLine(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, ((float)length / playerSpeed * (2))));
+                Gizmos.DrawLine(new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, length / playerSpeed * 2));
             }
         }
 

@@ -11,7 +11,7 @@ public class WatercartControl : MonoBehaviour
 
     private void MakeRoad()
     {
-        GameObject CubeFloor = (GameObject)(GameObject.CreatePrimitive(PrimitiveType.Cube));
+        GameObject CubeFloor = GameObject.CreatePrimitive(PrimitiveType.Cube);
         CubeFloor.transform.parent = this.gameObject.transform.parent;
         CubeFloor.transform.position = this.gameObject.transform.position;
         CubeFloor.renderer.enabled = false;
