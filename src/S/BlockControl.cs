@@ -93,7 +93,7 @@ public class BlockControl : MonoBehaviour
 			DefaultCollider.enabled = true;
 		}
 	    
-	    InteractAssetManager.Instance.RecycleItem(gameObject, 10.0f);
+	    InteractAssetManager.Instance.RecycleItem(gameObject, destroyTime);
 	}
 
 	public static void MakeCoinByRandom(Vector3 pos)

@@ -21,7 +21,7 @@ public class UI_LevelBalance : UIBase {
 	private List<string> animNameList = new	List<string>{"star01", "star02", "star03"};
 	
 	private IEnumerator OnPlayAnim(){
-		SaveDataManager.SetMainTaskState((GameFlow.Instance.GetState(3L) as G_LevelMode).NowLevelId -1, true);
+		SaveDataManager.SetMainTaskState((GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId -1, true);
 		TaskAssetManager.Instance.UpdateCurrentStar(); 
 		yield return null;
 		
@@ -114,7 +114,7 @@ public class UI_LevelBalance : UIBase {
 		
 		base.OnShow();	
 		AudioController.Instance.Play(SoundID.PassLevel, false);
-		int currentLevel = (GameFlow.Instance.GetState(3L) as G_LevelMode).NowLevelId;
+		int currentLevel = (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId;
 		JavaCommunication.Instance.OnTDMissionCompleted("关卡_" + currentLevel);
 		
 		CustomerUpdateMono.Instance.SetTimer(5.5f, ()=>{

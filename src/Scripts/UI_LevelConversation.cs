@@ -376,7 +376,7 @@ public class UI_LevelConversation : UIBase {
 	
 	public override void OnClickEventEntry(GameObject clickedObj){
 		if(clickedObj.name == "UI_SkipButton"){
-			(GameFlow.Instance.GetState(9L) as G_GuideMode).OnSkipCutscene(GameFlow.Instance, onlySkipButton);
+			(GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode).OnSkipCutscene(GameFlow.Instance, onlySkipButton);
 			
 			Hide();
 		}

@@ -1,6 +1,5 @@
 /// <summary>
-/// GameFlow 状态机的状态编号（GameFlow.SetUpFSM 添加），
-/// 与脚本里的裸数字一致：GetState(3L) 关卡、SetState(8L) 等待 ...
+/// GameFlow 状态机的状态编号（GameFlow.SetUpFSM 添加）。
 /// </summary>
 public enum GameFlowState
 {

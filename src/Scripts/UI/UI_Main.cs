@@ -174,7 +174,7 @@ public class UI_Main : UIBase
 		{
             UI_RunningTaskDesc.ForceClose();
             UI_RunningTask.ForceClose();
-            if (GameFlow.Instance.CurrentState != 9)
+            if (GameFlow.Instance.CurrentState != (long)GameFlowState.E_GuideMode)
             { 
                 UIManager.Instance.ShowUI("UI_PauseMenu", null, UIManager.UIRootType.Top);
             }
@@ -226,7 +226,7 @@ public class UI_Main : UIBase
         }
         else
         {
-            bool flase = GameFlow.Instance.CurrentState == 10 ? false : true;
+            bool flase = GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode ? false : true;
             RewardProgress.gameObject.SetActive(flase);
             foreach (GameObject go in EndlessUI)
             {

@@ -144,11 +144,11 @@ public class G_LevelMode: G_BaseMode
             SceneAssetManager.Instance.PlayBGAudio();
             if (NowLevelId == 10)
             {
-                GameFlow.Instance.SetState(10L);
+                GameFlow.Instance.SetState((long)GameFlowState.E_BossMode);
             }
             else
             {
-                pb.SetState(0L);
+                pb.SetState((long)StateMachine.StateType.Run);
                 UIManager.Instance.ShowUI("UI_Main");
                 if (!isHideRoll && pb.gameObject.GetComponent<RollControl>() == null)
                 {
@@ -158,7 +158,7 @@ public class G_LevelMode: G_BaseMode
         }
         else
         {
-            owner.SetState(9L);
+            owner.SetState((long)GameFlowState.E_GuideMode);
         }
 	}
 
@@ -168,7 +168,7 @@ public class G_LevelMode: G_BaseMode
         this.isResume = isResume;
         this.spawnPoint = spawnPoint;
         this.isHideRoll = isHideRoll;
-        owner.SetState(3L);
+        owner.SetState((long)GameFlowState.E_Level);
     }
 
     public override void Run(GameFlow owner)
@@ -209,23 +209,23 @@ public class G_LevelMode: G_BaseMode
 
             UIManager.Instance.CloseUI("UI_Main", true);
             yield return new WaitForSeconds(0.5f);
-            pb.SetState(6L);
+            pb.SetState((long)StateMachine.StateType.Stand);
             pb.AnimStats.VictoryAnimation();
             yield return GameFlow.Instance.StartCoroutine(OnEndCamera());
 
             EasyTouch.SetEnabled(true);
         }
 
-        (GameFlow.Instance.GetState(9L) as G_GuideMode).SetParam(mode, false);
+        (GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode).SetParam(mode, false);
         if (G_GuideMode.IsOpenStoryMode)
         {
-            GameFlow.Instance.SetState(9L);
+            GameFlow.Instance.SetState((long)GameFlowState.E_GuideMode);
         }
         else
         {
-            (GameFlow.Instance.GetState(9L) as G_GuideMode).SetParam(mode, finish);
-            (GameFlow.Instance.GetState(2L) as G_RunEndState).showReward = finish;
-            GameFlow.Instance.SetState(2L);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_GuideMode) as G_GuideMode).SetParam(mode, finish);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_RunEnd) as G_RunEndState).showReward = finish;
+            GameFlow.Instance.SetState((long)GameFlowState.E_RunEnd);
         }
     }
 

@@ -33,7 +33,7 @@ public class G_RewardMode : G_BaseMode
 		Reset();
 		
 		pb = owner.LocalPlayerObj.GetComponent<PlayerBehaviour>();
-        pb.SetState(6L);
+        pb.SetState((long)StateMachine.StateType.Stand);
         pb.PawnContorl.Freeze();
         pb.AnimStats.StopAnimation();
 
@@ -105,7 +105,7 @@ public class G_RewardMode : G_BaseMode
         };
 
         AudioController.Instance.Play(GameCommon.SoundID.Background_Reward, true, 1);
-        pb.SetState(17L);
+        pb.SetState((long)StateMachine.StateType.RewardTime);
 	}
 
 	public override void Run (GameFlow owner)
@@ -114,7 +114,7 @@ public class G_RewardMode : G_BaseMode
 		
         if (overrunDistance > rewardDistance)
         {
-            owner.SetState(4L);
+            owner.SetState((long)GameFlowState.E_Endless);
         }
 	}
 

@@ -30,7 +30,7 @@ public class G_RunEndState : FSMState<GameFlow>
                 SaveDataManager.GuideProgress == 8)
             {
                 UIManager.Instance.ShowUI("UI_Menu");
-                owner.SetState(8L);
+                owner.SetState((long)GameFlowState.E_Wait);
                 return;
             }
         }
@@ -49,7 +49,7 @@ public class G_RunEndState : FSMState<GameFlow>
 			}
 			else
 			{
-				owner.SetState(8L);
+				owner.SetState((long)GameFlowState.E_Wait);
 			}
         }
         else if (GameFlow.Instance.mode == GameFlow.GameMode.Level)
@@ -61,7 +61,7 @@ public class G_RunEndState : FSMState<GameFlow>
 			}
 			else
 			{
-				GameFlow.Instance.SetState(8L);
+				GameFlow.Instance.SetState((long)GameFlowState.E_Wait);
 				UIManager.Instance.ShowUI("UI_LevelMode", UI_LevelMode.EnterMode.OpenLast);
 			}
         }
@@ -103,8 +103,8 @@ public class G_RunEndState : FSMState<GameFlow>
         ScenceInteractObjectManager.Instance.Clear();
         SceneAssetManager.Instance.Clear(SceneData.SceneType.All, false);
 
-        (owner.GetState(4L) as G_EndlessMode).Reset();
-        (owner.GetState(3L) as G_LevelMode).Reset();
+        (owner.GetState((long)GameFlowState.E_Endless) as G_EndlessMode).Reset();
+        (owner.GetState((long)GameFlowState.E_Level) as G_LevelMode).Reset();
 
         showReward = false;
     }

@@ -65,7 +65,7 @@ public class G_RunReadyState : FSMState<GameFlow>
             UnloadPlayer(false, true);
         }
 
-        int loadedLevelId = (owner.GetState(3L) as G_LevelMode).NowLevelId;
+        int loadedLevelId = (owner.GetState((long)GameFlowState.E_Level) as G_LevelMode).NowLevelId;
         if (GameFlow.Instance.mode == GameFlow.GameMode.Level)
         {
             if (loadedLevelId == 5)
@@ -245,9 +245,9 @@ public class G_RunReadyState : FSMState<GameFlow>
         
         owner.OneTurnData.Clear();
         if (GameFlow.Instance.mode == GameFlow.GameMode.Endless)
-            owner.SetState(4L);
+            owner.SetState((long)GameFlowState.E_Endless);
         else
-            owner.SetState(3L);
+            owner.SetState((long)GameFlowState.E_Level);
 
         UIManager.UIEventNotify(UIEventType.ShowRewardProgress, 0.001f);
         UIManager.UIEventNotify(UIEventType.ShowPoints, 0);

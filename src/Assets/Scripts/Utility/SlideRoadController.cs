@@ -89,7 +89,7 @@ public class SlideRoadController : MonoBehaviour
     {
         if (pb.PawnContorl.isGrounded)
         {
-            pb.SetState(0);
+            pb.SetState((long)StateMachine.StateType.Run);
         }
     }
     IEnumerator SpeedControl()

@@ -1,6 +1,5 @@
 /// <summary>
-/// 角色（跑酷主角）状态机的状态编号。P1_Behaviour.SetUpFSM 用它添加状态，
-/// 其它脚本里的裸数字（pb.SetState(0L) 跑动、6L 站立、17L 奖励飞行 ...）与这里的值一致。
+/// 角色（跑酷主角）状态机的状态编号。P1_Behaviour.SetUpFSM 用它添加状态。
 /// </summary>
 public static class StateMachine
 {

@@ -15,11 +15,11 @@ public class G_BossMode : G_BaseMode
     {
         base.Reset();
 
-        if (GameFlow.Instance.GetLastState() == 4)
+        if (GameFlow.Instance.GetLastState() == (long)GameFlowState.E_Endless)
         {
             startPos = new Vector3(0f, 3000f, 5f);
         }
-        else if (GameFlow.Instance.GetLastState() == 3)
+        else if (GameFlow.Instance.GetLastState() == (long)GameFlowState.E_Level)
         {
             startPos = new Vector3(0f, 0f, 5f);
         }
@@ -36,14 +36,14 @@ public class G_BossMode : G_BaseMode
 
         pb = owner.LocalPlayerObj.GetComponent<PlayerBehaviour>();
 
-        if (owner.GetLastState() == 4)
+        if (owner.GetLastState() == (long)GameFlowState.E_Endless)
         {
             SceneAssetManager.Instance.LoadSceneGroup(SceneType.Boss, () =>
                 {
                     OnBegin(owner);
                 });
         }
-        else if (owner.GetLastState() == 3)
+        else if (owner.GetLastState() == (long)GameFlowState.E_Level)
         {
             OnBegin(owner);
         }
@@ -81,7 +81,7 @@ public class G_BossMode : G_BaseMode
                 GlobalEvent.NotifyTaskChanged(TaskData.eTaskConditionType.GetPoints, score);
             };
 
-        pb.SetState(0);
+        pb.SetState((long)StateMachine.StateType.Run);
 
         AudioController.Instance.Play(SoundID.BossFight, true);
     }
@@ -95,9 +95,9 @@ public class G_BossMode : G_BaseMode
             return;
         }
 
-        if (pb.FightingBoss.State == BossBehaviour.eBossState.Death && owner.GetLastState() == 4)
+        if (pb.FightingBoss.State == BossBehaviour.eBossState.Death && owner.GetLastState() == (long)GameFlowState.E_Endless)
         {
-            owner.SetState(4);
+            owner.SetState((long)GameFlowState.E_Endless);
         }
     }
 

@@ -64,7 +64,7 @@ public class G_EndlessMode : G_BaseMode
         }
         else
         {
-            if (GameFlow.Instance.GetLastState() != 9)
+            if (GameFlow.Instance.GetLastState() != (long)GameFlowState.E_GuideMode)
             {
                 SceneAssetManager.Instance.RePlaceBackground();
             }
@@ -117,9 +117,9 @@ public class G_EndlessMode : G_BaseMode
         }
 
         pb.transform.position = startPos;
-        pb.SetState(0);
+        pb.SetState((long)StateMachine.StateType.Run);
 
-        if (owner.GetLastState() != 9 && !pb.gameObject.GetComponent<RollControl>())
+        if (owner.GetLastState() != (long)GameFlowState.E_GuideMode && !pb.gameObject.GetComponent<RollControl>())
         {
             pb.gameObject.AddComponent<RollControl>();
         }
@@ -147,9 +147,9 @@ public class G_EndlessMode : G_BaseMode
 
         overrunCount = Mathf.FloorToInt(overrunDistance / 40f);
 
-        if (owner.OneTurnData.isRewardTime && pb.CurrentState == 0
+        if (owner.OneTurnData.isRewardTime && pb.CurrentState == (long)StateMachine.StateType.Run
             && !pb.RelayOrGhostState
-            && pb.CurrentState != 10
+            && pb.CurrentState != (long)StateMachine.StateType.DeadFall
             && !pb.ringRoadState
             && !pb.RideState)
         {
@@ -203,7 +203,7 @@ public class G_EndlessMode : G_BaseMode
 
         overrunDistance = pb.transform.position.z;
 
-        pb.SetState(0);
+        pb.SetState((long)StateMachine.StateType.Run);
     }
 
     private void CreateLoadQueue()

@@ -43,9 +43,9 @@ public class UI_TestPage : UIBase
         {
             Hide();
             int id = int.Parse(Helper.GetComponentInChildren<UILabel>(clickedObj).text);
-            (GameFlow.Instance.GetState(3) as G_LevelMode).SetLevelId(id);
+            (GameFlow.Instance.GetState((long)GameFlowState.E_Level) as G_LevelMode).SetLevelId(id);
             UIManager.Instance.CloseAllUI();
-            GameFlow.Instance.SetState(1);
+            GameFlow.Instance.SetState((long)GameFlowState.E_RunReady);
         }
         else if(clickedObj.name=="Test")
         {

@@ -53,7 +53,7 @@ public class UI_TipFrame : UIBase
         {
             TwoBtnObj.SetActive(true);
             OneBtnObj.SetActive(false);
-            if (SaveDataManager.GuideProgress == 1 && GameFlow.Instance.CurrentState == 9)
+            if (SaveDataManager.GuideProgress == 1 && GameFlow.Instance.CurrentState == (long)GameFlowState.E_GuideMode)
             {
                 defbtnno = btnyes.spriteName;
                 btnyes.spriteName = "SkipBtn";

@@ -49,7 +49,7 @@ public class P_SlideState : P_BaseState
             bool hasHit = Physics.Raycast(owner.transform.position + Vector3.forward * saveRadius, Vector3.up, out hitInfo, 10, mask);
             if (hasHit && hitInfo.distance > saveHeight || !hasHit)
             {
-                owner.SetState(0);
+                owner.SetState((long)StateMachine.StateType.Run);
             }
         }
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// 宠物状态机的状态编号（PetBehaviour.SetUpFSM 添加）。
-/// Pet_FallState 落地后 SetState(0) 回到跑动，Pet_Jump2State 结束后 SetState(4) 下落。
+/// Pet_FallState 落地后回到跑动，Pet_Jump2State 结束后下落。
 /// </summary>
 public enum EPetState
 {

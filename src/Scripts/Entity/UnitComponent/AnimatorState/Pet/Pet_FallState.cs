@@ -19,7 +19,7 @@ public class Pet_FallState : Pet_BaseState
     {
 
         yield return new WaitForSeconds(0.3f);
-        owner.SetState(0);
+        owner.SetState((long)EPetState.PET_Run);
     }
 
     public override void Run(PetBehaviour owner)

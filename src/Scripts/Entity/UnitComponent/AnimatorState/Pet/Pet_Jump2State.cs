@@ -25,7 +25,7 @@ public class Pet_Jump2State : Pet_BaseState
             yield return null;
         }
 
-        owner.SetState(4);
+        owner.SetState((long)EPetState.PET_Fall);
     }
 
     public override void Run(PetBehaviour owner)
