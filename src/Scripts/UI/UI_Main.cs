@@ -226,11 +226,11 @@ public class UI_Main : UIBase
         }
         else
         {
-            bool flase = GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode ? false : true;
-            RewardProgress.gameObject.SetActive(flase);
+            bool showEndlessUI = GameFlow.Instance.CurrentState == (long)GameFlowState.E_BossMode ? false : true;
+            RewardProgress.gameObject.SetActive(showEndlessUI);
             foreach (GameObject go in EndlessUI)
             {
-                go.gameObject.SetActive(flase);
+                go.gameObject.SetActive(showEndlessUI);
             }
             foreach (UI_Main_LevelItem item in LevelUI)
             {
@@ -287,8 +287,8 @@ public class UI_Main : UIBase
         NGUITools.SetActive(GameStartLogo, true);
         if (logoName == "boss来袭")
         {
-            Transform toprightTrans = Helper.FindChildByName(transform, "TopLeftAnchor");
-            toprightTrans.gameObject.SetActive(false);
+            Transform topLeftTrans = Helper.FindChildByName(transform, "TopLeftAnchor");
+            topLeftTrans.gameObject.SetActive(false);
         }
         GameStartLogo.GetComponent<UISprite>().spriteName = logoName;
         GameStartLogo.GetComponent<UISprite>().MakePixelPerfect();

@@ -236,13 +236,13 @@ public class G_EndlessMode : G_BaseMode
         Debuger.Log("loadQueue:" + sb.ToString());
 
 
-        int[] xxx = GameFlow.Instance.loadQueue;
-        if (xxx.Length > 0)
+        int[] forcedSceneIds = GameFlow.Instance.loadQueue;
+        if (forcedSceneIds.Length > 0)
         {
             loadQueue.Clear();
-            for (int i = 0; i < xxx.Length; i++)
+            for (int i = 0; i < forcedSceneIds.Length; i++)
             {
-                loadQueue.Enqueue(new EndlessLogic { id = xxx[i], fileSuffix = string.Empty, loopFlag = true });
+                loadQueue.Enqueue(new EndlessLogic { id = forcedSceneIds[i], fileSuffix = string.Empty, loopFlag = true });
             }
         }
     }

@@ -33,21 +33,21 @@ public class UI_LevelReward : UIBase {
         public GameObject mEffect;
         public float alphas;
         public float mTargetValue = 1.0f;
-        bool ddd = true;
+        bool isFadingIn = true;
         public void alphacontroller()
         {
-            ddd = true;
+            isFadingIn = true;
             AlphaControl();
         }
         private void AlphaControl()
         {
-            if (ddd)
+            if (isFadingIn)
             {
                 alphas += 0.01f;
                 if (alphas >= mTargetValue)
                 {
                     alphas = mTargetValue;
-                    ddd = false;
+                    isFadingIn = false;
                 }
                 Set(alphas);
             }
