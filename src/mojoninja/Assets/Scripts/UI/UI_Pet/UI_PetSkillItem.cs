@@ -113,6 +113,7 @@ public class UI_PetSkillItem : MonoBehaviour
     }
     void OnDestroy()
     {
+        UIManager.UnregisterUIEventHander(UIEventType.Playlveffect, OnEvent);
     }
     void Update ()
     {
