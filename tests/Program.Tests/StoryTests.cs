@@ -104,7 +104,7 @@ public class StoryTests
     /// What a run's scenes and prefabs hold: a road piece and a background, each with its SceneRoot (kept over the
     /// level load, as SceneAssetManager looks for them after it), the road with a floor ("Cube") when ground is
     /// wanted; the camera prefab's Camera and DontDestroy; the player base node's CharacterController and _Shadow;
-    /// the role models' Animation; the HUD's start logo sprite and its particle.
+    /// the role models' Animation; the HUD's start logo sprite and its particle; the level results' target rows.
     /// </summary>
     static void World(bool ground)
     {
@@ -135,6 +135,13 @@ public class StoryTests
         UI_Main hud = Resources.Load<GameObject>("UI/UI_Main").GetComponent<UI_Main>();
         hud.GameStartLogo.AddComponent<UISprite>();
         hud.GameStartLogoParticle.AddComponent<ParticleSystem>();
+        UI_LevelBalance balance = Resources.Load<GameObject>("UI/UI_LevelBalance").GetComponent<UI_LevelBalance>();
+        Transform targets = Child(balance.transform, "Targets");
+        for (int i = 0; i < 3; i++)
+        {
+            balance.TargetSprite.Add(Child(targets, "TargetSprite" + i).gameObject.AddComponent<UISprite>());
+            balance.TargetDetails.Add(Child(targets, "TargetDetails" + i).gameObject.AddComponent<UILabel>());
+        }
     }
 
     /// <summary>
@@ -327,10 +334,23 @@ public class StoryTests
             Assert.Equal("role_yeshou", flow.LocalPlayerObj.name);
             Assert.True(Showing("UI_Main"));
 
+            // a magnet lasts 6 s plus the bonus of the role played (4: none), not of the one chosen in the lobby
+            RunUntil(() => flow.LocalPlayerObj.transform.position.z > 1f, 5f);
+            ScenceInteractObjectManager.Instance.CreatItem(InteractItemType.Magnet, flow.LocalPlayerObj.transform.position).InteractWith(flow.LocalPlayerObj);
+            Assert.NotNull(flow.LocalPlayerObj.GetComponent<MagnetControl>());
+            Game.Run(6.5f);
+            Assert.Null(flow.LocalPlayerObj.GetComponent<MagnetControl>());
+
             RunUntil(() => flow.CurrentState == (long)GameFlowState.E_RunEnd, 30f);
 
             Assert.Equal((long)GameFlowState.E_RunEnd, flow.CurrentState);
             Assert.True(Showing("UI_LevelBalance"));
+            // the results take the bonuses of the role the level is played as, not of the one chosen in the lobby (1)
+            int current = RewardAssetManager.Instance.CurrentScore();
+            int score = (int)(current + current * RoleAssetmanager.Instance.RoleScoreAddition(4));
+            float coins = score / 85f;
+            Assert.Equal(score.ToString(), UI<UI_LevelBalance>().Score.text);
+            Assert.Equal(((int)(coins + coins * RoleAssetmanager.Instance.RoleCoinAddition(4))).ToString(), UI<UI_LevelBalance>().Coin.text);
             Assert.Equal(2, inLevel);
             Assert.Equal(SaveDataManager.CurrentRoleID, SaveDataManager.LevelCurRoleID);
             Assert.True(SaveDataManager.GetMainTaskProgress(5, (int)TaskData.eTaskConditionType.GetPoints) > 0);

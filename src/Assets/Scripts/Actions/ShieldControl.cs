@@ -15,7 +15,7 @@ public class ShieldControl : MonoBehaviour
         {
             if (existTime == 6)
             {
-                existTime += RoleAssetmanager.Instance.GetProtectionPro(SaveDataManager.CurrentRoleID);
+                existTime += RoleAssetmanager.Instance.GetProtectionPro(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
             }
             return existTime;
         }

@@ -18,7 +18,7 @@ public class GhostControl : MonoBehaviour {
 
         pb = (GameFlow.Instance.LocalPlayerObj).GetComponent<PlayerBehaviour>();
         //魂魄持续时间
-        existTime +=  RoleAssetmanager.Instance.GetGhostDrugPro(SaveDataManager.CurrentRoleID);
+        existTime +=  RoleAssetmanager.Instance.GetGhostDrugPro(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
 
         SaveDataManager.GhostDrugProCount--;
         SaveDataManager.UseGhostDrug++;

@@ -13,7 +13,7 @@ public class GoldConverterControl:MonoBehaviour {
 		myTransform = transform;
 		if(GameFlow.Instance.LocalPlayerObj)
 		{
-			existTime += RoleAssetmanager.Instance.GetTouchCoinPro(SaveDataManager.CurrentRoleID);
+			existTime += RoleAssetmanager.Instance.GetTouchCoinPro(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
 		}
 		EffectAssetManager.Instance.CreateEffect("Hero_xitieshi",GameFlow.Instance.LocalPlayerObj.transform,delegate(GameObject o){
 			effectObj = o;

@@ -24,7 +24,7 @@ public class MagnetControl : MonoBehaviour {
 		myTransform = transform;
 		if(GameFlow.Instance.LocalPlayerObj)
 		{
-			existTime += RoleAssetmanager.Instance.GetMagneticPro(SaveDataManager.CurrentRoleID);
+			existTime += RoleAssetmanager.Instance.GetMagneticPro(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
 		}
 		
 		EffectAssetManager.Instance.CreateEffect("Hero_xitieshi",GameFlow.Instance.LocalPlayerObj.transform,delegate (GameObject o){

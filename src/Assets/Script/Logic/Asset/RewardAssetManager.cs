@@ -120,7 +120,7 @@ public class RewardAssetManager : MonoBehaviour
         float PetAdditionValue = 0f;
         PetAdditionValue = PetAssetManager.Instance.GetScoreAddtion();
         float RoleAdditionValue = 0f;
-        RoleAdditionValue = RoleAssetmanager.Instance.RoleScoreAddition(SaveDataManager.CurrentRoleID);
+        RoleAdditionValue = RoleAssetmanager.Instance.RoleScoreAddition(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
 
         finalScore = CurrentScore() + CurrentScore() * PetAdditionValue + CurrentScore() * RoleAdditionValue;
 
@@ -154,7 +154,7 @@ public class RewardAssetManager : MonoBehaviour
         float PetAdditionValue = 0f;
         PetAdditionValue = PetAssetManager.Instance.GetCoinAddtion();
         float RoleAdditionValue = 0f;
-        RoleAdditionValue = RoleAssetmanager.Instance.RoleCoinAddition(SaveDataManager.CurrentRoleID);
+        RoleAdditionValue = RoleAssetmanager.Instance.RoleCoinAddition(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
         GoldenCoin_Amount = GoldenCoin_Amount + GoldenCoin_Amount * PetAdditionValue + GoldenCoin_Amount * RoleAdditionValue;
 
         float ItemCoinbonus = ItemsAssetManageer.Coinbonus;

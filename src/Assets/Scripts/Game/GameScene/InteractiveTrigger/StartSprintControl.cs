@@ -13,7 +13,7 @@ public class StartSprintControl : MonoBehaviour
         if (GameFlow.Instance.LocalPlayerObj)
         {
             //技能等级升级
-            existTime += RoleAssetmanager.Instance.GetStartAndSpeedPro(SaveDataManager.CurrentRoleID);
+            existTime += RoleAssetmanager.Instance.GetStartAndSpeedPro(GameFlow.Instance.mode == GameFlow.GameMode.Endless ? SaveDataManager.CurrentRoleID : SaveDataManager.LevelCurRoleID);
 
             //无敌状态
             GameFlow.Instance.CurrentMode.invincible = true;
